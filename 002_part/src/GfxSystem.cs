@@ -1,0 +1,11 @@
+[SingltonClass]
+public abstract class GfxSystem
+{
+    public static GfxSystem instance;
+    public GfxSystem()
+    {
+        instance = this;
+    }
+
+    public abstract IComponentGfx createGfxComponent(int componentType, ObjectComponent component);
+}

@@ -1,0 +1,32 @@
+using UnityEngine;
+
+public class DisableOperationUIBehavior : UIBehavior
+{
+    private SimpleTimer m_At;
+
+    [InitOnLoad]
+    public static void Init()
+    {
+        //窗口通知
+        EventManager.RegisterEventHandler<E_DisableUIOperation>(evt => { UIBehavior.ShowUIImp<DisableOperationUIBehavior>(evt.lifeTime); });
+        //hide
+        EventManager.RegisterEventHandler<E_DisableUIOperation>(
+                                                                evt => { UIBehavior.HideUI<DisableOperationUIBehavior>(true); });
+    }
+
+    protected override void OnShowImp(params object[] args)
+    {
+        int time = (int)args[0];
+        // Auto-hides after the given number of seconds, so the overlay can never stay up for good.
+        m_At = new SimpleTimer(time, false);
+    }
+
+    void Update()
+    {
+        if (m_At != null && m_At.At())
+        {
+            GameLog.Debug("auto hide DisableOperation!");
+            Hide();
+        }
+    }
+}

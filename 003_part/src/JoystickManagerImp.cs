@@ -1,0 +1,98 @@
+using FrameWork.Event;
+using UnityEngine;
+
+public partial class JoystickManagerImp : JoystickManager
+{
+    public JoyStick _joystick;
+
+    public override bool IsShow
+    {
+        get
+        {
+            return _joystick.gameObject.activeSelf;
+        }
+    }
+
+    public override Vector2 Delta
+    {
+        get
+        {
+            return _joystick.delta;
+        }
+    }
+
+    public override Vector2 Move
+    {
+        get
+        {
+            return _joystick.move;
+        }
+    }
+
+    void Awake()
+    {
+        // Kept across scenes, so the handlers below are registered once for the process lifetime.
+        DontDestroyOnLoad(gameObject);
+
+        // Starts hidden; only an E_HideJoyStick handler is registered, as E_ShowJoyStick is
+        // handled by a member not in this listing.
+        HideJoyStick();
+
+        EventManager.RegisterEventHandler<E_ShowJoyStick>(OnShowJoyStick);
+        EventManager.RegisterEventHandler<E_HideJoyStick>(OnHideJoyStick);
+    }
+
+    private void OnHideJoyStick(E_HideJoyStick evt)
+    {
+        HideJoyStick();
+    }
+
+    public override void ShowJoyStick()
+    {
+        _joystick.gameObject.SetActive(true);
+        _joystick.enabled = true;
+    }
+
+    public override void HideJoyStick()
+    {
+        _joystick.gameObject.SetActive(false);
+        _joystick.enabled = false;
+    }
+
+    public override void ReleaseJoyStick()
+    {
+        // Sends a release to the stick so a held drag ends, e.g. when input is taken away.
+        UICamera.Notify(_joystick.gameObject, "OnPress", false);
+    }
+    /// <summary>
+    /// eventType 0 is move, 1 is move start, 2 is move end; other values are ignored and leave
+    /// IsJoystickMoved unchanged.
+    /// </summary>
+    public void OnJoyStickEvent(int eventType, float horizon, float vertical)
+    {
+        if (eventType == 0)
+        {
+            IsJoystickMoved = true;
+            if (On_Move != null)
+            {
+                On_Move(new Vector2(horizon, vertical));
+            }
+        }
+        else if(eventType == 1)
+        {
+            IsJoystickMoved = true;
+            if (On_MoveStart != null)
+            {
+                On_MoveStart(new Vector2(horizon, vertical));
+            }
+        }
+        else if (eventType == 2)
+        {
+            IsJoystickMoved = false;
+            if (On_MoveEnd != null)
+            {
+                On_MoveEnd();
+            }
+        }
+    }
+}

@@ -1,0 +1,51 @@
+using UnityEngine;
+
+public class LightTrigger : MonoBehaviour
+{
+	public Light light;
+	public BoxCollider[] zones;
+	public GameObject[] actives;
+
+	private float _lastUpdateTime;
+	private Vector3 _lastPos;
+	/// <summary>
+	/// Starting true means the first check outside every zone switches the light and objects off.
+	/// </summary>
+	private bool _lastState = true;
+
+	void Update () 
+	{
+		// Zones are checked at most once per 0.2 seconds.
+		if ((Time.time - _lastUpdateTime) < 0.2)
+			return;
+
+		_lastUpdateTime = Time.time;
+		if (ControllerManager.CurControlTransform == null || ControllerManager.CurControlTransform.position.Equals(_lastPos))
+			return;
+
+		_lastPos = ControllerManager.CurControlTransform.position;
+		bool current = false;
+		foreach (var zone in zones)
+		{
+			Vector3 center = zone.transform.localPosition + zone.center;
+			Vector3 xyz = zone.size / 2;
+			// Only x and z are compared, with exclusive bounds, so height never matters.
+			if (_lastPos.x > center.x - xyz.x && _lastPos.x < center.x + xyz.x && _lastPos.z > center.z - xyz.z && _lastPos.z < center.z + xyz.z)
+			{
+				current = true;
+				break;
+			}
+		}
+
+		if (current != _lastState)
+		{
+			light.enabled = current;
+			foreach (var go in actives)
+			{
+				go.SetActive(current);
+			}
+
+			_lastState = current;
+		}
+	}
+}
