@@ -4,7 +4,7 @@ using UnityEngine;
 /// Knob that follows drags from its start position within MaxRadius and reports Drag, Press and
 /// Release through m_func. It always writes three parameters: event type, then x, then y.
 /// </summary>
-public class JoyStick2 : MonoBehaviour
+public partial class JoyStick2 : MonoBehaviour
 {
     public EventDelegate m_func;
 

@@ -3,7 +3,7 @@ using UnityEngine;
 
 public partial class JoystickManagerImp : JoystickManager
 {
-    public JoyStick _joystick;
+    public JoyStick2 _joystick;
 
     public override bool IsShow
     {

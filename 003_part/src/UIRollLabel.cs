@@ -8,7 +8,7 @@ public class UIRollLabel : MonoBehaviour {
 
 	public UILabel Label;
 	public UIPanel Panel;
-    public UITweenPositionX tween;
+    public TweenPositionX tween;
 	void OnEnable () {
 		tween.from=Panel.width/2f;
 		tween.to=-Panel.width/2f-Label.width;

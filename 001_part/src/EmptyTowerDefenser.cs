@@ -1,0 +1,3 @@
+public class EmptyTowerDefenser : TowerDefenser // TODO(level): an empty build slot
+{
+}

@@ -1,0 +1,3 @@
+// TouchManagerImp imports these namespaces; none of the types it uses lives there.
+namespace LogicClient { }
+namespace ClientLoader { }

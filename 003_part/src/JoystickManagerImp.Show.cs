@@ -1,0 +1,7 @@
+public partial class JoystickManagerImp
+{
+    private void OnShowJoyStick(E_ShowJoyStick evt)
+    {
+        ShowJoyStick();
+    }
+}

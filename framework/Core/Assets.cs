@@ -1,0 +1,56 @@
+using System;
+using System.IO;
+using UnityEngine;
+
+/// <summary>
+/// Loads assets by Resources path. There are no asset bundles here, so both modes read Resources;
+/// the callback gets the asset, or null when it is missing.
+/// </summary>
+public class AssetLoader : Singleton<AssetLoader>
+{
+    public static bool loadFromAssetBundle = false;
+
+    public void LoadAsset<T>(string path, Action<T> callback, bool cache) where T : UnityEngine.Object
+    {
+        callback(Resources.Load<T>(path));
+    }
+
+    public void LoadTexture(string path, Action<Texture> callback)
+    {
+        callback(Resources.Load<Texture>(path));
+    }
+}
+
+namespace FrameWork.Event
+{
+    /// <summary>
+    /// The local resource set. Only the local one exists here: remoteUrl is kept but nothing is
+    /// fetched from it.
+    /// </summary>
+    public class StreamingAssetsManager : Singleton<StreamingAssetsManager>
+    {
+        public static string remoteUrl;
+
+        /// <summary>
+        /// Checks that the local resource folder with its tables is there, then calls done with null,
+        /// or with the exception that says what is missing.
+        /// </summary>
+        public void BeginInitLocalOnly(Action<Exception> done)
+        {
+            Exception error = null;
+            try
+            {
+                string tables = Path.Combine(Resources.RootPath, "Table");
+                if (!Directory.Exists(tables))
+                {
+                    throw new DirectoryNotFoundException("local resources not found: " + tables);
+                }
+            }
+            catch (Exception e)
+            {
+                error = e;
+            }
+            done(error);
+        }
+    }
+}
