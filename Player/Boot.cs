@@ -20,7 +20,7 @@ namespace Player
         public static readonly List<GameObject> SceneObjects = new List<GameObject>();
 
         static MeterListener s_http;
-        static int s_activeRequests;
+        static int s_activeRequests, s_idlePoolThreads;
 
         // the game server named by the setting GAME_SERVER_URL
         public static string GameServerUrl
@@ -41,6 +41,7 @@ namespace Player
         {
             LogicConst.sgame_addr = GameServerUrl;
             WatchHttp();
+            s_idlePoolThreads = PoolThreadsBusy();
             SceneObjects.Clear();
 
             // UI Root (UIRoot, UIRootAdapter) with its child Camera-UI (Camera, UICamera): the NGUI camera
@@ -56,8 +57,6 @@ namespace Player
             cam.orthographicSize = 1f;
             cam.nearClipPlane = -10f;
             cam.farClipPlane = 10f;
-            cam.depth = 1f;
-            cam.clearFlags = CameraClearFlags.Depth;
             camGo.AddComponent<UICamera>();
             UIRootObject = uiRoot;
             UICameraObject = cam;
@@ -69,6 +68,10 @@ namespace Player
             Inactive("GameManager").AddComponent<GameManager>();
             Inactive("LocalMusicManager").AddComponent<LocalMusicManager>();
 
+            // The game's scenes load in Single mode and the tree keeps only some boot objects itself (TouchManagerImp,
+            // JoystickManagerImp, PopUpMsgManager, LocalMusicManager); the boot scene (UI Root and the windows under it,
+            // GameManager, NativeBridge) stays under every scene, so all of it is kept.
+            foreach (GameObject go in SceneObjects) UnityEngine.Object.DontDestroyOnLoad(go);
             foreach (GameObject go in SceneObjects) go.SetActive(true);
             Run(1f);
         }
@@ -118,7 +121,22 @@ namespace Player
             EngineLoop.Step(FrameTime);
             var waited = Stopwatch.StartNew();
             Thread.Sleep(1);
-            while (Volatile.Read(ref s_activeRequests) > 0 && waited.ElapsedMilliseconds < 10000) Thread.Sleep(2);
+            while (Busy(waited.ElapsedMilliseconds)) Thread.Sleep(2);
+        }
+
+        // HTTP requests in flight (up to 10 s), or work on the thread pool, where an HTTP call starts (up to 1 s)
+        static bool Busy(long waited)
+        {
+            if (waited >= 10000) return false;
+            if (Volatile.Read(ref s_activeRequests) > 0) return true;
+            return waited < 1000 && (ThreadPool.PendingWorkItemCount > 0 || PoolThreadsBusy() > s_idlePoolThreads);
+        }
+
+        static int PoolThreadsBusy()
+        {
+            ThreadPool.GetMaxThreads(out int max, out _);
+            ThreadPool.GetAvailableThreads(out int free, out _);
+            return max - free;
         }
 
         // counts the HTTP requests in flight (the runtime's http.client.active_requests instrument)

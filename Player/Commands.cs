@@ -5,6 +5,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using UnityEngine;
 
 namespace Player
@@ -25,7 +26,7 @@ quit                       end the program
 Paths with spaces go in double quotes; lines starting with # are skipped.";
 
         // game time run after each command, for the game to answer it
-        public const float SettleTime = 0.5f;
+        public const float SettleTime = 1f;
 
         /// <summary>Runs one line; false when the line is quit.</summary>
         public static bool Run(string line, TextWriter output)
@@ -121,7 +122,7 @@ Paths with spaces go in double quotes; lines starting with # are skipped.";
         /// </summary>
         static GameObject Touch(Vector2 from, Vector2? to, TextWriter output)
         {
-            SetTouch(from, Vector2.zero, TouchPhase.Began);
+            SetTouch(from, TouchPhase.Began);
             Boot.Frame();
             GameObject pressed = UICamera.hoveredObject;
             Vector2 pos = from;
@@ -131,26 +132,26 @@ Paths with spaces go in double quotes; lines starting with # are skipped.";
                 for (int i = 1; i <= steps; i++)
                 {
                     Vector2 next = Vector2.Lerp(from, to.Value, (float)i / steps);
-                    SetTouch(next, next - pos, TouchPhase.Moved);
+                    SetTouch(next, TouchPhase.Moved);
                     pos = next;
                     Boot.Frame();
                 }
             }
             else
             {
-                SetTouch(pos, Vector2.zero, TouchPhase.Stationary);
+                SetTouch(pos, TouchPhase.Stationary);
                 Boot.Frame();
             }
-            SetTouch(pos, Vector2.zero, TouchPhase.Ended);
+            SetTouch(pos, TouchPhase.Ended);
             Boot.Frame();
             Input.touches = null;
             if (output != null && pressed != null) output.WriteLine("touched " + PathOf(pressed.transform));
             return pressed;
         }
 
-        static void SetTouch(Vector2 pos, Vector2 delta, TouchPhase phase)
+        static void SetTouch(Vector2 pos, TouchPhase phase)
         {
-            Input.touches = new[] { new Touch { fingerId = 0, position = pos, rawPosition = pos, deltaPosition = delta, deltaTime = Boot.FrameTime, tapCount = 1, phase = phase } };
+            Input.touches = new[] { new Touch { fingerId = 0, position = pos, phase = phase } };
         }
 
         // ---- typing
@@ -226,7 +227,7 @@ Paths with spaces go in double quotes; lines starting with # are skipped.";
             foreach (Transform t in level) ShowObject(t, 1, output);
         }
 
-        static void ShowWidgets(Transform t, Transform window, TextWriter output)
+        static void ShowWidgets(Transform t, Transform window, TextWriter output, bool inButton = false)
         {
             foreach (Transform c in t)
             {
@@ -237,19 +238,21 @@ Paths with spaces go in double quotes; lines starting with # are skipped.";
                 UIProgressBar bar = c.GetComponent<UIProgressBar>();
                 UILabel label = c.GetComponent<UILabel>();
                 if (input != null) output.WriteLine("  input  " + path + " = \"" + input.value + "\"");
-                else if (toggle != null) output.WriteLine("  toggle " + path + " = " + (toggle.value ? "on" : "off"));
+                else if (toggle != null) output.WriteLine("  toggle " + path + Caption(c) + " = " + (toggle.value ? "on" : "off"));
                 else if (bar != null) output.WriteLine((bar is UISlider ? "  slider " : "  bar    ") + path + " = " + bar.value.ToString("0.00", CultureInfo.InvariantCulture));
-                else if (c.GetComponent<UIButton>() != null || c.GetComponent<UIEventTrigger>() != null || HasCollider(c))
-                    output.WriteLine("  button " + path + Caption(c));
-                else if (label != null && label.enabled && label.alpha > 0f)
+                else if (IsButton(c)) output.WriteLine("  button " + path + Caption(c));
+                // a button's labels are its caption
+                else if (label != null && label.enabled && label.alpha > 0f && !inButton)
                 {
                     string text = NGUIText.StripSymbols(label.processedText).Replace("\n", " / ");
                     if (text.Length > 0) output.WriteLine("  label  " + path + ": " + text);
                 }
                 // an input's label shows its value, which is already listed
-                if (input == null) ShowWidgets(c, window, output);
+                if (input == null) ShowWidgets(c, window, output, inButton || IsButton(c));
             }
         }
+
+        static bool IsButton(Transform t) => t.GetComponent<UIButton>() != null || t.GetComponent<UIEventTrigger>() != null || HasCollider(t);
 
         // a root a person could see: it has children, or something drawn or touched
         static bool Visible(Transform t) => t.childCount > 0 || t.GetComponent<Renderer>() != null || t.GetComponent<Collider>() != null;
@@ -268,27 +271,41 @@ Paths with spaces go in double quotes; lines starting with # are skipped.";
             return text.Length > 0 ? " \"" + text + "\"" : "";
         }
 
-        // a level object, its screen point when the main camera sees it, and its children (same names counted once)
+        // a level object, its screen point when the main camera sees it, and its children; more than 8 children of
+        // one kind (same name but for numbers at the end, e.g. "Floor 3,-2") make one line with a few on-screen examples
         static void ShowObject(Transform t, int depth, TextWriter output)
         {
-            string where = "";
-            Camera cam = Camera.main;
-            if (cam != null && HasCollider(t))
-            {
-                Vector3 p = cam.WorldToScreenPoint(t.GetComponent<Collider>().bounds.center);
-                if (p.z > 0 && p.x >= 0 && p.y >= 0 && p.x <= Screen.width && p.y <= Screen.height) where = " at " + Point(new Vector2(p.x, p.y));
-            }
-            output.WriteLine(new string(' ', depth * 2) + t.name + where);
+            string where = ScreenPoint(t);
+            output.WriteLine(new string(' ', depth * 2) + t.name + (where != null ? " at " + where : ""));
             if (depth >= 3) return;
-            var active = new List<Transform>();
-            foreach (Transform c in t) if (c.gameObject.activeInHierarchy) active.Add(c);
-            var printed = new HashSet<string>();
-            foreach (Transform c in active)
+            var kinds = new List<List<Transform>>();
+            foreach (Transform c in t)
             {
-                int count = active.Count(o => o.name == c.name);
-                if (count == 1 || HasCollider(c)) ShowObject(c, depth + 1, output);
-                else if (printed.Add(c.name)) output.WriteLine(new string(' ', depth * 2 + 2) + c.name + " x" + count);
+                if (!c.gameObject.activeInHierarchy) continue;
+                string kind = Kind(c.name);
+                List<Transform> same = kinds.FirstOrDefault(k => Kind(k[0].name) == kind);
+                if (same == null) kinds.Add(same = new List<Transform>());
+                same.Add(c);
             }
+            foreach (List<Transform> same in kinds)
+            {
+                if (same.Count <= 8) { foreach (Transform c in same) ShowObject(c, depth + 1, output); continue; }
+                var seen = same.Where(c => ScreenPoint(c) != null).ToList();
+                var examples = Enumerable.Range(0, Math.Min(4, seen.Count)).Select(i => seen[i * seen.Count / Math.Min(4, seen.Count)]);
+                output.WriteLine(new string(' ', depth * 2 + 2) + Kind(same[0].name) + " x" + same.Count
+                    + (seen.Count > 0 ? ", e.g. " + string.Join(", ", examples.Select(c => "\"" + c.name + "\" at " + ScreenPoint(c))) : ""));
+            }
+        }
+
+        static string Kind(string name) => Regex.Replace(name, @"[\s\d,.\-]+$", "");
+
+        // where a level object with a collider is on the screen, if it is
+        static string ScreenPoint(Transform t)
+        {
+            Camera cam = Camera.main;
+            if (cam == null || !HasCollider(t)) return null;
+            Vector3 p = cam.WorldToScreenPoint(t.GetComponent<Collider>().bounds.center);
+            return p.z > 0 && p.x >= 0 && p.y >= 0 && p.x <= Screen.width && p.y <= Screen.height ? Point(new Vector2(p.x, p.y)) : null;
         }
 
         static string Point(Vector2 p) => "(" + Mathf.RoundToInt(p.x) + ", " + Mathf.RoundToInt(p.y) + ")";

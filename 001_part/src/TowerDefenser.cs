@@ -1,11 +1,50 @@
 using UnityEngine;
 
-public class TowerDefenser : MonoBehaviour // TODO(level): a placed defence tower; only what the level-up bar and the HUD call so far
+/// <summary>
+/// A placed defence tower: by its DefenseTower row and level it hits the first visible attacker
+/// in Range every AttackTime. The power source is one too, inactive, with its logic object.
+/// </summary>
+public class TowerDefenser : MonoBehaviour
 {
+    /// <summary>False for what cannot be levelled up or sold (the power source, a used cell).</summary>
     public bool active = true;
     public int level = 1;
     public Table_DefenseTower towerInfo;
+    /// <summary>The floor cell the tower stands on.</summary>
+    public EmptyTowerDefenser slot;
     public LogicObject logicObject;
+
+    private float _cooldown;
+
+    public int attack
+    {
+        get { return towerInfo.Attack + TowerDefenseSceneManager.LevelAdd(towerInfo.AddAttackLevel_, level); }
+    }
+
+    /// <summary>Called by the level every frame it runs.</summary>
+    public void Tick(float dt)
+    {
+        if (!active || towerInfo.Range <= 0 || (_cooldown -= dt) > 0)
+        {
+            return;
+        }
+        TowerDefenseAttacker target = Singleton<TowerDefenseSceneManager>.instance.FindTarget(transform.position, towerInfo.Range);
+        if (target == null)
+        {
+            return;
+        }
+        _cooldown = towerInfo.AttackTime;
+        // A tower described by string 856 slows instead of hurting: its attack is the percentage
+        // of speed left, for as long as its attack time.
+        if (towerInfo.DescStrId == 856)
+        {
+            target.Slow(attack / 100f, towerInfo.AttackTime);
+        }
+        else
+        {
+            target.Hurt(Mathf.Max(1, attack - target.defense));
+        }
+    }
 
     /// <summary>The next level's cost and attack bonus, or the top-level text at level 3.</summary>
     public string GetLevelUpDesc()
@@ -25,23 +64,19 @@ public class TowerDefenser : MonoBehaviour // TODO(level): a placed defence towe
     /// <summary>Pays the level-up cost from the level's resource; without enough nothing happens.</summary>
     public void LevelUp()
     {
-        if (level >= 3)
-        {
-            return;
-        }
         TowerDefenseSceneManager scene = Singleton<TowerDefenseSceneManager>.instance;
-        int cost = towerInfo.LevelUpResource_[level - 1];
-        if (scene.curResource < cost)
+        if (level >= 3 || scene.curResource < towerInfo.LevelUpResource_[level - 1])
         {
             return;
         }
-        scene.curResource -= cost;
+        scene.curResource -= towerInfo.LevelUpResource_[level - 1];
         level++;
     }
 
     public void SellOut()
     {
-        Singleton<TowerDefenseSceneManager>.instance.curResource += GetSelloutResource();
-        Destroy(gameObject);
+        TowerDefenseSceneManager scene = Singleton<TowerDefenseSceneManager>.instance;
+        scene.curResource += GetSelloutResource();
+        scene.RemoveTower(this);
     }
 }

@@ -137,3 +137,10 @@ public class E_StopContinueHandleError : ModuleEvent
    public E_StopContinueHandleError() :
        base(null) { }
 }
+
+// Allow UI operation again (ends E_DisableUIOperation before its lifeTime)
+public class E_EnableUIOperation : ModuleEvent
+{
+   public E_EnableUIOperation() :
+       base(null) { }
+}

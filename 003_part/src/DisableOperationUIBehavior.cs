@@ -9,8 +9,8 @@ public class DisableOperationUIBehavior : UIBehavior
     {
         //窗口通知
         EventManager.RegisterEventHandler<E_DisableUIOperation>(evt => { UIBehavior.ShowUIImp<DisableOperationUIBehavior>(evt.lifeTime); });
-        //hide
-        EventManager.RegisterEventHandler<E_DisableUIOperation>(
+        //hide (mended: registered E_DisableUIOperation again, which hid the window at once)
+        EventManager.RegisterEventHandler<E_EnableUIOperation>(
                                                                 evt => { UIBehavior.HideUI<DisableOperationUIBehavior>(true); });
     }
 

@@ -65,9 +65,9 @@ public class UIBigWarpContainer2 : UIWarpContainer
         {
             ls.Add(_dataList[i]);
         }
-        // Assigning here also rebuilds _dataList from the page, so the full list is replaced by
-        // the current window.
-        listData = ls;
+        // Mended: this assigned the hiding listData, which replaced _dataList by the page, so the
+        // container never paged; the page now goes to the base list only.
+        base.listData = ls;
         base.Refresh();
     }
 

@@ -145,8 +145,10 @@ public class UIWarpContainer : MonoBehaviour
     /// parked, not pooled.
     /// </summary>
     public void Clear() {
+        // Mended: GetChildList skips the rows UIWarpContent hid (hideInactive is forced on), which
+        // then stayed in the layout with old data; every child is taken now.
         if (ItemGrid != null) {
-            var list = ItemGrid.GetChildList();
+            var list = Expand.GetChildrenOnly(ItemGrid.transform);
             foreach (var item in list) {
                 if (item.GetComponent<Flag>() != null) {
                     continue;
@@ -163,7 +165,7 @@ public class UIWarpContainer : MonoBehaviour
                 }
             }
         } else if(ItemTable != null) {
-            var list = ItemTable.GetChildList();
+            var list = Expand.GetChildrenOnly(ItemTable.transform);
             foreach (var item in list) {
                 if (item.GetComponent<Flag>() != null) {
                     continue;

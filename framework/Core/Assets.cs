@@ -4,7 +4,8 @@ using UnityEngine;
 
 /// <summary>
 /// Loads assets by Resources path. There are no asset bundles here, so both modes read Resources;
-/// the callback gets the asset, or null when it is missing.
+/// the callback gets the asset, or null when it is missing. In bundle mode it comes on the next
+/// frame, as a bundle load is asynchronous.
 /// </summary>
 public class AssetLoader : Singleton<AssetLoader>
 {
@@ -12,12 +13,24 @@ public class AssetLoader : Singleton<AssetLoader>
 
     public void LoadAsset<T>(string path, Action<T> callback, bool cache) where T : UnityEngine.Object
     {
-        callback(Resources.Load<T>(path));
+        Load(() => callback(Resources.Load<T>(path)));
     }
 
     public void LoadTexture(string path, Action<Texture> callback)
     {
-        callback(Resources.Load<Texture>(path));
+        Load(() => callback(Resources.Load<Texture>(path)));
+    }
+
+    static void Load(Action load)
+    {
+        if (loadFromAssetBundle)
+        {
+            MainLogic.Instance.Post(load);
+        }
+        else
+        {
+            load();
+        }
     }
 }
 

@@ -60,6 +60,11 @@ namespace hcore
         {
             Output(typeof(T), Log_Type.Error, string.Format(fmt, args));
         }
+
+        public static void Exception(System.Exception e)
+        {
+            Output(typeof(T), Log_Type.Exception, e.ToString());
+        }
     }
 }
 

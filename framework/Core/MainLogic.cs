@@ -53,10 +53,18 @@ public class MainLogic : MonoBehaviour
             posted = s_posted.ToArray();
             s_posted.Clear();
         }
-        // Work posted while these run waits for the next frame.
+        // Work posted while these run waits for the next frame; one that throws is logged as an
+        // exception and the rest still run.
         foreach (Action a in posted)
         {
-            a();
+            try
+            {
+                a();
+            }
+            catch (Exception e)
+            {
+                hcore.LogSystem<FrameworkLog>.Exception(e);
+            }
         }
         if (OnUpdate != null)
         {

@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using hcore;
 using UnityEngine;
 
 /// <summary>
@@ -17,12 +19,26 @@ public abstract class HeadBoard : MonoBehaviour
     public abstract void HideHpMp();
 }
 
-/// <summary>The display side of objects that carry head boards.</summary>
+/// <summary>
+/// The display side of objects that carry head boards. Put on an object's GameObject with its logic
+/// object, it makes the board UI/HeadBoard under headBoardRoot, following the object heightRefix world
+/// units above it, and hands it to OnHeadBoardCreated (the client binds it to the object's
+/// attributes); the board goes with the object.
+/// </summary>
 public class HeadBoardOwnerGfx : MonoBehaviour
 {
     static GameObject _headBoardRoot;
 
-    /// <summary>Parent of every head board, created on first use and kept across scenes.</summary>
+    public static Action<HeadBoardOwnerGfx> OnHeadBoardCreated;
+
+    public LogicObject logicObject;
+    public float heightRefix = 2f;
+    public HeadBoard headBoard;
+
+    /// <summary>
+    /// Parent of every head board, with the camera "Camera-HeadBoard" that places them; created on
+    /// first use and kept across scenes.
+    /// </summary>
     public static GameObject headBoardRoot
     {
         get
@@ -31,8 +47,41 @@ public class HeadBoardOwnerGfx : MonoBehaviour
             {
                 _headBoardRoot = new GameObject("HeadBoardRoot");
                 DontDestroyOnLoad(_headBoardRoot);
+                GameObject cameraObj = new GameObject("Camera-HeadBoard");
+                cameraObj.transform.SetParent(_headBoardRoot.transform, false);
+                Camera camera = cameraObj.AddComponent<Camera>();
+                camera.orthographic = true;
+                camera.orthographicSize = 1f;
+                camera.nearClipPlane = -10f;
+                camera.farClipPlane = 10f;
+                camera.clearFlags = CameraClearFlags.Depth;
             }
             return _headBoardRoot;
+        }
+    }
+
+    void Start()
+    {
+        GameObject prefab = Resources.Load<GameObject>("UI/HeadBoard");
+        if (prefab == null)
+        {
+            LogSystem<FrameworkLog>.Error("HeadBoardOwnerGfx: no prefab UI/HeadBoard");
+            return;
+        }
+        headBoard = ((GameObject)Instantiate(prefab, headBoardRoot.transform)).GetComponent<HeadBoard>();
+        headBoard.ownerTransform = transform;
+        headBoard.heightRefix = heightRefix;
+        if (OnHeadBoardCreated != null)
+        {
+            OnHeadBoardCreated(this);
+        }
+    }
+
+    void OnDestroy()
+    {
+        if (headBoard != null)
+        {
+            Destroy(headBoard.gameObject);
         }
     }
 }

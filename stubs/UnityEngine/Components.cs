@@ -12,8 +12,7 @@ namespace UnityEngine
 		[SerializeField] float m_FieldOfView = 60f, m_Near = 0.3f, m_Far = 1000f, m_OrthoSize = 5f, m_Depth;
 		[SerializeField] bool m_Orthographic;
 		[SerializeField] Rect m_Rect = new Rect(0, 0, 1, 1);
-		[SerializeField] int m_CullingMask = -1, m_EventMask = -1;
-		[SerializeField] Color m_Background = new Color(0.19f, 0.3f, 0.47f, 0);
+		[SerializeField] int m_EventMask = -1;
 		[SerializeField] CameraClearFlags m_ClearFlags = CameraClearFlags.Skybox;
 
 		public float fieldOfView { get { return m_FieldOfView; } set { m_FieldOfView = value; } }
@@ -22,9 +21,7 @@ namespace UnityEngine
 		public bool orthographic { get { return m_Orthographic; } set { m_Orthographic = value; } }
 		public float orthographicSize { get { return m_OrthoSize; } set { m_OrthoSize = value; } }
 		public float depth { get { return m_Depth; } set { m_Depth = value; } }
-		public int cullingMask { get { return m_CullingMask; } set { m_CullingMask = value; } }
 		public int eventMask { get { return m_EventMask; } set { m_EventMask = value; } }
-		public Color backgroundColor { get { return m_Background; } set { m_Background = value; } }
 		public CameraClearFlags clearFlags { get { return m_ClearFlags; } set { m_ClearFlags = value; } }
 		public Rect rect { get { return m_Rect; } set { m_Rect = value; } }
 		public Rect pixelRect
@@ -32,14 +29,10 @@ namespace UnityEngine
 			get { return new Rect(m_Rect.x * Screen.width, m_Rect.y * Screen.height, m_Rect.width * Screen.width, m_Rect.height * Screen.height); }
 			set { m_Rect = new Rect(value.x / Screen.width, value.y / Screen.height, value.width / Screen.width, value.height / Screen.height); }
 		}
-		public int pixelWidth => (int)pixelRect.width;
-		public int pixelHeight => (int)pixelRect.height;
 		public float aspect => pixelRect.height > 0 ? pixelRect.width / pixelRect.height : 1f;
 
 		public static Camera main => allCameras.FirstOrDefault(c => c.gameObject.CompareTag("MainCamera"));
-		public static Camera current { get; internal set; }
 		public static Camera[] allCameras => Object.FindObjectsOfType<Camera>().Where(c => c.enabled).OrderBy(c => c.depth).ToArray();
-		public static int allCamerasCount => allCameras.Length;
 
 		// camera space: x right, y up, z forward (distance from the camera), scale ignored like Unity's view matrix
 		Vector3 ToCamera(Vector3 world) => Quaternion.Inverse(transform.rotation) * (world - transform.position);
@@ -69,32 +62,15 @@ namespace UnityEngine
 			return new Ray(origin, dir);
 		}
 		public Ray ScreenPointToRay(Vector3 position) => ViewportPointToRay(ScreenToViewportPoint(position));
-		public Matrix4x4 worldToCameraMatrix => Matrix4x4.TRS(transform.position, transform.rotation, new Vector3(1, 1, -1)).inverse;
-		public Matrix4x4 cameraToWorldMatrix => worldToCameraMatrix.inverse;
-		public void Render() { }
-	}
-
-	public partial struct LayerMask
-	{
-		int m_Mask;
-		public int value { get { return m_Mask; } set { m_Mask = value; } }
-		public static implicit operator int(LayerMask m) => m.m_Mask;
-		public static implicit operator LayerMask(int i) => new LayerMask { m_Mask = i };
-		public static string LayerToName(int layer) => layer == 0 ? "Default" : layer == 5 ? "UI" : "";
-		public static int NameToLayer(string name) => name == "Default" ? 0 : name == "UI" ? 5 : -1;
-		public static int GetMask(params string[] names) { int m = 0; foreach (string n in names) { int l = NameToLayer(n); if (l >= 0) m |= 1 << l; } return m; }
 	}
 
 	public partial class Collider : Component
 	{
 		[SerializeField] internal bool m_ColliderEnabled = true;
-		[SerializeField] bool m_IsTrigger;
 		public bool enabled { get { return m_ColliderEnabled; } set { m_ColliderEnabled = value; } }
-		public bool isTrigger { get { return m_IsTrigger; } set { m_IsTrigger = value; } }
 		public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
 		// ray in local space against a local box; returns the world distance
 		internal virtual bool Hit(Ray ray, float maxDistance, out RaycastHit hit) { hit = default; return false; }
-		public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) => Hit(ray, maxDistance, out hitInfo);
 	}
 
 	public partial class BoxCollider : Collider
@@ -152,7 +128,6 @@ namespace UnityEngine
 	public static partial class Physics
 	{
 		public const int DefaultRaycastLayers = -5;
-		public const int AllLayers = -1;
 		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
 		{
 			var hits = new List<RaycastHit>();
@@ -164,27 +139,19 @@ namespace UnityEngine
 			}
 			return hits.OrderBy(h => h.distance).ToArray();
 		}
-		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-			=> RaycastAll(new Ray(origin, direction), maxDistance, layerMask);
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
 		{
 			RaycastHit[] all = RaycastAll(ray, maxDistance, layerMask);
 			hitInfo = all.Length > 0 ? all[0] : default;
 			return all.Length > 0;
 		}
-		public static bool Raycast(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) => Raycast(ray, out _, maxDistance, layerMask);
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-			=> Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
 	}
 
 	public partial class Renderer : Component
 	{
 		[SerializeField] bool m_RendererEnabled = true;
 		[SerializeField] Material[] m_Materials = new Material[0];
-		[SerializeField] int m_SortingOrder;
 		public bool enabled { get { return m_RendererEnabled; } set { m_RendererEnabled = value; } }
-		public bool isVisible => m_RendererEnabled && gameObject.activeInHierarchy;
-		public int sortingOrder { get { return m_SortingOrder; } set { m_SortingOrder = value; } }
 		public Material[] sharedMaterials { get { return (Material[])m_Materials.Clone(); } set { m_Materials = value != null ? (Material[])value.Clone() : new Material[0]; } }
 		public Material sharedMaterial { get { return m_Materials.Length > 0 ? m_Materials[0] : null; } set { if (m_Materials.Length == 0) m_Materials = new Material[1]; m_Materials[0] = value; } }
 		public Material[] materials { get { return sharedMaterials; } set { sharedMaterials = value; } }
@@ -201,28 +168,20 @@ namespace UnityEngine
 		[SerializeField] Transform[] m_Bones = new Transform[0];
 		public Transform[] bones { get { return m_Bones; } set { m_Bones = value; } }
 	}
-	public partial class Light : Behaviour
-	{
-		[SerializeField] float m_Intensity = 1f;
-		[SerializeField] Color m_Color = Color.white;
-		public float intensity { get { return m_Intensity; } set { m_Intensity = value; } }
-		public Color color { get { return m_Color; } set { m_Color = value; } }
-	}
+	public partial class Light : Behaviour { }
 
 	// no sound output: keeps clip, time and play state; time runs on the loop and stops at the clip's end
 	public partial class AudioSource : Behaviour
 	{
 		internal static readonly List<AudioSource> s_Playing = new List<AudioSource>();
 		[SerializeField] AudioClip m_Clip;
-		[SerializeField] float m_Volume = 1f, m_Pitch = 1f;
-		[SerializeField] bool m_Loop, m_Mute, m_PlayOnAwake = true;
+		[SerializeField] float m_Volume = 1f;
+		[SerializeField] bool m_Loop, m_PlayOnAwake = true;
 		float m_Time;
 		bool m_Playing, m_Paused;
 		public AudioClip clip { get { return m_Clip; } set { m_Clip = value; } }
 		public float volume { get { return m_Volume; } set { m_Volume = Mathf.Clamp01(value); } }
-		public float pitch { get { return m_Pitch; } set { m_Pitch = value; } }
 		public bool loop { get { return m_Loop; } set { m_Loop = value; } }
-		public bool mute { get { return m_Mute; } set { m_Mute = value; } }
 		public bool playOnAwake { get { return m_PlayOnAwake; } set { m_PlayOnAwake = value; } }
 		public bool isPlaying => m_Playing && !m_Paused;
 		public float time { get { return m_Time; } set { m_Time = Math.Max(0, value); } }
@@ -234,10 +193,8 @@ namespace UnityEngine
 			if (!s_Playing.Contains(this)) s_Playing.Add(this);
 		}
 		public void Pause() { if (m_Playing) m_Paused = true; }
-		public void UnPause() { m_Paused = false; }
 		public void Stop() { m_Playing = m_Paused = false; m_Time = 0; s_Playing.Remove(this); }
 		public void PlayOneShot(AudioClip clip) { }
-		public void PlayOneShot(AudioClip clip, float volumeScale) { }
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
 
 		internal static void Tick(float dt)
@@ -246,17 +203,12 @@ namespace UnityEngine
 			{
 				if (s.m_Destroyed || s.m_Clip == null) { s_Playing.Remove(s); continue; }
 				if (s.m_Paused || !s.isActiveAndEnabled) continue;
-				s.m_Time += dt * s.m_Pitch;
+				s.m_Time += dt;
 				float len = s.m_Clip.length;
 				if (s.m_Time < len) continue;
 				if (s.m_Loop && len > 0) s.m_Time %= len;
 				else { s.m_Playing = false; s.m_Time = 0; s_Playing.Remove(s); }
 			}
 		}
-	}
-	public partial class AudioListener : Behaviour
-	{
-		public static float volume { get; set; } = 1f;
-		public static bool pause { get; set; }
 	}
 }

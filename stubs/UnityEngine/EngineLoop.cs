@@ -15,13 +15,9 @@ namespace UnityEngine
 		public static float unscaledTime { get; internal set; }
 		public static float unscaledDeltaTime { get; internal set; }
 		public static float realtimeSinceStartup { get; internal set; }
-		public static float timeSinceLevelLoad => time - s_LevelLoadTime;
 		public static float fixedTime => time;
-		public static float fixedDeltaTime { get; set; } = 0.02f;
-		public static float smoothDeltaTime => deltaTime;
 		public static float timeScale { get; set; } = 1f;
 		public static int frameCount { get; internal set; }
-		internal static float s_LevelLoadTime;
 	}
 
 	public partial class YieldInstruction { }
@@ -31,7 +27,6 @@ namespace UnityEngine
 		public WaitForSeconds(float seconds) { m_Seconds = seconds; }
 	}
 	public sealed partial class WaitForEndOfFrame : YieldInstruction { }
-	public sealed partial class WaitForFixedUpdate : YieldInstruction { }
 	public abstract partial class CustomYieldInstruction : IEnumerator
 	{
 		public abstract bool keepWaiting { get; }
@@ -46,23 +41,10 @@ namespace UnityEngine
 		public float waitTime { get; set; }
 		public override bool keepWaiting => Time.realtimeSinceStartup < m_Until;
 	}
-	public sealed partial class WaitUntil : CustomYieldInstruction
-	{
-		readonly Func<bool> m_Predicate;
-		public WaitUntil(Func<bool> predicate) { m_Predicate = predicate; }
-		public override bool keepWaiting => !m_Predicate();
-	}
-	public sealed partial class WaitWhile : CustomYieldInstruction
-	{
-		readonly Func<bool> m_Predicate;
-		public WaitWhile(Func<bool> predicate) { m_Predicate = predicate; }
-		public override bool keepWaiting => m_Predicate();
-	}
 	public sealed partial class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour m_Owner;
 		internal IEnumerator m_Root;
-		internal string m_Name;
 		internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
 		internal Func<bool> m_Wait;
 		internal bool m_EndOfFrame, m_Done;
@@ -70,18 +52,8 @@ namespace UnityEngine
 	}
 	public partial class AsyncOperation : YieldInstruction
 	{
-		Action<AsyncOperation> m_Completed;
 		public bool isDone { get; internal set; }
-		public float progress => isDone ? 1f : 0f;
-		public bool allowSceneActivation { get; set; } = true;
-		public int priority { get; set; }
-		public event Action<AsyncOperation> completed
-		{
-			add { if (isDone) value(this); else m_Completed += value; }
-			remove { m_Completed -= value; }
-		}
-		// runs on the loop thread
-		internal void Complete() { isDone = true; var c = m_Completed; m_Completed = null; c?.Invoke(this); }
+		internal void Complete() { isDone = true; }
 	}
 
 	public static partial class EngineLoop
@@ -133,7 +105,6 @@ namespace UnityEngine
 			Video.VideoPlayer.Tick();
 			RunMessage("LateUpdate");
 			RunCoroutines(true);
-			Input.EndFrame();
 
 			foreach (var d in s_DestroyQueue.ToArray())
 				if (d.time <= Time.time) { s_DestroyQueue.Remove(d); DestroyNow(d.obj); }
@@ -155,7 +126,7 @@ namespace UnityEngine
 			GameObject.s_Live.Clear();
 			s_Behaviours.Clear(); s_StartQueue.Clear(); s_Coroutines.Clear(); s_Invokes.Clear(); s_DestroyQueue.Clear();
 			while (s_Posted.TryDequeue(out _)) { }
-			Time.time = Time.deltaTime = Time.unscaledTime = Time.unscaledDeltaTime = Time.realtimeSinceStartup = Time.s_LevelLoadTime = 0;
+			Time.time = Time.deltaTime = Time.unscaledTime = Time.unscaledDeltaTime = Time.realtimeSinceStartup = 0;
 			Time.timeScale = 1; Time.frameCount = 0;
 			IsQuitting = false; s_LoopThread = null;
 			Application.ResetStatics();

@@ -18,7 +18,6 @@ namespace UnityEngine
 		string m_Name;
 		public virtual string name { get { return m_Name; } set { m_Name = value; } }
 		public HideFlags hideFlags { get; set; }
-		public int GetInstanceID() => m_InstanceID;
 		public override int GetHashCode() => m_InstanceID;
 		public override bool Equals(object other) => other is Object o ? this == o : other == null && !Alive(this);
 		public override string ToString() => $"{name} ({GetType().FullName})";
@@ -83,7 +82,6 @@ namespace UnityEngine
 		Transform m_Transform;
 		public int layer { get; set; }
 		public string tag { get; set; } = "Untagged";
-		public bool isStatic { get; set; }
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, true) { }
@@ -121,7 +119,6 @@ namespace UnityEngine
 			m_ActiveSelf = value;
 			EngineLoop.RefreshTree(this);
 		}
-		[Obsolete] public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 
 		public bool CompareTag(string t) => tag == t;
 
@@ -150,19 +147,11 @@ namespace UnityEngine
 			foreach (Component c in m_Components) if (!c.m_Destroyed && type.IsInstanceOfType(c)) return c;
 			return null;
 		}
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in m_Components) if (!c.m_Destroyed && c.GetType().Name == type) return c;
-			return null;
-		}
-		public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
 		public T[] GetComponents<T>() => GetComponents(typeof(T)).Cast<T>().ToArray();
 		public Component[] GetComponents(Type type) => m_Components.Where(c => !c.m_Destroyed && type.IsInstanceOfType(c)).ToArray();
-		public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(GetComponents<T>()); }
 
 		public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
 		public T GetComponentInChildren<T>(bool includeInactive) => (T)(object)GetComponentInChildren(typeof(T), includeInactive);
-		public Component GetComponentInChildren(Type type) => GetComponentInChildren(type, false);
 		public Component GetComponentInChildren(Type type, bool includeInactive)
 		{
 			foreach (Component c in Collect(type, includeInactive, true)) return c;
@@ -170,15 +159,10 @@ namespace UnityEngine
 		}
 		public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
 		public T[] GetComponentsInChildren<T>(bool includeInactive) => Collect(typeof(T), includeInactive, true).Cast<T>().ToArray();
-		public void GetComponentsInChildren<T>(bool includeInactive, List<T> result) { result.Clear(); result.AddRange(GetComponentsInChildren<T>(includeInactive)); }
-		public void GetComponentsInChildren<T>(List<T> result) => GetComponentsInChildren(false, result);
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => Collect(type, includeInactive, true).ToArray();
 
 		public T GetComponentInParent<T>() => GetComponentInParent<T>(false);
 		public T GetComponentInParent<T>(bool includeInactive) => (T)(object)Collect(typeof(T), includeInactive, false).FirstOrDefault();
 		public Component GetComponentInParent(Type type) => Collect(type, false, false).FirstOrDefault();
-		public T[] GetComponentsInParent<T>() => GetComponentsInParent<T>(false);
-		public T[] GetComponentsInParent<T>(bool includeInactive) => Collect(typeof(T), includeInactive, false).Cast<T>().ToArray();
 
 		IEnumerable<Component> Collect(Type type, bool includeInactive, bool down)
 		{
@@ -230,9 +214,6 @@ namespace UnityEngine
 			}
 			return null;
 		}
-		public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-		public static GameObject FindGameObjectWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
-		public static GameObject[] FindGameObjectsWithTag(string tag) => s_Live.Where(g => !g.m_Destroyed && g.tag == tag && g.activeInHierarchy).ToArray();
 
 		public void SendMessage(string methodName) => Messages.Send(this, methodName, null, false, SendMessageOptions.RequireReceiver, 0);
 		public void SendMessage(string methodName, object value) => Messages.Send(this, methodName, value, true, SendMessageOptions.RequireReceiver, 0);
@@ -255,29 +236,18 @@ namespace UnityEngine
 		public Transform transform => m_GameObject?.transform;
 		public override string name { get { return m_GameObject?.name; } set { if (m_GameObject != null) m_GameObject.name = value; } }
 		public string tag { get { return m_GameObject.tag; } set { m_GameObject.tag = value; } }
-		public bool CompareTag(string t) => m_GameObject.tag == t;
 
 		public T GetComponent<T>() => m_GameObject.GetComponent<T>();
 		public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
-		public Component GetComponent(string type) => m_GameObject.GetComponent(type);
-		public bool TryGetComponent<T>(out T component) => m_GameObject.TryGetComponent(out component);
 		public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
 		public Component[] GetComponents(Type type) => m_GameObject.GetComponents(type);
-		public void GetComponents<T>(List<T> results) => m_GameObject.GetComponents(results);
 		public T GetComponentInChildren<T>() => m_GameObject.GetComponentInChildren<T>();
 		public T GetComponentInChildren<T>(bool includeInactive) => m_GameObject.GetComponentInChildren<T>(includeInactive);
-		public Component GetComponentInChildren(Type t) => m_GameObject.GetComponentInChildren(t);
-		public Component GetComponentInChildren(Type t, bool includeInactive) => m_GameObject.GetComponentInChildren(t, includeInactive);
 		public T[] GetComponentsInChildren<T>() => m_GameObject.GetComponentsInChildren<T>();
 		public T[] GetComponentsInChildren<T>(bool includeInactive) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
-		public void GetComponentsInChildren<T>(bool includeInactive, List<T> result) => m_GameObject.GetComponentsInChildren(includeInactive, result);
-		public void GetComponentsInChildren<T>(List<T> result) => m_GameObject.GetComponentsInChildren(result);
-		public Component[] GetComponentsInChildren(Type t, bool includeInactive = false) => m_GameObject.GetComponentsInChildren(t, includeInactive);
 		public T GetComponentInParent<T>() => m_GameObject.GetComponentInParent<T>();
 		public T GetComponentInParent<T>(bool includeInactive) => m_GameObject.GetComponentInParent<T>(includeInactive);
 		public Component GetComponentInParent(Type t) => m_GameObject.GetComponentInParent(t);
-		public T[] GetComponentsInParent<T>() => m_GameObject.GetComponentsInParent<T>();
-		public T[] GetComponentsInParent<T>(bool includeInactive) => m_GameObject.GetComponentsInParent<T>(includeInactive);
 
 		public void SendMessage(string methodName) => m_GameObject.SendMessage(methodName);
 		public void SendMessage(string methodName, object value) => m_GameObject.SendMessage(methodName, value);
@@ -312,21 +282,10 @@ namespace UnityEngine
 	public partial class MonoBehaviour : Behaviour
 	{
 		internal bool m_Awoken, m_On, m_Started, m_StartQueued;
-		public bool useGUILayout { get; set; } = true;
 
 		public Coroutine StartCoroutine(IEnumerator routine) => EngineLoop.StartCoroutine(this, routine);
-		public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
-		public Coroutine StartCoroutine(string methodName, object value)
-		{
-			MethodInfo m = Messages.Find(GetType(), methodName, value != null ? 1 : 0);
-			if (m == null) { Debug.LogError($"Coroutine '{methodName}' couldn't be started!"); return null; }
-			var co = EngineLoop.StartCoroutine(this, (IEnumerator)m.Invoke(this, value != null ? new[] { value } : null));
-			if (co != null) co.m_Name = methodName;
-			return co;
-		}
 		public void StopCoroutine(Coroutine routine) => EngineLoop.StopCoroutines(this, c => c == routine);
 		public void StopCoroutine(IEnumerator routine) => EngineLoop.StopCoroutines(this, c => c.m_Root == routine);
-		public void StopCoroutine(string methodName) => EngineLoop.StopCoroutines(this, c => c.m_Name == methodName);
 		public void StopAllCoroutines() => EngineLoop.StopCoroutines(this, c => true);
 
 		public void Invoke(string methodName, float time) => EngineLoop.AddInvoke(this, methodName, time, -1);

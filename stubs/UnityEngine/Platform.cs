@@ -8,9 +8,7 @@ using System.Text.Json;
 namespace UnityEngine
 {
 	public enum LogType { Error, Assert, Warning, Log, Exception }
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
 	public enum ScreenOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5, Landscape = 3 }
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
 	[AttributeUsage(AttributeTargets.Class)] public sealed partial class ExecuteInEditMode : Attribute { }
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
@@ -30,7 +28,6 @@ namespace UnityEngine
 	public sealed partial class RangeAttribute : PropertyAttribute { public readonly float min, max; public RangeAttribute(float min, float max) { this.min = min; this.max = max; } }
 	public partial class HeaderAttribute : PropertyAttribute { public readonly string header; public HeaderAttribute(string header) { this.header = header; } }
 	public partial class TooltipAttribute : PropertyAttribute { public readonly string tooltip; public TooltipAttribute(string tooltip) { this.tooltip = tooltip; } }
-	public partial class SpaceAttribute : PropertyAttribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
 	public partial class MultilineAttribute : PropertyAttribute { public MultilineAttribute() { } public MultilineAttribute(int lines) { } }
 	public partial class TextAreaAttribute : PropertyAttribute { public TextAreaAttribute() { } public TextAreaAttribute(int minLines, int maxLines) { } }
 
@@ -40,13 +37,6 @@ namespace UnityEngine
 		public static event LogCallback logMessageReceived;
 		static string s_DataPath;
 		public static bool isPlaying => true;
-		public static bool isEditor => false;
-		public static bool isMobilePlatform => false;
-		public static RuntimePlatform platform => OperatingSystem.IsWindows() ? RuntimePlatform.WindowsPlayer : OperatingSystem.IsMacOS() ? RuntimePlatform.OSXPlayer : RuntimePlatform.LinuxPlayer;
-		public static string version => "1.0";
-		public static int targetFrameRate { get; set; } = -1;
-		public static bool runInBackground { get; set; }
-		public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
 		// the program's data folder: env UNITY_DATA_PATH, else ./PlayerData
 		public static string persistentDataPath
 		{
@@ -62,11 +52,9 @@ namespace UnityEngine
 			}
 			set { s_DataPath = value; PlayerPrefs.Reload(); }
 		}
-		public static string temporaryCachePath => Path.Combine(persistentDataPath, "Cache");
 		public static string dataPath => Path.GetDirectoryName(Resources.RootPath) ?? Directory.GetCurrentDirectory();
 		public static string streamingAssetsPath => Path.Combine(dataPath, "StreamingAssets");
 		public static void Quit() { EngineLoop.IsQuitting = true; }
-		public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
 		internal static void Raise(string condition, string stackTrace, LogType type)
 		{
 			try { logMessageReceived?.Invoke(condition, stackTrace, type); }
@@ -77,7 +65,6 @@ namespace UnityEngine
 
 	public static partial class Debug
 	{
-		public static bool isDebugBuild => true;
 		static void Write(LogType type, string text, string stack)
 		{
 			if (EngineLoop.LogToConsole)
@@ -90,39 +77,21 @@ namespace UnityEngine
 			else EngineLoop.Post(() => Application.Raise(text, stack ?? "", type));
 		}
 		public static void Log(object message) => Write(LogType.Log, message?.ToString() ?? "Null", null);
-		public static void Log(object message, Object context) => Log(message);
-		public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
 		public static void LogWarning(object message) => Write(LogType.Warning, message?.ToString() ?? "Null", null);
-		public static void LogWarning(object message, Object context) => LogWarning(message);
-		public static void LogWarningFormat(string format, params object[] args) => LogWarning(string.Format(format, args));
 		public static void LogError(object message) => Write(LogType.Error, message?.ToString() ?? "Null", null);
-		public static void LogError(object message, Object context) => LogError(message);
-		public static void LogErrorFormat(string format, params object[] args) => LogError(string.Format(format, args));
 		public static void LogException(Exception exception) => Write(LogType.Exception, exception.GetType().FullName + ": " + exception.Message, exception.StackTrace ?? "");
-		public static void LogException(Exception exception, Object context) => LogException(exception);
-		public static void Assert(bool condition) { if (!condition) Write(LogType.Assert, "Assertion failed", null); }
-		public static void Assert(bool condition, object message) { if (!condition) Write(LogType.Assert, message?.ToString(), null); }
-		public static void DrawLine(Vector3 start, Vector3 end) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
 	}
 
 	public static partial class Screen
 	{
 		public static int width { get; set; } = 1280;
 		public static int height { get; set; } = 720;
-		public static float dpi { get; set; } = 96f;
 		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
-		public static int sleepTimeout { get; set; }
-		public static bool fullScreen { get; set; }
-		public static void SetResolution(int w, int h, bool fullscreen) { width = w; height = h; }
 	}
 
 	public static partial class SystemInfo
 	{
 		public static bool supportsGyroscope => false;
-		public static string deviceModel => "PC";
-		public static string operatingSystem => Environment.OSVersion.ToString();
-		public static string deviceName => Environment.MachineName;
 	}
 
 	// stores every key in <persistentDataPath>/PlayerPrefs.json, written at each change
@@ -168,12 +137,6 @@ namespace UnityEngine
 	}
 
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-	public enum KeyCode
-	{
-		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, Delete = 127,
-		KeypadEnter = 271, UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, Home = 278, End = 279, PageUp = 280, PageDown = 281,
-		RightShift = 303, LeftShift = 304, RightControl = 305, LeftControl = 306, Mouse0 = 323, Mouse1 = 324, Mouse2 = 325
-	}
 
 	public partial struct Touch
 	{
@@ -186,59 +149,33 @@ namespace UnityEngine
 		public TouchPhase phase { get; set; }
 	}
 
-	// the host (Player/tests) sets touches, mouse and keys before each Step; Down/Up compare with the previous frame
+	// the host (Player/tests) sets touches and mouse before each Step
 	public static partial class Input
 	{
 		static Touch[] s_Touches = new Touch[0];
-		static readonly bool[] s_Mouse = new bool[3], s_PrevMouse = new bool[3];
-		static readonly HashSet<KeyCode> s_Keys = new HashSet<KeyCode>(), s_PrevKeys = new HashSet<KeyCode>();
+		static readonly bool[] s_Mouse = new bool[3];
 		static readonly Gyroscope s_Gyro = new Gyroscope();
 		public static Vector3 mousePosition { get; set; }
-		public static Vector2 mouseScrollDelta { get; set; }
 		public static string inputString { get; set; } = "";
-		public static string compositionString => "";
-		public static bool multiTouchEnabled { get; set; } = true;
-		public static bool touchSupported { get; set; } = true;
-		public static bool mousePresent => true;
-		public static bool simulateMouseWithTouches { get; set; }
 		public static Gyroscope gyro => s_Gyro;
-		public static Vector3 acceleration => Vector3.zero;
 		public static Touch[] touches { get { return (Touch[])s_Touches.Clone(); } set { s_Touches = value ?? new Touch[0]; } }
 		public static int touchCount => s_Touches.Length;
-		public static Touch GetTouch(int index) => s_Touches[index];
 		public static bool GetMouseButton(int button) => s_Mouse[button];
-		public static bool GetMouseButtonDown(int button) => s_Mouse[button] && !s_PrevMouse[button];
-		public static bool GetMouseButtonUp(int button) => !s_Mouse[button] && s_PrevMouse[button];
 		public static void SetMouseButton(int button, bool down) => s_Mouse[button] = down;
-		public static bool GetKey(KeyCode key) => s_Keys.Contains(key);
-		public static bool GetKeyDown(KeyCode key) => s_Keys.Contains(key) && !s_PrevKeys.Contains(key);
-		public static bool GetKeyUp(KeyCode key) => !s_Keys.Contains(key) && s_PrevKeys.Contains(key);
-		public static void SetKey(KeyCode key, bool down) { if (down) s_Keys.Add(key); else s_Keys.Remove(key); }
-		public static bool anyKey => s_Keys.Count > 0 || s_Mouse.Any(b => b);
-		public static bool anyKeyDown => s_Keys.Except(s_PrevKeys).Any() || Enumerable.Range(0, 3).Any(GetMouseButtonDown);
-		public static float GetAxis(string axisName) => axisName == "Mouse ScrollWheel" ? mouseScrollDelta.y : 0f;
-		internal static void EndFrame()
-		{
-			Array.Copy(s_Mouse, s_PrevMouse, 3);
-			s_PrevKeys.Clear(); s_PrevKeys.UnionWith(s_Keys);
-		}
 		internal static void ResetStatics()
 		{
-			s_Touches = new Touch[0]; Array.Clear(s_Mouse); Array.Clear(s_PrevMouse); s_Keys.Clear(); s_PrevKeys.Clear();
-			mousePosition = Vector3.zero; mouseScrollDelta = Vector2.zero; inputString = "";
+			s_Touches = new Touch[0]; Array.Clear(s_Mouse);
+			mousePosition = Vector3.zero; inputString = "";
 		}
 	}
 
-	// JNI bridge: there is no Java VM here, so calls do nothing and statics are plain objects
+	// JNI bridge: there is no Java VM here; statics are plain objects and Call goes to the device stand-in (Extra/AndroidDevice.cs)
 	public partial class AndroidJavaObject : IDisposable
 	{
 		public AndroidJavaObject(string className, params object[] args) { }
 		internal AndroidJavaObject() { }
-		public void Call(string methodName, params object[] args) { }
-		public ReturnType Call<ReturnType>(string methodName, params object[] args) => default;
+		public void Call(string methodName, params object[] args) { Device(methodName, args); }
 		public FieldType GetStatic<FieldType>(string fieldName) => typeof(FieldType) == typeof(AndroidJavaObject) ? (FieldType)(object)new AndroidJavaObject() : default;
-		public void CallStatic(string methodName, params object[] args) { }
-		public ReturnType CallStatic<ReturnType>(string methodName, params object[] args) => default;
 		public void Dispose() { }
 	}
 	public partial class AndroidJavaClass : AndroidJavaObject

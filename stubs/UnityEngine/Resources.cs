@@ -6,11 +6,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public partial class ResourceRequest : AsyncOperation
-	{
-		public Object asset { get; internal set; }
-	}
-
 	public static partial class Resources
 	{
 		static readonly string[] TextExt = { ".txt", ".bytes", ".json", ".xml", ".csv", ".html", ".htm", ".yaml", ".fnt" };
@@ -56,31 +51,13 @@ namespace UnityEngine
 			}
 			return null;
 		}
-		public static T[] LoadAll<T>(string path) where T : Object => LoadAll(path, typeof(T)).Cast<T>().ToArray();
-		public static Object[] LoadAll(string path) => LoadAll(path, typeof(Object));
-		public static Object[] LoadAll(string path, Type type)
-		{
-			string dir = Path.Combine(RootPath, path ?? "");
-			if (!Directory.Exists(dir)) return new Object[0];
-			return Directory.GetFiles(dir, "*", SearchOption.AllDirectories).OrderBy(f => f, StringComparer.Ordinal)
-				.Select(f => FromFile(f, type)).Where(o => o != null).ToArray();
-		}
-		public static ResourceRequest LoadAsync<T>(string path) where T : Object => LoadAsync(path, typeof(T));
-		public static ResourceRequest LoadAsync(string path, Type type)
-		{
-			var r = new ResourceRequest { asset = Load(path, type) };
-			EngineLoop.Post(r.Complete);
-			return r;
-		}
-		public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Complete(); return op; }
-		public static void UnloadAsset(Object assetToUnload) { }
 
 		static IEnumerable<string> Prefer(string[] files, Type type)
 		{
 			string[] ext = typeof(GameObject) == type || typeof(Component).IsAssignableFrom(type) ? new[] { ".prefab" }
 				: typeof(TextAsset) == type ? TextExt
 				: typeof(AudioClip) == type ? AudioExt
-				: typeof(Texture).IsAssignableFrom(type) || typeof(Sprite) == type ? ImageExt : null;
+				: typeof(Texture).IsAssignableFrom(type) ? ImageExt : null;
 			if (ext == null) return files;
 			if (type == typeof(TextAsset) || ext[0] == ".prefab") return files.Where(f => ext.Contains(Path.GetExtension(f).ToLowerInvariant()));
 			return files.OrderBy(f => ext.Contains(Path.GetExtension(f).ToLowerInvariant()) ? 0 : 1);
@@ -111,14 +88,14 @@ namespace UnityEngine
 				return ext == ".prefab" ? ViewLoader.Load(file, name) : null;
 			if (type == typeof(TextAsset)) return new TextAsset(File.ReadAllBytes(file), name);
 			if (type == typeof(AudioClip)) return AudioClip.FromFile(File.ReadAllBytes(file), name);
-			if (type == typeof(Texture) || type == typeof(Texture2D) || type == typeof(Sprite))
+			if (type == typeof(Texture) || type == typeof(Texture2D))
 			{
 				var tex = new Texture2D(0, 0) { name = name };
 				if (ImageExt.Contains(ext)) tex.LoadImage(File.ReadAllBytes(file));
-				return type == typeof(Sprite) ? Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f)) : tex;
+				return tex;
 			}
 			if (type == typeof(Material)) return new Material(Shader.Find("Standard")) { name = name };
-			if (typeof(ScriptableObject).IsAssignableFrom(type) || type.GetConstructor(Type.EmptyTypes) != null || type.GetConstructor(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+			if (type.GetConstructor(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
 			{
 				var o = (Object)Activator.CreateInstance(type, true);
 				o.name = name;
@@ -128,39 +105,20 @@ namespace UnityEngine
 		}
 	}
 
-	public partial class ScriptableObject : Object
-	{
-		public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
-		public static ScriptableObject CreateInstance(Type type) => (ScriptableObject)Activator.CreateInstance(type, true);
-	}
 }
 
 namespace UnityEngine.SceneManagement
 {
 	public enum LoadSceneMode { Single, Additive }
 
-	public partial struct Scene
-	{
-		public string name { get; internal set; }
-		public int buildIndex { get; internal set; }
-		public bool isLoaded => true;
-	}
-
 	// scenes are placeholders: Resources/Scenes/<name or build index>.prefab, instantiated when it exists
 	public static partial class SceneManager
 	{
-		static Scene s_Active = new Scene { name = "", buildIndex = 0 };
-		public static event Action<Scene, LoadSceneMode> sceneLoaded;
-		public static Scene GetActiveScene() => s_Active;
-		public static void LoadScene(int sceneBuildIndex) => LoadScene(sceneBuildIndex, LoadSceneMode.Single);
-		public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) => LoadSceneAsync(sceneBuildIndex.ToString(), sceneBuildIndex, mode);
-		public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
-		public static void LoadScene(string sceneName, LoadSceneMode mode) => LoadSceneAsync(sceneName, -1, mode);
-		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) => LoadSceneAsync(sceneName, -1, mode);
-		public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single) => LoadSceneAsync(sceneBuildIndex.ToString(), sceneBuildIndex, mode);
+		public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) => LoadSceneAsync(sceneBuildIndex.ToString(), mode);
+		public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) => LoadSceneAsync(sceneName, mode);
 
 		// like Unity, the load happens at the next frame
-		static AsyncOperation LoadSceneAsync(string name, int index, LoadSceneMode mode)
+		public static AsyncOperation LoadSceneAsync(string name, LoadSceneMode mode = LoadSceneMode.Single)
 		{
 			var op = new AsyncOperation();
 			EngineLoop.Post(() =>
@@ -169,14 +127,10 @@ namespace UnityEngine.SceneManagement
 				{
 					foreach (GameObject go in GameObject.s_Live.ToArray())
 						if (!go.m_Destroyed && go.transform.parent == null && !go.m_DontDestroy) Object.DestroyImmediate(go);
-					Time.s_LevelLoadTime = Time.time;
 				}
 				GameObject placeholder = Resources.Load<GameObject>("Scenes/" + name);
 				if (placeholder != null) Object.Instantiate(placeholder).name = placeholder.name;
-				var scene = new Scene { name = name, buildIndex = index };
-				if (mode == LoadSceneMode.Single) s_Active = scene;
 				op.Complete();
-				sceneLoaded?.Invoke(scene, mode);
 			});
 			return op;
 		}

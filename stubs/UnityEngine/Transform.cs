@@ -5,7 +5,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum Space { World, Self }
 
 	public partial class Transform : Component, IEnumerable
 	{
@@ -14,13 +13,12 @@ namespace UnityEngine
 		internal Vector3 m_LocalPosition;
 		internal Quaternion m_LocalRotation = Quaternion.identity;
 		internal Vector3 m_LocalScale = Vector3.one;
-		public bool hasChanged { get; set; } = true;
 
 		internal Transform() { }
 
-		public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; hasChanged = true; } }
-		public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = value.normalized; hasChanged = true; } }
-		public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; hasChanged = true; } }
+		public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
+		public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = value.normalized; } }
+		public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }
 		public Vector3 localEulerAngles { get { return m_LocalRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 
 		public Matrix4x4 localToWorldMatrix
@@ -52,28 +50,10 @@ namespace UnityEngine
 		public Vector3 TransformPoint(Vector3 p) => localToWorldMatrix.MultiplyPoint3x4(p);
 		public Vector3 TransformPoint(float x, float y, float z) => TransformPoint(new Vector3(x, y, z));
 		public Vector3 InverseTransformPoint(Vector3 p) => worldToLocalMatrix.MultiplyPoint3x4(p);
-		public Vector3 InverseTransformPoint(float x, float y, float z) => InverseTransformPoint(new Vector3(x, y, z));
-		public Vector3 TransformDirection(Vector3 d) => rotation * d;
-		public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
-		public Vector3 TransformVector(Vector3 v) => localToWorldMatrix.MultiplyVector(v);
 		public Vector3 InverseTransformVector(Vector3 v) => worldToLocalMatrix.MultiplyVector(v);
 
-		public void Translate(Vector3 t) => Translate(t, Space.Self);
-		public void Translate(Vector3 t, Space space) { if (space == Space.World) position += t; else position += TransformDirection(t); }
-		public void Rotate(Vector3 eulers) => Rotate(eulers, Space.Self);
-		public void Rotate(Vector3 eulers, Space space)
-		{
-			Quaternion q = Quaternion.Euler(eulers);
-			if (space == Space.Self) localRotation = m_LocalRotation * q;
-			else rotation = q * rotation;
-		}
-		public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
-		public void Rotate(Vector3 axis, float angle) => Rotate(axis, angle, Space.Self);
-		public void Rotate(Vector3 axis, float angle, Space space)
-		{
-			if (space == Space.Self) localRotation = m_LocalRotation * Quaternion.AngleAxis(angle, axis);
-			else rotation = Quaternion.AngleAxis(angle, axis) * rotation;
-		}
+		public void Rotate(Vector3 eulers) => localRotation = m_LocalRotation * Quaternion.Euler(eulers);
+		public void Rotate(Vector3 axis, float angle) => localRotation = m_LocalRotation * Quaternion.AngleAxis(angle, axis);
 		public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
 		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
 		{
@@ -99,24 +79,14 @@ namespace UnityEngine
 				Vector3 ps = p != null ? p.lossyScale : Vector3.one;
 				m_LocalScale = new Vector3(ps.x != 0 ? ws.x / ps.x : ws.x, ps.y != 0 ? ws.y / ps.y : ws.y, ps.z != 0 ? ws.z / ps.z : ws.z);
 			}
-			hasChanged = true;
 			if (wasActive != gameObject.activeInHierarchy) EngineLoop.RefreshTree(gameObject);
 		}
-		public void SetPositionAndRotation(Vector3 p, Quaternion r) { rotation = r; position = p; }
 
 		public Transform root { get { Transform t = this; while (t.m_Parent != null) t = t.m_Parent; return t; } }
 		public int childCount => m_Children.Count;
 		public Transform GetChild(int index) => m_Children[index];
 		public void DetachChildren() { foreach (Transform c in m_Children.ToArray()) c.SetParent(null, true); }
 		public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.m_Parent) if (t == p) return true; return false; }
-		public int GetSiblingIndex() => m_Parent != null ? m_Parent.m_Children.IndexOf(this) : 0;
-		public void SetSiblingIndex(int i)
-		{
-			if (m_Parent == null) return;
-			List<Transform> l = m_Parent.m_Children; l.Remove(this); l.Insert(Math.Max(0, Math.Min(i, l.Count)), this);
-		}
-		public void SetAsFirstSibling() => SetSiblingIndex(0);
-		public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
 
 		// path of child names separated by '/', relative to this transform
 		public Transform Find(string n)
@@ -132,7 +102,6 @@ namespace UnityEngine
 			}
 			return t;
 		}
-		public Transform FindChild(string n) => Find(n);
 		public IEnumerator GetEnumerator() => m_Children.ToArray().GetEnumerator();
 	}
 }

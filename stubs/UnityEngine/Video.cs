@@ -26,16 +26,12 @@ namespace UnityEngine.Video
 		public VideoAudioOutputMode audioOutputMode { get; set; }
 		public string url { get; set; }
 		public bool isLooping { get; set; }
-		public bool playOnAwake { get; set; }
 		public bool isPlaying => m_Playing;
-		public bool isPrepared => m_Prepared;
 		public float frameRate => 0f;
 		public ulong frameCount => 0;
 		public long frame { get { return 0; } set { m_Seeking = true; Track(); } }
-		public double time { get { return 0; } set { m_Seeking = true; Track(); } }
 		public void SetTargetAudioSource(ushort trackIndex, AudioSource source) => m_Targets[trackIndex] = source;
 		public AudioSource GetTargetAudioSource(ushort trackIndex) => m_Targets.TryGetValue(trackIndex, out AudioSource s) ? s : null;
-		public void Prepare() => Track();
 		public void Play() { m_Playing = true; Track(); }
 		public void Pause() { m_Playing = false; }
 		public void Stop() { m_Playing = false; m_Prepared = false; s_Playing.Remove(this); }

@@ -68,7 +68,11 @@ public class UICamera : MonoBehaviour
         }
     }
 
-    void Awake() { if (!list.Contains(this)) list.Add(this); }
+    void Awake()
+    {
+        if (!list.Contains(this)) list.Add(this);
+        if (currentCamera == null) currentCamera = cachedCamera;
+    }
     void OnDestroy() { list.Remove(this); }
 
     void Update()
