@@ -67,6 +67,8 @@ namespace Player
             JoystickObjects();
             Inactive("GameManager").AddComponent<GameManager>();
             Inactive("LocalMusicManager").AddComponent<LocalMusicManager>();
+            Inactive("AndroidSplash").AddComponent<AndroidSplash>();
+            DebugObjects();
 
             // The game's scenes load in Single mode and the tree keeps only some boot objects itself (TouchManagerImp,
             // JoystickManagerImp, PopUpMsgManager, LocalMusicManager); the boot scene (UI Root and the windows under it,
@@ -96,6 +98,15 @@ namespace Player
             stick.transform.SetParent(manager.transform, false);
             imp._joystick = stick.AddComponent<JoyStick2>();
             imp._joystick.m_func = new EventDelegate(imp, "OnJoyStickEvent");
+        }
+
+        // DebugInfo and the FPS label under its RootObj, which shows only with LogicConst.showDebugInfo (off in this release)
+        static void DebugObjects()
+        {
+            DebugInfo info = Inactive("DebugInfo").AddComponent<DebugInfo>();
+            info.RootObj = new GameObject("Root");
+            info.RootObj.transform.SetParent(info.transform, false);
+            info.FpsLabel = info.RootObj.AddComponent<UILabel>();
         }
 
         static GameObject Inactive(string name)

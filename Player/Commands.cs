@@ -19,6 +19,7 @@ submit <path>              press Enter in the input at <path>
 slide <path> <0..1>        touch the slider at <path> at that point of its bar
 tapat <x> <y>              touch and release a screen point (pixels, from the bottom-left of a 1280x720 screen)
 drag <x1> <y1> <x2> <y2>   drag a finger from one screen point to another
+choose [<file>]            pick the file in the open file picker (without one: cancel the picker)
 wait <seconds>             let the game run
 show                       the open windows (labels, inputs, toggles, sliders, buttons) and the level's objects
 help                       this list
@@ -42,6 +43,7 @@ Paths with spaces go in double quotes; lines starting with # are skipped.";
                     case "help": output.WriteLine(Help); return true;
                     case "show": Show(output); return true;
                     case "wait": Need(args, 2); Boot.Run(Number(args[1])); return true;
+                    case "choose": Choose(args.Count > 1 ? args[1] : null, output); break;
                     case "tap": Need(args, 2); Tap(args[1], output); break;
                     case "type": Need(args, 2); Type(args[1], string.Join(" ", args.Skip(2)), output); break;
                     case "submit": Need(args, 2); Submit(args[1], output); break;
@@ -154,6 +156,13 @@ Paths with spaces go in double quotes; lines starting with # are skipped.";
             Input.touches = new[] { new Touch { fingerId = 0, position = pos, phase = phase } };
         }
 
+        // the device's file picker (opened by the game) answers with a file, or is cancelled
+        static void Choose(string file, TextWriter output)
+        {
+            if (file != null && !File.Exists(file)) output.WriteLine("no file " + file);
+            else if (!AndroidDevice.Choose(file == null ? null : Path.GetFullPath(file))) output.WriteLine("no file picker is open");
+        }
+
         // ---- typing
 
         // touches the input so it is selected, as a finger would, and tells when it is not
@@ -219,6 +228,7 @@ Paths with spaces go in double quotes; lines starting with # are skipped.";
                 output.WriteLine("[window] " + w.name);
                 ShowWidgets(w, w, output);
             }
+            if (AndroidDevice.ChooserType != null) output.WriteLine("[file picker] choose a file: " + AndroidDevice.ChooserType);
             var level = new List<Transform>();
             foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
                 if (t.parent == null && t.gameObject.hideFlags == HideFlags.None && !Boot.SceneObjects.Contains(t.gameObject) && Visible(t)) level.Add(t);

@@ -7,6 +7,7 @@
 //   slide <path> <0..1>        touch the slider at <path> at that point of its bar
 //   tapat <x> <y>              touch a screen point (pixels from the bottom-left of the 1280x720 screen)
 //   drag <x1> <y1> <x2> <y2>   drag a finger between two screen points
+//   choose [<file>]            pick the file in the open file picker (without one: cancel it)
 //   wait <seconds>             let the game run
 //   show                       the open windows with their widgets, and the level's objects
 //   help, quit

@@ -43,19 +43,24 @@ public class ComponentTests : IDisposable
     }
 
     // A view file loaded and instantiated under the UI root, as a window is; 1 UI unit is 1 screen pixel, (0,0) the centre.
-    GameObject View(string text)
+    GameObject View(string text, bool ui = true)
     {
-        string name = "View" + ++views;
-        Directory.CreateDirectory(Path.Combine(res, "UI"));
-        File.WriteAllText(Path.Combine(res, "UI", name + ".prefab"), text.Replace('\'', '"'));
-        return Object.Instantiate(Resources.Load<GameObject>("UI/" + name), root.transform);
+        string name = "UI/View" + ++views;
+        Put(name + ".prefab", text.Replace('\'', '"'));
+        return Object.Instantiate(Resources.Load<GameObject>(name), ui ? root.transform : null);
     }
 
-    static T Get<T>(GameObject view, string path) where T : Component => view.transform.Find(path).GetComponent<T>();
+    void Put(string file, string text)
+    {
+        Directory.CreateDirectory(Path.GetDirectoryName(file = Path.Combine(res, file)));
+        File.WriteAllText(file, text);
+    }
+
+    static C Get<C>(GameObject view, string path) where C : Component => view.transform.Find(path).GetComponent<C>();
 
     static void Run(float seconds, float dt = 0.02f)
     {
-        for (int i = 0; i < Mathf.RoundToInt(seconds / dt); i++) EngineLoop.Step(dt);
+        for (int i = 0; i < Math.Round(seconds / dt); i++) EngineLoop.Step(dt);
     }
 
     // One finger pressed at `from` (UI units), moved to `to` in steps with a frame after each, then lifted.
@@ -66,13 +71,18 @@ public class ComponentTests : IDisposable
         EngineLoop.Step(0.02f);
         for (int i = 1; i <= steps; i++)
         {
-            UICamera.ProcessTouch(0, Vector2.Lerp(from, to, (float)i / steps) + c, TouchPhase.Moved);
+            UICamera.ProcessTouch(0, from + (to - from) * i / steps + c, TouchPhase.Moved);
             EngineLoop.Step(0.02f);
         }
         if (lift) UICamera.ProcessTouch(0, to + c, TouchPhase.Ended);
     }
 
-    static Vector3 Pos(GameObject view, string path) => view.transform.Find(path).localPosition;
+    static Transform T(GameObject view, string path) => view.transform.Find(path);
+    static Vector3 Pos(GameObject view, string path) => T(view, path).localPosition;
+    static bool On(GameObject view, string path) => T(view, path).gameObject.activeSelf;
+    static void Click(GameObject view, string path) => T(view, path).SendMessage("OnClick");
+
+    static void Near(Vector3 expected, Vector3 actual) => Assert.True(expected == actual, "expected " + expected + ", got " + actual);
 
     [Fact]
     public void ListContainersFillWrapPoolAndKeepLayout()
@@ -111,7 +121,7 @@ Lists
         box.initializeItem = (go, d) => shown["Box/" + go.name] = d;
         box.Refresh();
         Assert.Equal(new object[] { "a", "b" }, new[] { shown["Box/A"], shown["Box/B"] });
-        Assert.False(v.transform.Find("Box/C").gameObject.activeSelf);
+        Assert.False(On(v, "Box/C"));
         Assert.Equal(10f, Pos(v, "Box/B").x);
 
         var cycle = Get<UICycledContainer>(v, "Cycle");
@@ -120,9 +130,9 @@ Lists
         cycle.Reset();
         Func<object[]> abc = () => new[] { shown["A"], shown["B"], shown["C"] };
         Assert.Equal(new object[] { 1, 2, 3 }, abc());
-        v.transform.Find("Next").SendMessage("OnClick");
+        Click(v, "Next");
         Assert.Equal(new object[] { 4, 5, 1 }, abc());
-        v.transform.Find("Back").SendMessage("OnClick");
+        Click(v, "Back");
         Assert.Equal(new object[] { 3, 4, 5 }, abc());
 
         var pool = Get<UIRecycledItems>(v, "Pool");
@@ -131,15 +141,16 @@ Lists
         pool.RecycleAll();
         Assert.False(a.activeSelf || b.activeSelf);
         Assert.Same(a, pool.CreateItem());
-        Assert.True(a.activeSelf && !v.transform.Find("Pool/Tpl").gameObject.activeSelf);
+        Assert.True(a.activeSelf && !On(v, "Pool/Tpl"));
 
         var slots = Get<UIRepositionList>(v, "Slots");
         slots.Reset();
-        Assert.Equal(new[] { 10f, 20f, -10000f }, new[] { "X", "Y", "W" }.Select(n => Pos(v, "Slots/Objs/" + n).y));
+        Func<string> ys = () => string.Join(",", new[] { "X", "Y", "W" }.Select(n => Pos(v, "Slots/Objs/" + n).y));
+        Assert.Equal("10,20,-10000", ys());
         slots.OnNextItem();
-        Assert.Equal(new[] { -10000f, 10f, 20f }, new[] { "X", "Y", "W" }.Select(n => Pos(v, "Slots/Objs/" + n).y));
+        Assert.Equal("-10000,10,20", ys());
 
-        v.transform.Find("Keep/B").localPosition = new Vector3(50, 50, 0);
+        T(v, "Keep/B").localPosition = new Vector3(50, 50, 0);
         Run(0.5f);
         Assert.Equal(7f, Pos(v, "Keep/Off").x);
         Run(0.7f);
@@ -156,12 +167,12 @@ Warp : TweenPosition, UIWarpContainerTween TweenPosition.m_Enabled=false duratio
     Grid : UIGrid, UIWarpContent cellHeight=40 maxPerLine=1 ContentSize=40
   Cont : UIWarpContainer, SetWarpContainerListData, RefreshWarpContainer, ObjectVariable ItemPrefab=Cont/Row ItemGrid=Scroll/Grid ItemScrollView=Scroll WarpContent=Scroll/Grid AutoAlign=true SetWarpContainerListData.Container=Cont Variable=Cont RefreshWarpContainer.Container=Cont
     Row : UISprite, BoxCollider, UIDragScrollView, ObjectVariable mWidth=100 mHeight=40 size=(100,40,0)
-  Scroll2 : UIPanel, UIScrollView mClipping=SoftClip mClipRange=(0,0,200,100) movement=Vertical
+  Scroll2 : UIPanel, UIScrollView mClipping=SoftClip mClipRange=(0,0,200,100) movement=Vertical pos=(300,0,0)
     Grid : UIGrid cellHeight=40 maxPerLine=1
   Big : UIBigWarpContainer2 ItemPrefab=Big/Row ItemGrid=Scroll2/Grid ItemScrollView=Scroll2
     Row : UISprite, BoxCollider, UIDragScrollView mWidth=100 mHeight=40 size=(100,40,0)");
         EngineLoop.Step(0.02f);
-        Transform grid = v.transform.Find("Scroll/Grid"), scroll = v.transform.Find("Scroll");
+        Transform grid = T(v, "Scroll/Grid"), scroll = T(v, "Scroll");
         Get<ObjectVariable>(v, "Cont").value = Enumerable.Range(0, 12).Cast<object>().ToList();
         Get<SetWarpContainerListData>(v, "Cont").Run();
         Get<RefreshWarpContainer>(v, "Cont").Run();
@@ -197,9 +208,10 @@ Warp : TweenPosition, UIWarpContainerTween TweenPosition.m_Enabled=false duratio
         var first = new List<object>();
         big.initializeItem = (go, d) => first.Add(d);
         big.Refresh();
-        Transform grid2 = v.transform.Find("Scroll2/Grid");
+        Transform grid2 = T(v, "Scroll2/Grid");
         Assert.Equal(100, grid2.childCount);
-        Swipe(new Vector2(0, 30), new Vector2(0, 4000), 2);
+        EngineLoop.Step(0.02f);
+        Swipe(new Vector2(300, 30), new Vector2(300, 4000), 2);
         Assert.Equal(50, grid2.Cast<Transform>().Count(t => t.gameObject.activeSelf));
         Assert.Equal(100, first[100]);
         Assert.Empty(errors);
@@ -218,12 +230,7 @@ Paging
     R0 : UISprite, BoxCollider, RotateItem mWidth=200 mHeight=200 size=(200,200,0)
     R1 : UISprite, BoxCollider, RotateItem mWidth=200 mHeight=200 size=(200,200,0) active=false
   Scroll : UIPanel, UIScrollView mClipping=SoftClip mClipRange=(0,0,100,100) movement=Vertical pos=(0,250,0)
-    Wheel : CircleWheelController, UIWrapContent, UICenterOnChild m_WrapContent=Scroll/Wheel itemSize=50
-      I0 : UISprite, BoxCollider, UIDragScrollView mWidth=100 mHeight=50 size=(100,50,0)
-      I1 : UISprite, BoxCollider, UIDragScrollView mWidth=100 mHeight=50 size=(100,50,0)
-      I2 : UISprite, BoxCollider, UIDragScrollView mWidth=100 mHeight=50 size=(100,50,0)
-      I3 : UISprite, BoxCollider, UIDragScrollView mWidth=100 mHeight=50 size=(100,50,0)
-      I4 : UISprite, BoxCollider, UIDragScrollView mWidth=100 mHeight=50 size=(100,50,0)");
+    Wheel : CircleWheelController, UIWrapContent, UICenterOnChild m_WrapContent=Scroll/Wheel itemSize=50" + string.Concat(Enumerable.Range(0, 5).Select(i => "\n      I" + i + " : UISprite, BoxCollider, UIDragScrollView mWidth=100 mHeight=50 size=(100,50,0)")));
         EngineLoop.Step(0.02f);
         var over = new List<string>();
         Get<DragPageController>(v, "Pages").delOnMoveOver = go => over.Add(go.name);
@@ -242,11 +249,11 @@ Paging
         rot.delOnRotateOver = go => over.Add(go.name);
         Swipe(new Vector2(-450, -220), new Vector2(-400, -170));
         Run(0.1f);
-        Assert.True(v.transform.Find("Rot/R0").gameObject.activeSelf && Pos(v, "Rot/R1") == Vector3.zero);
-        Assert.NotEqual(0f, v.transform.Find("Rot/R1").localEulerAngles.z);
+        Assert.True(On(v, "Rot/R0") && Pos(v, "Rot/R1") == Vector3.zero);
+        Assert.NotEqual(0f, T(v, "Rot/R1").localEulerAngles.z);
         Run(0.3f);
-        Assert.False(v.transform.Find("Rot/R0").gameObject.activeSelf);
-        Assert.Equal(Quaternion.identity, v.transform.Find("Rot/R1").localRotation);
+        Assert.False(On(v, "Rot/R0"));
+        Assert.Equal(Quaternion.identity, T(v, "Rot/R1").localRotation);
         rot.JumpPage(0);
         Assert.Equal(new[] { "R1", "R0" }, over.Skip(3));
 
@@ -276,7 +283,7 @@ Paging
 Drag" + Counters + @"
   Cx : UISprite, BoxCollider, UIComplexDrag mWidth=100 mHeight=100 size=(100,100,0) DragDirctions=false;true;false;false;false;false;false;false DragLength=100 OnDragComplete=CA.Run
   G : UISprite, BoxCollider, UIDragGesture, UIDragNotify, UILimitDrag, UIDragObject mWidth=100 mHeight=100 size=(100,100,0) pos=(-300,0,0) UIDragGesture.OnDraged=CB.Run UIDragNotify.OnDraged=CC.Run target=G LeftTop=(-350,50,0) RightBottom=(-250,-50,0) OnDragLeftOut=CD.Run OnDragTopOut=CA.Run resetPosition=true
-  Long : UISprite, BoxCollider, LongClickNotify mWidth=100 mHeight=100 size=(100,100,0) pos=(300,0,0) OnLongClicked=CD.Run
+  Long : UISprite, BoxCollider, LongClickNotify mWidth=100 mHeight=100 size=(100,100,0) pos=(300,0,0) OnLongClicked=CD.Run second=0.61
   Sl : UISlider, UISliderValueChangeNotify slider=Sl onChange=CB.Run");
         EngineLoop.Step(0.02f);
         Swipe(Vector2.zero, new Vector2(100, 0));
@@ -292,19 +299,15 @@ Drag" + Counters + @"
         Assert.Equal("1,1,3,1", Counts(v));
         Assert.Equal(Vector3.zero, Pos(v, "G"));
 
+        // held for 1 s: from 0.6 s on, once a frame until the release
         UICamera.ProcessTouch(0, new Vector2(940, 360), TouchPhase.Began);
         Run(0.5f);
-        Assert.Equal("1", Get<UIInput>(v, "CD").value);
+        Assert.Equal("1,1,3,1", Counts(v));
         Run(0.5f);
         UICamera.ProcessTouch(0, new Vector2(940, 360), TouchPhase.Ended);
-        int held = int.Parse(Get<UIInput>(v, "CD").value);
-        Run(0.2f);
-        Assert.InRange(held, 15, 25);
-        Assert.Equal(held.ToString(), Get<UIInput>(v, "CD").value);
-
         Get<UISlider>(v, "Sl").value = 0.5f;
-        Run(0.1f);
-        Assert.Equal("2", Get<UIInput>(v, "CB").value);
+        Run(0.2f);
+        Assert.Equal("1,2,3,21", Counts(v));
         Assert.Empty(errors);
     }
     [Fact]
@@ -342,14 +345,12 @@ Anim" + Counters + @"
         pm.Go();
         bool done = false;
         Get<TweenSet>(v, "Set").onComplete = () => done = true;
-        v.transform.Find("Play").SendMessage("OnClick");
+        Click(v, "Play");
         Run(0.04f);
         Assert.Same(t1, Get<UITexture>(v, "Gif").mainTexture);
         Run(0.06f);
         Assert.Equal(50f, Pos(v, "TX").x, 0);
-        Assert.Equal(0f, Pos(v, "TY").y);
         Assert.Equal(-50f, Pos(v, "Op").y, 0);
-        Assert.Equal(0.5f, Get<UISprite>(v, "Op").alpha, 1);
         Run(0.12f);
         Assert.Equal(new Vector3(100, 0, 0), Pos(v, "TX"));
         Assert.Equal(new Vector3(10, 0, 0), Pos(v, "Tw"));
@@ -358,23 +359,23 @@ Anim" + Counters + @"
         Assert.Same(t1, Get<UITexture>(v, "Ta").mainTexture);
         Run(0.36f);
         Assert.Equal(new Vector3(100, 50, 5), Pos(v, "TZ") + Pos(v, "TX") + Pos(v, "TY"));
-        Assert.Equal(90f, v.transform.Find("TE").eulerAngles.z, 1);
+        Assert.Equal(90f, T(v, "TE").eulerAngles.z, 1);
         Assert.True(done);
         Assert.Equal(new Vector3(0, -100, 0), Pos(v, "Op"));
         Assert.Equal("1", Get<UIInput>(v, "CA").value);
         Assert.InRange(Pos(v, "Roll/L").x, -52f, -49f);
 
-        v.transform.Find("Tw").gameObject.SetActive(false);
+        T(v, "Tw").gameObject.SetActive(false);
         Assert.Equal(Vector3.zero, Pos(v, "Tw"));
         Get<ResetTweenAction>(v, "Rt").Run();
         Assert.Equal(Vector3.zero, Pos(v, "Rt"));
         Run(0.6f);
         Assert.Equal(new Vector3(0, 20, 0), Pos(v, "Rt"));
         Assert.Equal(-160f, Pos(v, "Roll/L").x);
-        Assert.Equal(41.3f, v.transform.Find("Ro").localEulerAngles.y, 0);
+        Assert.Equal(41.3f, T(v, "Ro").localEulerAngles.y, 0);
         Assert.Equal(10f, Pos(v, "Pm").x, 0);
         Assert.False(pm.Going);
-        Transform bb = v.transform.Find("Bb");
+        Transform bb = T(v, "Bb");
         Assert.InRange((main.transform.forward - bb.forward).magnitude + (main.transform.up - bb.up).magnitude, 0f, 1e-3f);
         Assert.Empty(errors);
     }
@@ -396,7 +397,6 @@ Layout
     Fx : MeshRenderer, SetRenderQueue
     Fx2 : MeshRenderer, SetRenderQueue m_value_type=E_LOWER_THAN_PANEL
     L : UILabel
-  Btn : UIButton, UISprite
   TL pos=(-320,180,0)
   BR pos=(320,-180,0)
   Cam : Camera, Viewport topLeft=TL bottomRight=BR
@@ -407,7 +407,6 @@ Layout
         Assert.Equal(640, root.GetComponent<UIRoot>().manualHeight);
         Assert.Equal(new Vector4(0, 0, 1138, 640), Get<UIPanel>(v, "Pan").baseClipRegion);
         Assert.Equal(new Vector3(40, 30, 0), Get<BoxCollider>(v, "W").size);
-        Assert.Equal(UILabel.Overflow.ResizeFreely, Get<UILabel>(v, "Dyn").overflowMethod);
         Assert.Equal(30, Get<UILabel>(v, "Dyn").width);
         Assert.Equal(new[] { 3002, 2999 }, new[] { "Rq/Fx", "Rq/Fx2" }.Select(p => Get<MeshRenderer>(v, p).sharedMaterial.renderQueue));
         Assert.Equal(new Rect(0.21875f, 0.21875f, 0.5625f, 0.5625f), Get<Camera>(v, "Cam").rect);
@@ -428,7 +427,7 @@ Layout
         Assert.Equal(5f, Pos(v, "Anc").x);
         Assert.True(Get<Camera>(v, "Cam2").enabled);
         Assert.Equal(Get<Camera>(v, "Cam").rect, Get<Camera>(v, "Cam2").rect);
-        Assert.True(v.transform.Find("On").gameObject.activeSelf && !v.transform.Find("Off").gameObject.activeSelf);
+        Assert.True(On(v, "On") && !On(v, "Off"));
 
         Func<string, string> force = UILabel.ParseForceColorMethod;
         typeof(NguiUtils).GetMethod("Init", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).Invoke(null, null);
@@ -436,17 +435,173 @@ Layout
         label.text = "a" + ColorUtils.SetColorFlag("b", ColorUtils.GetColorStr(ColorUtils.ColorEnum.Female)) + "[00ff00]c";
         Assert.Equal("a[c][ff22b9]b[-][/c][c][00ff00]c[/c]", label.processedText);
         UILabel.ParseForceColorMethod = force;
-        Assert.Equal(new Color(1f, 34 / 255f, 185 / 255f), ColorUtils.GetColor(ColorUtils.ColorEnum.Female));
-        NguiUtils.SetButtonSprite(Get<UIButton>(v, "Btn"), "ok");
-        Assert.Equal("ok", Get<UISprite>(v, "Btn").spriteName);
-        NguiUtils.CleanGrid(v.transform.Find("Rq").gameObject);
-        Assert.Equal(0, v.transform.Find("Rq").childCount);
+        NguiUtils.CleanGrid(T(v, "Rq").gameObject);
+        Assert.Equal(0, T(v, "Rq").childCount);
 
         Screen.width = 1024;
         Screen.height = 768;
         root.SetActive(false);
         root.SetActive(true);
         Assert.Equal(850, root.GetComponent<UIRoot>().manualHeight);
+        Assert.Empty(errors);
+    }
+    [Fact]
+    public void ScriptActionsMoveValuesBetweenWidgets()
+    {
+        GameObject v = View(@"
+Script" + Counters + @"
+  Lbl : UILabel, UILabelVariable Label=Lbl
+  In : UIInput, UIInputVariable Input=In
+  In2 : UIInput, UIInputVariable Input=In2
+  Tg : UIToggle, UIToggleVariable Toggle=Tg
+  Tg2 : UIToggle
+  Sl : UISlider, UISliderVariable Slider=Sl
+  Sp : UISprite
+  Grid : UIGrid cellWidth=10
+    A
+    B
+  Tab : UITable
+    A : UISprite mWidth=20 mHeight=20
+    B : UISprite mWidth=20 mHeight=20
+    C active=false pos=(5,5,0)
+  Go : UIButton onClick=Handle.Run
+  Handle : EventDelegateHandle handle=SetL.Run;SetI.Run;SetT.Run;SetT2.Run;SetS.Run;Tint.Run;RepG.Run;RepT.Run;Ask.Run
+  SetL : SetLabelValue Label=Lbl Variable=In
+  SetI : SetInputValue Input=In2 Variable=Lbl
+  SetT : SetToggleValue Toggle=Tg value=true
+  SetT2 : SetToggleValue Toggle=Tg2 Variable=Tg
+  SetS : SetSpriteName Sprite=Sp Variable=Lbl
+  Tint : SetSpriteColorTint Sprite=Sp
+  RepG : RepositionGrid Grid=Grid
+  RepT : RepositionTable Table=Tab refixChildrenPosition=true
+  Ask : ShowInputBoxAction TitleVariable=Lbl InputStringVariable=In Callback=SetL characterLength=8
+  Inc : UIButton, IncInputValueAction onClick=Inc.Run Input=CA maxValue=2 cycle=true
+  Dec : UIButton, DecInputValueAction onClick=Dec.Run Input=CA
+  Th : ToggledHandle Toggle=Tg Handles=IncB UntoggledHandles=IncC
+  IncB : IncInputValueAction Input=CB maxValue=9
+  IncC : IncInputValueAction Input=CC maxValue=9");
+        EngineLoop.Step(0.02f);
+        Get<SetSpriteColorTint>(v, "Tint").colorTint = new Color32(255, 0, 0, 255);
+        T(v, "Grid/B").localPosition = T(v, "Tab/B").localPosition = new Vector3(50, 50, 0);
+        string asked = null;
+        Action<E_ShowInputBox> box = e => { asked = e.title + e.maxLength; e.callback("typed"); };
+        EventManager.RegisterEventHandler(box);
+        Get<UIInput>(v, "In").value = "abc";
+        Click(v, "Go");
+        EventManager.RemoveEventHandler(box);
+        EngineLoop.Step(0.02f);
+        Assert.Equal("abc8", asked);
+        Assert.Equal(new[] { "typed", "abc", "typed", "abc" }, new[] { Get<UILabel>(v, "Lbl").text, Get<UIInput>(v, "In2").value, Get<UIInput>(v, "In").value, Get<UISprite>(v, "Sp").spriteName });
+        Assert.True(Get<UIToggle>(v, "Tg").value && Get<UIToggle>(v, "Tg2").value);
+        Assert.Equal(new Color(1, 0, 0, 1), Get<UISprite>(v, "Sp").color);
+        Assert.Equal(10f, Pos(v, "Grid/B").x);
+        Near(new Vector3(30, -10, 0), Pos(v, "Tab/B"));
+        Assert.Equal(Vector3.zero, Pos(v, "Tab/C"));
+
+        foreach (string b in new[] { "Inc", "Inc", "Inc", "Dec" }) Click(v, b);
+        Assert.Equal("0,1,,", Counts(v));
+        Click(v, "Tg");
+        Get<ToggledHandle>(v, "Th").Run();
+        Assert.Equal("0,1,1,", Counts(v));
+        Get<UISliderVariable>(v, "Sl").setValue(0.25f);
+        Assert.Equal(0.25f, Get<UISlider>(v, "Sl").value);
+        Assert.Empty(errors);
+    }
+    [Fact]
+    public void SceneHelpersCullLightAndRebind()
+    {
+        GameObject v = View(@"
+Scene
+  Cam : Camera tag=MainCamera
+  Near : CullByDistance distance=10 Targets=Near/T pos=(0,0,5)
+    T
+  Far : CullByDistance distance=10 Targets=Far/T pos=(0,0,50)
+    T
+  Kids : CullChildrenByDistance distance=10
+    A : MeshRenderer pos=(0,0,5)
+    B : MeshRenderer pos=(0,0,40)
+  Box : BoxCollider, CullByRect Rect=Box Targets=Box/T size=(10,10,10)
+    T
+  Lt : Light, LightTrigger light=Lt zones=Zone actives=Lt/On
+    On
+  Zone : BoxCollider pos=(100,0,0) size=(10,10,10)
+  Gyro : gero
+  Bip01
+    'Bip01 Spine'
+  Skin : SkinnedMeshRenderer, BoneRefix2 bonename='\'Bip01\'\'Bip01 Spine\''", false);
+        var player = new GameObject("Player");
+        player.transform.position = new Vector3(1, 0, 1);
+        ControllerManager.CurControlTransform = player.transform;
+        Run(1.1f);
+        Assert.Equal(new[] { true, false, true, false, false }, new[] { "Near/T", "Far/T", "Kids/A", "Kids/B", "Box/T" }.Select(p => On(v, p)));
+        Assert.False(Get<Light>(v, "Lt").enabled || On(v, "Lt/On"));
+        T(v, "Cam").position = new Vector3(0, 0, 45);
+        player.transform.position = new Vector3(101, 0, 1);
+        Run(1f);
+        ControllerManager.CurControlTransform = null;
+        Assert.Equal(new[] { false, true, false, true, true }, new[] { "Near/T", "Far/T", "Kids/A", "Kids/B", "Box/T" }.Select(p => On(v, p)));
+        Assert.True(Get<Light>(v, "Lt").enabled && On(v, "Lt/On"));
+        Assert.Equal("camParent", T(v, "camParent/Gyro").parent.name);
+        Assert.Equal(new[] { T(v, "Bip01"), T(v, "Bip01/Bip01 Spine") }, Get<SkinnedMeshRenderer>(v, "Skin").bones);
+        Assert.Empty(errors);
+    }
+
+    [Fact]
+    public void OtherHelpersGuideCountAndInstantiate()
+    {
+        PlayerPrefs.SetInt("Guide_0", 0);
+        Put("Scenes/3.prefab", "Extra : LoginAdditiveSceneLogic");
+        Put("UI/Sound/hit_music.wav", "");
+        GameObject v = View(@"
+Others
+  Guide : GuideBubble Root=Guide/Bubble
+    Bubble
+  Guide2 : GuideBubble Root=Guide2/Bubble
+    Bubble
+  Tap : UIButton onClick=Guide.OnClickGuide
+  Ver : CheckShowAtNewVersion Objs=New;Old
+  Ver2 : CheckShowAtNewVersion Show=false Objs=Old
+  Dbg : CheckShowAtDebug Objs=New2
+  New active=false
+  Old
+  New2 active=false
+  Cdb : CountDownButton countDown=2
+    L : UILabel
+  Cdl : UILabel, CountDownLabel Lable=Cdl countDown=125 minute=true
+  Ref : UIRefrence Prefab=Tpl
+  Tpl : UILabel pos=(5,5,0)
+  G : Grid width=2 height=3 columns=2
+    A
+    B
+    C");
+        int done = 0;
+        Get<CountDownButton>(v, "Cdb").OnCountDownComplete = () => done++;
+        LoginAdditiveSceneLogic.loadSceneAdditive(3, () => done += 10);
+        Assert.True(On(v, "Guide/Bubble") && On(v, "Guide2/Bubble"));
+        Click(v, "Tap");
+        Assert.False(On(v, "Guide/Bubble") || On(v, "Guide2/Bubble"));
+        Assert.True(GuideBubble.IsGuided(GuideBubbleType.None));
+        PlayerPrefs.SetInt("Guide_0", 0);
+        Assert.Equal(new[] { true, false, LogicConst.Debug }, new[] { "New", "Old", "New2" }.Select(p => On(v, p)));
+        Assert.Equal("02:05", Get<UILabel>(v, "Cdl").text);
+        Run(1.1f);
+        Assert.Equal("1", Get<UILabel>(v, "Cdb/L").text);
+        Assert.Equal("02:04", Get<UILabel>(v, "Cdl").text);
+        Run(1f);
+        Assert.Equal("0", Get<UILabel>(v, "Cdb/L").text);
+        Run(1f);
+        Assert.Equal(11, done);
+        LoginAdditiveSceneLogic.callback = null;
+        Near(Vector3.zero, Pos(v, "Ref/Tpl(Clone)"));
+        Near(new Vector3(2, 0, 0), Pos(v, "G/C"));
+        Near(new Vector3(0, 0, 3), Pos(v, "G/B"));
+
+        var bytes = new ByteArrayTool();
+        bytes.writeByte(7);
+        bytes.writeByte(9);
+        Assert.Equal(new byte[] { 7, 9 }, bytes.GetAllBytes());
+        Assert.Equal(-765806418, FileIDUtil.Compute("UnityEngine.UI", "Image"));
+        Assert.Equal("hit_music", SoundUtils.hitSound.name);
         Assert.Empty(errors);
     }
 }

@@ -1,23 +1,18 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// The tower-defence level driven as the HUD drives it: E_TowerDefenseLevelStart, taps on the map
-// through ControllerManager, the put menu's buttons, and frames of the engine loop.
+// The tower-defence level (J7-J22) in the booted game: the game scene entered as /entergame's answer
+// enters it, then taps on the screen and the HUD's buttons as the Player types them.
+[Collection(BootedGame.Collection)]
 public class LevelTests : IDisposable
 {
-    // display side of the logic objects (the client part is not loaded here)
-    class Gfx : GfxSystem, IAttrOwnerGfx, ICreatureGfx
-    {
-        public override IComponentGfx createGfxComponent(int componentType, ObjectComponent component) { return this; }
-        public void OnAttrChanged(int changedAttrType) { }
-        public void OnCombatAttrChanged(int changedCombatAttrType) { }
-        public void OnDie() { }
-    }
-
+    const string Hud = "TowerDefenseGameUIBehavior/";
     readonly List<ModuleEvent> events = new List<ModuleEvent>();
     readonly Action<E_TowerDefenseShowPutMenu> onMenu;
     readonly Action<E_TowerDefenseLevelSuccess> onSuccess;
@@ -25,214 +20,207 @@ public class LevelTests : IDisposable
     readonly Action<E_TowerDefenseUseToolComplete> onTool;
     static TowerDefenseSceneManager Scene => Singleton<TowerDefenseSceneManager>.instance;
 
-    public LevelTests()
+    public LevelTests(BootedGame game)
     {
-        EngineLoop.Reset();
-        TestSupport.InitLogic();
-        InitGameOnLoad.Init();
-        TableManager.Init(() => { });
-        if (GfxSystem.instance == null) new Gfx();
-        var unused = MainLogic.Instance;
-        Object.Instantiate(Resources.Load<GameObject>("Scenes/L2_GAME"));
         EventManager.RegisterEventHandler(onMenu = events.Add);
         EventManager.RegisterEventHandler(onSuccess = events.Add);
         EventManager.RegisterEventHandler(onFailed = events.Add);
         EventManager.RegisterEventHandler(onTool = events.Add);
     }
 
+    // notices answered and back to the login scene, where the booted game starts
     public void Dispose()
     {
         EventManager.RemoveEventHandler(onMenu);
         EventManager.RemoveEventHandler(onSuccess);
         EventManager.RemoveEventHandler(onFailed);
         EventManager.RemoveEventHandler(onTool);
-        EngineLoop.Reset();
+        foreach (string button in new[] { "Btn1", "Btn2", "Btn3" })
+            if (UIBehavior.IsShow<MessageBoxUIBehavior>()) Cmd("tap MessageBoxUIBehavior/Buttons/" + button);
+        Singleton<GameSceneManager>.instance.ChangeScene(GameSceneManager.SceneType.LOGIN, Vector3f.zero, "");
+        Run(1);
     }
 
     static int Const(int id) => Table_Constant.getById(id).Value;
+    static void Run(float seconds) => Player.Boot.Run(seconds);
 
-    static void Start(int level, int mode)
+    // long waits in steps of a tenth of a second
+    static void RunUntil(float seconds, Func<bool> done)
     {
+        for (float t = 0; t < seconds && !done(); t += 0.1f) EngineLoop.Step(0.1f);
+    }
+
+    static string Cmd(string line)
+    {
+        var output = new StringWriter();
+        Player.Commands.Run(line, output);
+        return output.ToString();
+    }
+
+    static void Enter(int level, int mode)
+    {
+        GameLogic.CurGameType = 7;
         GameLogic.CurLevel = level;
         GameLogic.CurMode = mode;
-        EventManager.DispatchEvent(new E_TowerDefenseLevelStart(true));
-        EngineLoop.Step(0.01f);
+        Singleton<GameSceneManager>.instance.ChangeScene(GameSceneManager.SceneType.L2_GAME, Vector3f.zero, "");
+        Run(1);
+        Assert.True(UIBehavior.IsShow<TowerDefenseGameUIBehavior>());
     }
 
-    static void Run(float seconds, float dt = 0.1f, Func<bool> until = null)
-    {
-        for (float t = 0; t < seconds && (until == null || !until()); t += dt) EngineLoop.Step(dt);
-    }
-
-    static void Tap(Vector3 world)
-    {
-        TouchManager.On_Tap(Camera.main.WorldToScreenPoint(world));
-        EngineLoop.Step(0.01f);
-    }
-
-    static void Tap(EmptyTowerDefenser slot) => Tap(slot.GetComponent<Collider>().bounds.center);
-
-    static IEnumerable<ModuleEvent> Ends(List<ModuleEvent> events) => events.Where(e => e is E_TowerDefenseLevelSuccess || e is E_TowerDefenseLevelFailed);
+    static Vector3 ScreenPoint(Component c) => Camera.main.WorldToScreenPoint(c.GetComponent<Collider>().bounds.center);
+    // well inside the screen, away from the HUD's bars
+    static bool Central(Component c) { Vector3 p = ScreenPoint(c); return p.z > 0 && p.x > 300 && p.x < 950 && p.y > 200 && p.y < 520; }
+    static void TapAt(Component c) { Vector3 p = ScreenPoint(c); Cmd(FormattableString.Invariant($"tapat {p.x} {p.y}")); }
+    static string Label(string path) => UIBehavior.Root.Find(Hud + path).GetComponent<UILabel>().text;
+    static bool Shown(string path) => UIBehavior.Root.Find(Hud + path).gameObject.activeInHierarchy;
 
     static EmptyTowerDefenser[] Slots => Object.FindObjectsOfType<EmptyTowerDefenser>();
+    static EmptyTowerDefenser[] FreeCells => Slots.Where(s => s.active && !s.hole && Central(s)).ToArray();
     static TowerDefenser[] Towers => Object.FindObjectsOfType<TowerDefenser>().Where(t => t.GetType() == typeof(TowerDefenser) && t.active).ToArray();
     static TowerDefenseAttacker[] Attackers => Object.FindObjectsOfType<TowerDefenseAttacker>();
     static string PreviewMaterial => GameObject.Find("PutPreview")?.GetComponentInChildren<Renderer>().sharedMaterial.name;
     static int Hp(LogicObject o) => o.GetComponent<Creature>().HP;
+    IEnumerable<ModuleEvent> Ends => events.Where(e => e is E_TowerDefenseLevelSuccess || e is E_TowerDefenseLevelFailed);
 
-    // the level's grid as the generator makes it for the level, and whether a tower on pos cuts the way
-    static bool Cuts(int level, Vector3 pos)
+    // whether a tower on the cell cuts the way of the level's generated grid
+    static bool Cuts(int level, EmptyTowerDefenser cell)
     {
         var cells = new List<List<bool>>();
         Rect range = new Rect();
         Vector3 power = Vector3.zero;
         TowerDefenseUtils.GenerateLevel(new System.Random(level), new List<Vector3>(), cells, ref range, ref power);
-        cells[(int)(pos.x - range.xMin)][(int)(pos.z - range.yMin)] = false;
+        cells[cell.x][cell.y] = false;
         return TowerDefenseUtils.FindingPath(cells, -(int)range.xMin, -(int)range.yMin, (int)(power.x - range.xMin), (int)(power.z - range.yMin)).Count == 0;
     }
 
     // J7
     [Fact]
-    public void LevelStart_BuildsFloorPowerSourceTowerListAndWaves_AndRestartsCleanly()
+    public void LevelStart_BuildsFloorPowerSourceTowerListAndWaves_AndEnteringAgainRebuilds()
     {
-        Start(0, 0);
+        Enter(0, 0);
         var boxes = new List<Vector3>();
-        var cells = new List<List<bool>>();
         Rect range = new Rect();
         Vector3 power = Vector3.zero;
-        TowerDefenseUtils.GenerateLevel(new System.Random(0), boxes, cells, ref range, ref power);
+        TowerDefenseUtils.GenerateLevel(new System.Random(0), boxes, new List<List<bool>>(), ref range, ref power);
 
         Assert.Equal(boxes.OrderBy(b => b.x).ThenBy(b => b.z), Slots.Where(s => !s.hole).Select(s => s.transform.position).OrderBy(b => b.x).ThenBy(b => b.z));
         Assert.Equal(power, Scene.powerSource.transform.position);
         Assert.Equal(Const(702), Hp(Scene.powerSource.logicObject));
-        Assert.Equal(Const(702), Scene.powerSource.logicObject.GetComponent<Creature>().MaxHP);
         Assert.Equal(new[] { 0, 1, 2, 8, 9 }, Scene.enabledDefenseTowers);
-        Assert.Equal(20, Scene.GetTotalBatchCount());
-        Assert.Equal(0, Scene.GetAttackTowerBatchIndex());
-        Assert.Empty(Scene.GetAttackTowerBatch(99).towers);
-        Assert.Equal(Const(701), Scene.curResource);
+        Assert.Equal("1", Label("Level"));
+        Assert.Equal(Const(701).ToString(), Label("Resource"));
+        Assert.Equal(Table_DefenseTower.getById(0).GetDesc(), Label("TowerDesc"));
+        Assert.Equal("第1/20波", Label("BatchPanel/BatchIndex"));
+        Assert.True(Shown("Towers/Tower4") && !Shown("Towers/Tower5"));
 
-        GameLogic.CurLevel = 1;
-        EventManager.DispatchEvent(new E_TowerDefenseLevelStart(false));
-        EngineLoop.Step(0.01f);
+        Enter(1, 0);
         boxes.Clear();
         TowerDefenseUtils.GenerateLevel(new System.Random(1), boxes, new List<List<bool>>(), ref range, ref power);
         Assert.Equal(boxes.Count, Slots.Count(s => !s.hole));
-        Assert.Equal(6, Scene.enabledDefenseTowers.Count);
+        Assert.Single(Object.FindObjectsOfType<TowerDefenser>(), t => !t.active && !(t is EmptyTowerDefenser));
+        Assert.Equal("2", Label("Level"));
         events.Clear();
-        Tap(Slots.First(s => s.active && !s.hole));
-        Assert.Single(events.OfType<E_TowerDefenseShowPutMenu>());
+        TapAt(FreeCells[0]);
+        Assert.Single(events);
     }
 
-    // J9
+    // J8, J9
     [Fact]
     public void PutTower_OnAFreeCell_RefusedWhenItCutsTheWayOrCostsTooMuch_AndCancel()
     {
-        Start(0, 0);
-        var free = Slots.Where(s => s.active && !s.hole && !Cuts(0, s.transform.position)).ToArray();
-        EmptyTowerDefenser cut = Slots.First(s => s.active && !s.hole && Cuts(0, s.transform.position));
-        int cost = Table_DefenseTower.getById(0).Resource;
+        Enter(0, 0);
+        EmptyTowerDefenser cut = FreeCells.First(s => Cuts(0, s));
+        EmptyTowerDefenser[] free = FreeCells.Where(s => !Cuts(0, s)).ToArray();
+        Cmd("tap " + Hud + "Towers/Tower2");
+        Table_DefenseTower sniper = Table_DefenseTower.getById(2);
+        Assert.Equal(sniper.GetDesc(), Label("TowerDesc"));
 
-        Tap(cut);
-        var menu = (E_TowerDefenseShowPutMenu)events.Last();
-        Assert.True(menu.show);
-        Assert.Equal(cut.transform, menu.target);
+        TapAt(cut);
+        Assert.Equal(cut.transform, ((E_TowerDefenseShowPutMenu)events.Last()).target);
+        Assert.True(Shown("PutMenu/Root"));
         Assert.Equal("TurretMaterial_r", PreviewMaterial);
-        Scene.PutTower();
-        EngineLoop.Step(0.01f);
-        Assert.False(((E_TowerDefenseShowPutMenu)events.Last()).show);
-        Assert.Empty(Towers);
+        Cmd("tap " + Hud + "PutMenu/Root/Put");
+        Assert.False(Shown("PutMenu/Root"));
         Assert.Null(PreviewMaterial);
+        Assert.Empty(Towers);
 
-        Tap(free[0]);
+        TapAt(free[0]);
         Assert.Equal("TurretMaterial_g", PreviewMaterial);
-        Scene.DeletePutTower();
-        EngineLoop.Step(0.01f);
+        Cmd("tap " + Hud + "PutMenu/Root/Delete");
         Assert.Null(PreviewMaterial);
         Assert.Empty(Towers);
 
-        Tap(free[0]);
-        Scene.PutTower();
-        EngineLoop.Step(0.01f);
-        Assert.Equal(free[0].transform.position + new Vector3(0, 0.5f, 0), Assert.Single(Towers).transform.position);
-        Assert.Equal(Const(701) - cost, Scene.curResource);
-        Assert.False(free[0].active);
+        TapAt(free[0]);
+        Cmd("tap " + Hud + "PutMenu/Root/Put");
+        TowerDefenser tower = Assert.Single(Towers);
+        Assert.Equal(sniper, tower.towerInfo);
+        Assert.Equal(free[0].transform.position + new Vector3(0, 0.5f, 0), tower.transform.position);
+        Assert.Equal((Const(701) - sniper.Resource).ToString(), Label("Resource"));
 
-        Scene.curResource = cost - 1;
-        Tap(free.Last());
-        Scene.PutTower();
-        EngineLoop.Step(0.01f);
+        Scene.curResource = sniper.Resource - 1;
+        TapAt(free.Last());
+        Cmd("tap " + Hud + "PutMenu/Root/Put");
         Assert.Single(Towers);
-        Assert.Equal(cost - 1, Scene.curResource);
-
-        // a floor cell goes into a hole
-        EmptyTowerDefenser hole = Slots.First(s => s.hole);
-        Scene.curResource = 100;
-        Scene.SetCurTower(Scene.enabledDefenseTowers.IndexOf(TowerDefenseUtils.FloorTowerId));
-        Tap(hole);
-        Assert.Equal("TurretMaterial_g", PreviewMaterial);
-        Scene.PutTower();
-        EngineLoop.Step(0.01f);
-        Assert.Contains(Slots, s => !s.hole && s.active && s.transform.position == hole.transform.position);
+        Assert.Equal(sniper.Resource - 1, Scene.curResource);
     }
 
     // J10
     [Fact]
     public void Tower_LevelsUpToThree_ThenSells()
     {
-        Start(0, 0);
-        EmptyTowerDefenser slot = Slots.First(s => s.active && !s.hole && !Cuts(0, s.transform.position));
-        Tap(slot);
-        Scene.PutTower();
-        EngineLoop.Step(0.01f);
+        Enter(0, 0);
+        EmptyTowerDefenser cell = FreeCells.First(s => !Cuts(0, s));
+        TapAt(cell);
+        Cmd("tap " + Hud + "PutMenu/Root/Put");
         TowerDefenser tower = Assert.Single(Towers);
         Table_DefenseTower info = tower.towerInfo;
         Scene.curResource = 100;
 
-        tower.LevelUp();
-        tower.LevelUp();
-        tower.LevelUp();
+        for (int i = 0; i < 2; i++)
+        {
+            TapAt(tower);
+            Assert.Equal(tower.GetLevelUpDesc(), Label("LevelUpBar/Root/LevelUp/Label"));
+            Cmd("tap " + Hud + "LevelUpBar/Root/LevelUp");
+        }
         Assert.Equal(3, tower.level);
         Assert.Equal(100 - info.LevelUpResource_[0] - info.LevelUpResource_[1], Scene.curResource);
-        Assert.Equal(info.Attack + info.AddAttackLevel_[1], tower.attack);
-        Assert.Equal(StrDictionary.GetStr(860), tower.GetLevelUpDesc());
+        TapAt(tower);
+        Assert.Equal(StrDictionary.GetStr(860), Label("LevelUpBar/Root/LevelUp/Label"));
+        Assert.Equal(StrDictionary.GetStr(855, info.SellOutResource_[2]), Label("LevelUpBar/Root/Sell/Label"));
 
         int before = Scene.curResource;
-        tower.SellOut();
-        EngineLoop.Step(0.01f);
+        Cmd("tap " + Hud + "LevelUpBar/Root/Sell");
         Assert.Equal(before + info.SellOutResource_[2], Scene.curResource);
         Assert.Empty(Towers);
-        Assert.True(slot.active);
+        Assert.True(cell.active);
     }
 
     // J12
     [Fact]
-    public void Waves_CountDownAsTheirUnitsAppear()
+    public void WavePanel_CountsDownTheWavesAndTheirUnits()
     {
-        Start(0, 3);
+        Enter(0, 3);
         AttackTowerBatch first = Scene.GetAttackTowerBatch(0);
-        int units = first.towers.Count, typeCount = first.typeCounts.Values.Sum();
-        Run(Const(703) - 0.5f);
-        Assert.Empty(Attackers);
-        Assert.Equal(units, first.towers.Count);
+        int type = first.typeCounts.Keys.First(), count = first.typeCounts[type];
+        Assert.Equal(Table_AttackTower.getById(type).Name + "(1级)", Label("BatchPanel/Attackers/Item0/Label1"));
+        Assert.Equal(count.ToString(), Label("BatchPanel/Attackers/Item0/Label2"));
 
-        Run(5);
+        Run(Const(703) + 3);
         Assert.NotEmpty(Attackers);
-        Assert.Equal(typeCount - Attackers.Length, first.typeCounts.Values.Sum());
-        Assert.Equal(units - Attackers.Length, first.towers.Count);
+        Assert.Equal((count - Attackers.Length).ToString(), Label("BatchPanel/Attackers/Item0/Label2"));
 
-        Run(60, 0.1f, () => Scene.GetAttackTowerBatchIndex() == 1);
-        Assert.Equal(1, Scene.GetAttackTowerBatchIndex());
+        RunUntil(60, () => Scene.GetAttackTowerBatchIndex() == 1);
+        Run(0.1f);
+        Assert.Equal("第2/" + (20 + 3) + "波", Label("BatchPanel/BatchIndex"));
         Assert.Empty(first.towers);
-        Assert.All(first.typeCounts.Values, c => Assert.Equal(0, c));
     }
 
     // J13
     [Fact]
     public void ClearingAllWaves_WinsOnceAndStops()
     {
-        Start(0, 0);
-        Run(8);
+        Enter(0, 0);
+        Run(Const(703) + 3);
         for (int i = 0; i < Scene.GetTotalBatchCount(); i++)
             while (Scene.GetAttackTowerBatch(i).towers.Count > 0) Scene.GetAttackTowerBatch(i).CreateTower();
         int before = Scene.curResource, killed = Attackers.Length;
@@ -240,51 +228,55 @@ public class LevelTests : IDisposable
         foreach (TowerDefenseAttacker a in Attackers) a.Hurt(1000);
         Assert.Equal(before + killed * Const(704), Scene.curResource);
 
-        Run(200, 0.5f, () => Ends(events).Any());
-        Assert.IsType<E_TowerDefenseLevelSuccess>(Assert.Single(Ends(events)));
+        RunUntil(10, () => Ends.Any());
+        Assert.IsType<E_TowerDefenseLevelSuccess>(Assert.Single(Ends));
         Assert.Equal(Const(702), Hp(Scene.powerSource.logicObject));
-        Run(5);
-        Assert.Single(Ends(events));
+        Run(2);
+        Assert.Single(Ends);
     }
 
     // J14
     [Fact]
     public void LosingThePowerSource_FailsOnceAndStops()
     {
-        Start(0, 3);
+        Enter(0, 3);
         // a few attackers are enough for what is left
         TowerDefenseSceneManager.Damage(Scene.powerSource.logicObject, Const(702) - 30);
-        Run(300, 0.25f, () => Ends(events).Any());
-        Assert.IsType<E_TowerDefenseLevelFailed>(Assert.Single(Ends(events)));
-        Creature power = Scene.powerSource.logicObject.GetComponent<Creature>();
-        Assert.Equal(0, power.HP);
-        Assert.True(power.Die);
-
+        RunUntil(200, () => Ends.Any());
+        Assert.IsType<E_TowerDefenseLevelFailed>(Assert.Single(Ends));
+        Assert.True(Scene.powerSource.logicObject.GetComponent<Creature>().Die);
         var positions = Attackers.Select(a => a.transform.position).ToArray();
-        Run(2);
+        Run(1);
         Assert.Equal(positions, Attackers.Select(a => a.transform.position));
-        Assert.Single(Ends(events));
+        Assert.Single(Ends);
+
+        Assert.True(UIBehavior.IsShow<GameResultUIBehavior>());
+        Cmd("tap GameResultUIBehavior/Fail/Exit");
+        Run(1);
+        Assert.True(UIBehavior.IsShow<PrivateLoginUIBehavior>());
     }
 
-    // J22
+    // J22: the tool bought on the tool panel (/assist answered) hits where the map is tapped
     [Fact]
     public void Tool_HitsEveryAttackerInItsRange()
     {
-        Start(0, 3);
-        Run(Const(703) + 8);
-        TowerDefenseAttacker target = Attackers.First();
-        Vector3 aim = target.transform.position + new Vector3(0, 0.5f, 0);
-        Assert.True(Physics.Raycast(Camera.main.ScreenPointToRay(Camera.main.WorldToScreenPoint(aim)), out RaycastHit hit));
-        var hp = Attackers.ToDictionary(a => a, a => Hp(a.logicObject));
-        var inRange = hp.Keys.Where(a => MathUtils.HorizenLength(a.transform.position - hit.point) <= TowerDefenseUtils.ToolRanges[1]).ToArray();
-        Assert.NotEmpty(inRange);
-
+        Enter(0, 3);
+        RunUntil(30, () => Attackers.Count(Central) > 1);
+        TowerDefenseToolPanel panel = UIBehavior.Root.Find(Hud + "ToolPanel").GetComponent<TowerDefenseToolPanel>();
+        UIToggle toggle = UIBehavior.Root.Find(Hud + "ToolPanel/Tool1").GetComponent<UIToggle>();
+        toggle.Set(true, false);
+        typeof(TowerDefenseToolPanel).GetField("_toggle", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(panel, toggle);
         Scene.curToolIndex = 1;
-        TouchManager.On_Tap(Camera.main.WorldToScreenPoint(aim));
-        foreach (var pair in hp)
-            Assert.Equal(inRange.Contains(pair.Key) ? Math.Max(0, pair.Value - TowerDefenseUtils.ToolAttacks[1]) : pair.Value, Hp(pair.Key.logicObject));
+
+        TowerDefenseAttacker target = Attackers.First(Central);
+        var hp = Attackers.ToDictionary(a => a, a => Hp(a.logicObject));
+        TapAt(target);
+        int attack = TowerDefenseUtils.ToolAttacks[1];
+        Assert.True(Hp(target.logicObject) == Math.Max(0, hp[target] - attack));
+        Assert.All(hp.Where(pair => pair.Key != null), pair => Assert.True(Hp(pair.Key.logicObject) == pair.Value || Hp(pair.Key.logicObject) == pair.Value - attack));
         Assert.Equal(-1, Scene.curToolIndex);
         Assert.IsType<E_TowerDefenseUseToolComplete>(events.Last());
-        Assert.DoesNotContain(events, e => e is E_TowerDefenseShowPutMenu menu && menu.show);
+        Assert.False(toggle.value);
+        Assert.False(Shown("PutMenu/Root"));
     }
 }

@@ -120,7 +120,14 @@ public class LogicTests
 
     int mFlyChecks;
 
-    void ObjectToPinch(E_CheckCanPinchCamera e)
+    // A query event of the tests' own, so the booted game's handlers don't answer it.
+    class E_TestQuery : ModuleEvent
+    {
+        public bool can = true;
+        public E_TestQuery() : base(null) { }
+    }
+
+    void ObjectToPinch(E_TestQuery e)
     {
         e.can = false;
     }
@@ -133,12 +140,12 @@ public class LogicTests
     [Fact]
     public void EventManager_QueryAnsweredByHandler_AndHandlerRemovedDuringDispatch()
     {
-        EventManager.RegisterEventHandler<E_CheckCanPinchCamera>(ObjectToPinch);
-        E_CheckCanPinchCamera check = new E_CheckCanPinchCamera();
+        EventManager.RegisterEventHandler<E_TestQuery>(ObjectToPinch);
+        E_TestQuery check = new E_TestQuery();
         EventManager.DispatchEvent(check);
         Assert.False(check.can);
-        EventManager.RemoveEventHandler<E_CheckCanPinchCamera>(ObjectToPinch);
-        check = new E_CheckCanPinchCamera();
+        EventManager.RemoveEventHandler<E_TestQuery>(ObjectToPinch);
+        check = new E_TestQuery();
         EventManager.DispatchEvent(check);
         Assert.True(check.can);
 

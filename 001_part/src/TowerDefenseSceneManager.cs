@@ -51,6 +51,8 @@ public class TowerDefenseSceneManager
         EventManager.RegisterEventHandler<E_TowerDefenseLevelStart>(evt => Singleton<TowerDefenseSceneManager>.instance.StartLevel());
         ControllerManager.On_SelectObject += (obj, point) => Singleton<TowerDefenseSceneManager>.instance.OnSelectObject(obj, point);
         MainLogic.OnUpdate += () => Singleton<TowerDefenseSceneManager>.instance.Update();
+        // The level goes with the scene (its logic objects are torn down at step 1).
+        EventManager.RegisterEventHandler<E_SwitchSceneStart>(evt => Singleton<TowerDefenseSceneManager>.instance._running = false);
     }
 
     static int Const(int id)
@@ -217,7 +219,7 @@ public class TowerDefenseSceneManager
 
     private void OnSelectObject(GameObject obj, Vector3 point)
     {
-        if (!_running)
+        if (!_running || _root == null)
         {
             return;
         }

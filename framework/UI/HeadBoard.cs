@@ -35,10 +35,7 @@ public class HeadBoardOwnerGfx : MonoBehaviour
     public float heightRefix = 2f;
     public HeadBoard headBoard;
 
-    /// <summary>
-    /// Parent of every head board, with the camera "Camera-HeadBoard" that places them; created on
-    /// first use and kept across scenes.
-    /// </summary>
+    /// <summary>Parent of every head board, created on first use and kept across scenes.</summary>
     public static GameObject headBoardRoot
     {
         get
@@ -47,14 +44,6 @@ public class HeadBoardOwnerGfx : MonoBehaviour
             {
                 _headBoardRoot = new GameObject("HeadBoardRoot");
                 DontDestroyOnLoad(_headBoardRoot);
-                GameObject cameraObj = new GameObject("Camera-HeadBoard");
-                cameraObj.transform.SetParent(_headBoardRoot.transform, false);
-                Camera camera = cameraObj.AddComponent<Camera>();
-                camera.orthographic = true;
-                camera.orthographicSize = 1f;
-                camera.nearClipPlane = -10f;
-                camera.farClipPlane = 10f;
-                camera.clearFlags = CameraClearFlags.Depth;
             }
             return _headBoardRoot;
         }
@@ -62,6 +51,17 @@ public class HeadBoardOwnerGfx : MonoBehaviour
 
     void Start()
     {
+        // the camera that places the boards, with the first one
+        if (headBoardRoot.transform.Find("Camera-HeadBoard") == null)
+        {
+            GameObject cameraObj = new GameObject("Camera-HeadBoard");
+            cameraObj.transform.SetParent(headBoardRoot.transform, false);
+            Camera camera = cameraObj.AddComponent<Camera>();
+            camera.orthographic = true;
+            camera.orthographicSize = 1f;
+            camera.nearClipPlane = -10f;
+            camera.clearFlags = CameraClearFlags.Depth;
+        }
         GameObject prefab = Resources.Load<GameObject>("UI/HeadBoard");
         if (prefab == null)
         {

@@ -36,9 +36,8 @@ namespace UnityEngine
 	}
 	public partial class WaitForSecondsRealtime : CustomYieldInstruction
 	{
-		float m_Until;
-		public WaitForSecondsRealtime(float time) { waitTime = time; m_Until = Time.realtimeSinceStartup + time; }
-		public float waitTime { get; set; }
+		readonly float m_Until;
+		public WaitForSecondsRealtime(float time) { m_Until = Time.realtimeSinceStartup + time; }
 		public override bool keepWaiting => Time.realtimeSinceStartup < m_Until;
 	}
 	public sealed partial class Coroutine : YieldInstruction
@@ -53,7 +52,7 @@ namespace UnityEngine
 	public partial class AsyncOperation : YieldInstruction
 	{
 		public bool isDone { get; internal set; }
-		internal void Complete() { isDone = true; }
+		internal void Complete() => isDone = true;
 	}
 
 	public static partial class EngineLoop

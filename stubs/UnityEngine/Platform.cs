@@ -60,7 +60,7 @@ namespace UnityEngine
 			try { logMessageReceived?.Invoke(condition, stackTrace, type); }
 			catch (Exception e) { if (EngineLoop.LogToConsole) Console.WriteLine("[Exception] in log handler: " + e); }
 		}
-		internal static void ResetStatics() { logMessageReceived = null; s_DataPath = null; PlayerPrefs.Reload(); }
+		internal static void ResetStatics() { logMessageReceived = null; PlayerPrefs.Reload(); }
 	}
 
 	public static partial class Debug
@@ -142,10 +142,7 @@ namespace UnityEngine
 	{
 		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 rawPosition { get; set; }
-		public Vector2 deltaPosition { get; set; }
 		public float deltaTime { get; set; }
-		public int tapCount { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 
