@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using Xunit;
 
 // Issue 5: the rules of the client framework the jobs rest on, in the booted game (BootedGame).
@@ -97,10 +95,7 @@ public class ClientFrameworkTests
     [Fact]
     public void RotatingWaitingBox_ShownWhileTheLoginIsOut()
     {
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
+        int port = PlayerRuns.FreePort();
         string addr = LogicConst.sgame_addr;
         PrivateLoginUIBehavior login = Wnd<PrivateLoginUIBehavior>();
         using var server = GameServer.GameServerHost.Start(port);

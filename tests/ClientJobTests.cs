@@ -381,13 +381,15 @@ public class ClientJobTests
         Assert.Equal("copied", AndroidDevice.Clipboard);
 
         Texture picture = null;
+        int waits = 0;
+        Action<E_ShowRotateWaitingBox> onWait = e => waits++;
+        EventManager.RegisterEventHandler(onWait);
         UploadFileUtil.LoadPicture((Texture t) => picture = t);
         Assert.Equal("image", AndroidDevice.ChooserType);
         Assert.True(AndroidDevice.Choose(Png("p.png", 40, 30)));
-        Player.Boot.Frame();
-        Assert.True(Shown<RotateWaitingBoxUIBehavior>());
         Run(0.3f);
-        Assert.Equal((40, 30), (picture.width, picture.height));
+        EventManager.RemoveEventHandler(onWait);
+        Assert.Equal((40, 30, 1), (picture.width, picture.height, waits));
         Assert.False(Shown<RotateWaitingBoxUIBehavior>());
 
         string video = "";
@@ -597,6 +599,8 @@ public class ClientJobTests
         Player.Commands.Run("tapat 20 20", output);
         Player.Commands.Run("drag 100 100 200 100", output);
         Player.Commands.Run("tap PrivateLoginUIBehavior/PhoneLoginPanel/Login", output);
+        // with two fingers down every touch counts, though the first starts on the code input
+        Assert.True(UICamera.Raycast(new Vector3(590, 360)));
         Pinch(new Vector2(640, 360), 100, 300);
         TouchManager.On_Tap -= onTap;
         TouchManager.On_Drag -= onDrag;

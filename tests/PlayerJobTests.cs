@@ -49,15 +49,21 @@ public sealed class PlayerRuns : IDisposable
 
     public PlayerRuns()
     {
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
+        int port = FreePort();
         server = GameServer.GameServerHost.Start(port);
         url = "http://127.0.0.1:" + port + "/sgame";
         Directory.CreateDirectory(dataPath);
         first = new Lazy<string>(() => Play(dataPath, FirstStart));
         second = new Lazy<string>(() => { var unused = first.Value; return Play(dataPath, SecondStart); });
+    }
+
+    public static int FreePort()
+    {
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        return port;
     }
 
     public void Dispose()

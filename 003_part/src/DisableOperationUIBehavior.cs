@@ -9,7 +9,7 @@ public class DisableOperationUIBehavior : UIBehavior
     {
         //窗口通知
         EventManager.RegisterEventHandler<E_DisableUIOperation>(evt => { UIBehavior.ShowUIImp<DisableOperationUIBehavior>(evt.lifeTime); });
-        //hide (mended: registered E_DisableUIOperation again, which hid the window at once)
+        //hide
         EventManager.RegisterEventHandler<E_EnableUIOperation>(
                                                                 evt => { UIBehavior.HideUI<DisableOperationUIBehavior>(true); });
     }
