@@ -44,7 +44,7 @@ public sealed class PlayerRuns : IDisposable
 
     readonly GameServer.GameServerHost server;
     readonly string url;
-    readonly string dataPath = Path.Combine(Path.GetTempPath(), "player_" + Path.GetRandomFileName());
+    internal readonly string dataPath = Path.Combine(Path.GetTempPath(), "player_" + Path.GetRandomFileName());
     readonly Lazy<string> first, second;
 
     public PlayerRuns()
@@ -76,9 +76,10 @@ public sealed class PlayerRuns : IDisposable
     /// What `show` printed in the marked part ("# name") of a start, one block per show. A tap that
     /// misses its widget fails here.
     /// </summary>
-    public List<string> Shows(string name, bool secondStart = false)
+    public List<string> Shows(string name, bool secondStart = false) => Shows(secondStart ? second.Value : first.Value, name);
+
+    public static List<string> Shows(string output, string name)
     {
-        string output = secondStart ? second.Value : first.Value;
         int start = output.IndexOf("> # " + name + "\n", StringComparison.Ordinal);
         Assert.True(start >= 0, "no part " + name + " in:\n" + output);
         int end = output.IndexOf("> # ", start + 4, StringComparison.Ordinal);
@@ -95,7 +96,7 @@ public sealed class PlayerRuns : IDisposable
     }
 
     /// <summary>Runs the Player on the lines, then quits; returns what it printed.</summary>
-    string Play(string data, IEnumerable<string> lines)
+    internal string Play(string data, IEnumerable<string> lines)
     {
         var start = new ProcessStartInfo(Environment.GetEnvironmentVariable("DOTNET_HOST_PATH") ?? "dotnet")
         {

@@ -73,7 +73,6 @@ public class OpenPlayEffect : MonoBehaviour
         m_isPlaying = true;
         m_forward = true;
         m_startTime = Time.time;
-        // Mended: the delay flag was never cleared, so later enables skipped m_Delay.
         m_delayPassed = false;
     }
 

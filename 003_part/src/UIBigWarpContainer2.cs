@@ -65,8 +65,6 @@ public class UIBigWarpContainer2 : UIWarpContainer
         {
             ls.Add(_dataList[i]);
         }
-        // Mended: this assigned the hiding listData, which replaced _dataList by the page, so the
-        // container never paged; the page now goes to the base list only.
         base.listData = ls;
         base.Refresh();
     }

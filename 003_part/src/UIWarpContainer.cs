@@ -145,8 +145,6 @@ public class UIWarpContainer : MonoBehaviour
     /// parked, not pooled.
     /// </summary>
     public void Clear() {
-        // Mended: GetChildList skips the rows UIWarpContent hid (hideInactive is forced on), which
-        // then stayed in the layout with old data; every child is taken now.
         if (ItemGrid != null) {
             var list = Expand.GetChildrenOnly(ItemGrid.transform);
             foreach (var item in list) {
