@@ -254,7 +254,7 @@ Paths with spaces go in double quotes; lines starting with # are skipped.";
                 // a button's labels are its caption
                 else if (label != null && label.enabled && label.alpha > 0f && !inButton)
                 {
-                    string text = NGUIText.StripSymbols(label.processedText).Replace("\n", " / ");
+                    string text = Text(label);
                     if (text.Length > 0) output.WriteLine("  label  " + path + ": " + text);
                 }
                 // an input's label shows its value, which is already listed
@@ -277,9 +277,11 @@ Paths with spaces go in double quotes; lines starting with # are skipped.";
         static string Caption(Transform t)
         {
             UILabel label = t.GetComponentInChildren<UILabel>();
-            string text = label != null ? NGUIText.StripSymbols(label.processedText).Replace("\n", " / ") : "";
+            string text = label != null ? Text(label) : "";
             return text.Length > 0 ? " \"" + text + "\"" : "";
         }
+
+        static string Text(UILabel label) => NGUIText.StripSymbols(label.processedText).Replace("\n", " / ");
 
         // a level object, its screen point when the main camera sees it, and its children; more than 8 children of
         // one kind (same name but for numbers at the end, e.g. "Floor 3,-2") make one line with a few on-screen examples

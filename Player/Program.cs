@@ -1,16 +1,6 @@
 // The start's console program: boots the game and plays the device from lines read on standard input.
 //
-// Commands (one a line; a file of lines can be piped in; the end of input quits):
-//   tap <path>                 touch and release the widget at <path> under UI Root
-//   type <path> <text>         touch the input at <path> and type <text> in place of what it holds
-//   submit <path>              press Enter in the input at <path>
-//   slide <path> <0..1>        touch the slider at <path> at that point of its bar
-//   tapat <x> <y>              touch a screen point (pixels from the bottom-left of the 1280x720 screen)
-//   drag <x1> <y1> <x2> <y2>   drag a finger between two screen points
-//   choose [<file>]            pick the file in the open file picker (without one: cancel it)
-//   wait <seconds>             let the game run
-//   show                       the open windows with their widgets, and the level's objects
-//   help, quit
+// Commands: one a line (Commands.Help lists them); a file of lines can be piped in; the end of input quits.
 // Settings: GAME_SERVER_URL (default http://127.0.0.1:8661/sgame). The game's log goes to standard error.
 using System;
 using System.Collections.Concurrent;

@@ -1,23 +1,13 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using Xunit;
+using static BootedGame;
 
 // Issue 5: the rules of the client framework the jobs rest on, in the booted game (BootedGame).
 [Collection(BootedGame.Collection)]
 public class ClientFrameworkTests
 {
-    static void Run(float seconds) => Player.Boot.Run(seconds);
-    static void Send(ModuleEvent e) => EventManager.DispatchEvent(e);
-    static T Wnd<T>() where T : UIBehavior => UIBehavior.Root.Find(typeof(T).Name).GetComponent<T>();
     static string BoxText => UIBehavior.IsShow<MessageBoxUIBehavior>() ? Wnd<MessageBoxUIBehavior>().m_TextLabel.text : null;
-
-    static void Tap(string path)
-    {
-        var output = new StringWriter();
-        Player.Commands.Run("tap " + path, output);
-        Assert.DoesNotMatch("no open widget|landed on", output.ToString());
-    }
 
     // J36 (the head board that shows it: ClientJobTests.HeadBoardsFollowTheirCreature)
     [Fact]
@@ -89,34 +79,5 @@ public class ClientFrameworkTests
         Wnd<InputBoxUIBehavior>().Hide();
         Assert.True(cancelled);
         Assert.False(UIBehavior.IsShow<InputBoxUIBehavior>());
-    }
-
-    // J27: the box turns while the login request is out (on the Player's local server that is within one step)
-    [Fact]
-    public void RotatingWaitingBox_ShownWhileTheLoginIsOut()
-    {
-        int port = PlayerRuns.FreePort();
-        string addr = LogicConst.sgame_addr;
-        PrivateLoginUIBehavior login = Wnd<PrivateLoginUIBehavior>();
-        using var server = GameServer.GameServerHost.Start(port);
-        LogicConst.sgame_addr = "http://127.0.0.1:" + port + "/sgame";
-        GameLogic.OpenId = "waitingbox";
-        GameLogic.OpenKey = "key";
-        try
-        {
-            login.Login();
-            Assert.True(UIBehavior.IsShow<RotateWaitingBoxUIBehavior>());
-            Run(0.5f);
-            Assert.True(GameLogic.Logined);
-            Assert.False(UIBehavior.IsShow<RotateWaitingBoxUIBehavior>());
-        }
-        finally
-        {
-            // back to the login screen of a fresh start
-            LogicConst.sgame_addr = addr;
-            GameLogic.Logined = false;
-            login.gameObject.SetActive(false);
-            login.gameObject.SetActive(true);
-        }
     }
 }

@@ -3,33 +3,11 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
-using System.Reflection;
 using System.Text;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
-
-/// <summary>
-/// The game booted once as the Player boots it (fresh data folder, no game server); its log is kept.
-/// The process's statics allow one boot, so every test that needs the booted game shares this.
-/// </summary>
-public sealed class BootedGame
-{
-    public const string Collection = "Booted game";
-    public readonly List<string> Log = new List<string>();
-
-    public BootedGame()
-    {
-        EngineLoop.Reset();
-        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "player_" + Path.GetRandomFileName());
-        Application.logMessageReceived += (text, stack, type) => Log.Add(text);
-        Player.Boot.Start();
-    }
-}
-
-[CollectionDefinition(BootedGame.Collection)]
-public class BootedGameCollection : ICollectionFixture<BootedGame> { }
+using static BootedGame;
 
 // The client jobs of issue 8 (J23-J39) from their starts in the booted game: events, public calls, taps.
 [Collection(BootedGame.Collection)]
@@ -44,22 +22,9 @@ public class ClientJobTests
         Directory.CreateDirectory(dir);
     }
 
-    static void Run(float seconds) => Player.Boot.Run(seconds);
-    static void Send(ModuleEvent e) => EventManager.DispatchEvent(e);
     static bool Shown<T>() where T : UIBehavior => UIBehavior.IsShow<T>();
-    static T Wnd<T>() where T : UIBehavior => UIBehavior.Root.Find(typeof(T).Name).GetComponent<T>();
     static string Text(string key) => StrDictionary.ParseStr(key);
     static string Toast => Shown<PopupNoticeUIBehavior>() ? Wnd<PopupNoticeUIBehavior>().MessageLabel.text : null;
-
-    static string Tap(string path)
-    {
-        var output = new StringWriter();
-        Player.Commands.Run("tap " + path, output);
-        return output.ToString();
-    }
-
-    static void SetField(object target, string name, object value) =>
-        target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
 
     // a silent 8-bit mono WAV of the given length
     string Wav(string name, float seconds, int rate = 8000)
@@ -258,7 +223,9 @@ public class ClientJobTests
 
         // the lock takes the touches meant for the window under it, until it is lifted or runs out
         Send(new E_DisableUIOperation(5));
-        Assert.Contains("landed on DisableOperationUIBehavior/Mask", Tap("PrivateLoginUIBehavior/PhoneLoginPanel/Login"));
+        var output = new StringWriter();
+        Player.Commands.Run("tap PrivateLoginUIBehavior/PhoneLoginPanel/Login", output);
+        Assert.Contains("landed on DisableOperationUIBehavior/Mask", output.ToString());
         Send(new E_EnableUIOperation());
         Assert.False(Shown<DisableOperationUIBehavior>());
         Send(new E_DisableUIOperation(1));
@@ -353,10 +320,7 @@ public class ClientJobTests
         Run(0.1f);
         Assert.Contains(game.Log, l => l.StartsWith("StatisticMessage: System.InvalidOperationException: broken work"));
 
-        var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-        listener.Stop();
+        int port = TestSupport.FreePort();
         using var http = new HttpListener();
         http.Prefixes.Add("http://127.0.0.1:" + port + "/");
         http.Start();
@@ -595,10 +559,9 @@ public class ClientJobTests
         TouchManager.On_Tap += onTap;
         TouchManager.On_Drag += onDrag;
         TouchManager.On_Pinch += onPinch;
-        var output = new StringWriter();
-        Player.Commands.Run("tapat 20 20", output);
-        Player.Commands.Run("drag 100 100 200 100", output);
-        Player.Commands.Run("tap PrivateLoginUIBehavior/PhoneLoginPanel/Login", output);
+        Cmd("tapat 20 20");
+        Cmd("drag 100 100 200 100");
+        Tap("PrivateLoginUIBehavior/PhoneLoginPanel/Login");
         // with two fingers down every touch counts, though the first starts on the code input
         Assert.True(UICamera.Raycast(new Vector3(590, 360)));
         Pinch(new Vector2(640, 360), 100, 300);

@@ -58,9 +58,9 @@ public class ComponentTests : IDisposable
 
     static C Get<C>(GameObject view, string path) where C : Component => view.transform.Find(path).GetComponent<C>();
 
-    static void Run(float seconds, float dt = 0.02f)
+    static void Run(float seconds)
     {
-        for (int i = 0; i < Math.Round(seconds / dt); i++) EngineLoop.Step(dt);
+        for (int i = 0; i < Math.Round(seconds / 0.02f); i++) EngineLoop.Step(0.02f);
     }
 
     // One finger pressed at `from` (UI units), moved to `to` in steps with a frame after each, then lifted.

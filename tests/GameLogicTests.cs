@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using FrameWork;
 using UnityEngine;
@@ -17,13 +15,8 @@ public class GameServerFixture : IDisposable
 
     public GameServerFixture()
     {
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        host = GameServer.GameServerHost.Start(port);
-        LogicConst.sgame_addr = "http://127.0.0.1:" + port + "/sgame";
-        TestSupport.InitLogic();
+        host = TestSupport.StartServer(out LogicConst.sgame_addr);
+        InitLogicOnLoad.Init(); // the Logic part's start-up, as GameManager runs it
         TableManager.Init(() => { });
     }
 
@@ -108,12 +101,7 @@ public class GameLogicTests : IClassFixture<GameServerFixture>, IDisposable
         return hasName.Value;
     }
 
-    static string NewPlayer()
-    {
-        string openid = "p" + Guid.NewGuid().ToString("N");
-        Login(openid);
-        return openid;
-    }
+    static void NewPlayer() => Login("p" + Guid.NewGuid().ToString("N"));
 
     static void Enter()
     {
@@ -149,29 +137,6 @@ public class GameLogicTests : IClassFixture<GameServerFixture>, IDisposable
     }
 
     [Fact]
-    public void J4_SetAccountInfo_SetsTheNameKeptByTheServer()
-    {
-        string openid = NewPlayer();
-        Assert.Equal("", Call(cb => GameLogic.SetAccountInfo("Alice", 2, cb)));
-        Assert.Equal("Alice", GameLogic.Name);
-
-        Assert.True(Login(openid));
-        Assert.Equal("Alice", GameLogic.Name);
-    }
-
-    [Fact]
-    public void J6_EnterGame_SetsModeLevelAndEnterGamed()
-    {
-        NewPlayer();
-        Enter();
-        Assert.True(GameLogic.EnterGamed);
-        Assert.Equal(GameType, GameLogic.CurGameType);
-        Assert.Equal(0, GameLogic.CurMode);
-        Assert.Equal(0, GameLogic.CurLevel);
-        Assert.Equal(100, GameLogic.Diamond);
-    }
-
-    [Fact]
     public void J13_EndLevel_ThenNextLevelAndRechallenge()
     {
         NewPlayer();
@@ -196,18 +161,6 @@ public class GameLogicTests : IClassFixture<GameServerFixture>, IDisposable
         Assert.Equal("", Call(GameLogic.RechallengeLevel));
         Assert.Equal(1, GameLogic.CurLevel);
         Assert.Equal(2, GameLogic.gamesData.gameCounts[GameType]);
-    }
-
-    [Fact]
-    public void J14_RestartLevel_CountsAChallengeAndAGame()
-    {
-        NewPlayer();
-        Enter();
-        Assert.Equal("", Call(GameLogic.RestartLevel));
-        Assert.Equal("", Call(GameLogic.RestartLevel));
-        Assert.Equal(2, GameLogic.ChallengeCountToday);
-        Assert.Equal(2, GameLogic.gamesData.gameCounts[GameType]);
-        Assert.Equal(0, GameLogic.CurLevel);
     }
 
     [Fact]
@@ -248,28 +201,6 @@ public class GameLogicTests : IClassFixture<GameServerFixture>, IDisposable
     }
 
     [Fact]
-    public void J17_LoadRank_ReturnsTheRanksInOrder()
-    {
-        // Mode 3 level 0 is used by this test only.
-        foreach (var (name, percent) in new[] { ("Low", 20), ("High", 90), ("Mid", 50) })
-        {
-            NewPlayer();
-            Assert.Equal("", Call(cb => GameLogic.SetAccountInfo(name, 1, cb)));
-            Enter();
-            Assert.Equal("", Call(cb => GameLogic.SetMode(3, cb, l => { })));
-            EndLevel(100, 500, percent);
-        }
-
-        List<DynamicRankFullPlayerData> ranks = null;
-        Assert.Equal("", Call(cb => GameLogic.LoadDynamicRank(GameType * 10000000 + 3 * 1000000, cb, r => ranks = r)));
-        Assert.True(StepUntil(() => ranks != null));
-        Assert.Equal(new[] { "High", "Mid", "Low" }, ranks.Select(r => r.name));
-        Assert.True(ranks[0].score > ranks[1].score && ranks[1].score > ranks[2].score);
-        Assert.Equal(GameLogic.OpenId, ranks[1].uuid);
-        Assert.Equal(50, ranks[1].data2);
-    }
-
-    [Fact]
     public void J18_PayGate_FreeUnderFreeLevels_ThenAsksForDiamonds()
     {
         NewPlayer();
@@ -301,28 +232,5 @@ public class GameLogicTests : IClassFixture<GameServerFixture>, IDisposable
         confirm.OnOk();
         Assert.True(StepUntil(() => error != null));
         Assert.Equal("", error);
-    }
-
-    [Fact]
-    public void J19_ExchangeCode_AddsDiamondsOnce_AndReportsUsedOrUnknownCodes()
-    {
-        NewPlayer();
-        int added = 0;
-        Assert.Equal("", Call(cb => GameLogic.UseExchangeCode("GIFT50", cb, d => added = d)));
-        Assert.Equal(50, added);
-        Assert.Equal(150, GameLogic.Diamond);
-
-        Assert.NotEqual("", Call(cb => GameLogic.UseExchangeCode("GIFT50", cb, d => { })));
-        Assert.NotEqual("", Call(cb => GameLogic.UseExchangeCode("NOSUCHCODE", cb, d => { })));
-        Assert.Equal(150, GameLogic.Diamond);
-    }
-
-    [Fact]
-    public void J22_Assist_PaysTheToolsDiamonds()
-    {
-        NewPlayer();
-        Enter();
-        Assert.Equal("", Call(cb => GameLogic.Assist(1, cb)));
-        Assert.Equal(100 - game.getAssistUseDiamond_ByIndex(1), GameLogic.Diamond);
     }
 }

@@ -1,45 +1,17 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
-using Object = UnityEngine.Object;
-
-/// <summary>
-/// A Player run (see PlayerRuns) of a new player who signs in by phone, names itself, enters the
-/// game and plays the level's HUD.
-/// </summary>
-public sealed class LevelRuns : IDisposable
-{
-    const string P = "PrivateLoginUIBehavior/", H = "TowerDefenseGameUIBehavior/", Mode = "GameModeSettingUIBehavior/";
-
-    static readonly string[] Script =
-    {
-        "type " + P + "PhoneLoginPanel/Phone 13900000002", "tap " + P + "PhoneLoginPanel/ReqCode",
-        "type " + P + "PhoneLoginPanel/Code 123456", "tap " + P + "PhoneLoginPanel/Login",
-        "tap " + P + "SetInfoPanel/Confirm", "tap " + P + "AutoLoginPanel/EnterGame",
-        "# J21", "show", "drag 640 360 700 360", "show",
-        "# J16", "tap " + H + "SetMode", "show", "tap " + Mode + "Container/Mode2", "tap " + Mode + "Set", "show",
-    };
-
-    readonly PlayerRuns runs = new PlayerRuns();
-    readonly Lazy<string> output;
-
-    public LevelRuns() => output = new Lazy<string>(() => runs.Play(runs.dataPath, Script));
-
-    public List<string> Shows(string name) => PlayerRuns.Shows(output.Value, name);
-
-    public void Dispose() => runs.Dispose();
-}
+using static BootedGame;
 
 // Issue 7: the level's jobs that need no waiting for waves, through the Player program.
-public class LevelPlayerTests : IClassFixture<LevelRuns>
+public class LevelPlayerTests : IClassFixture<PlayerRuns>
 {
-    readonly LevelRuns runs;
+    readonly PlayerRuns runs;
 
-    public LevelPlayerTests(LevelRuns runs) => this.runs = runs;
+    public LevelPlayerTests(PlayerRuns runs) => this.runs = runs;
 
     static Vector2 PowerSource(string show)
     {
@@ -51,7 +23,7 @@ public class LevelPlayerTests : IClassFixture<LevelRuns>
     [Fact]
     public void J21_DraggingTheMap_MovesTheCameraWithTheFinger()
     {
-        List<string> shows = runs.Shows("J21");
+        List<string> shows = runs.LevelShows("J21");
         Vector2 before = PowerSource(shows[0]), after = PowerSource(shows[1]);
         // 60 pixels to the right: the map follows the finger, the camera goes the other way
         Assert.True(after.x > before.x + 20, shows[1]);
@@ -62,7 +34,7 @@ public class LevelPlayerTests : IClassFixture<LevelRuns>
     [Fact]
     public void J16_ModeWindow_StartsTheLevelInTheChosenMode()
     {
-        List<string> shows = runs.Shows("J16");
+        List<string> shows = runs.LevelShows("J16");
         Assert.Contains("toggle GameModeSettingUIBehavior/Container/Mode0 \"简单模式\" = on", shows[0]);
         Assert.Contains("toggle GameModeSettingUIBehavior/Container/Mode3 \"噩梦模式\" = off", shows[0]);
         // /setmode answers the mode's first level not passed; a mode adds its number of waves
@@ -81,26 +53,26 @@ public class LevelServerTests : IDisposable
     const string Hud = "TowerDefenseGameUIBehavior/", Result = "GameResultUIBehavior/", Input = "InputBoxUIBehavior/";
     readonly GameServer.GameServerHost server;
     readonly string addr = LogicConst.sgame_addr;
-    static TowerDefenseSceneManager Scene => Singleton<TowerDefenseSceneManager>.instance;
 
     public LevelServerTests(BootedGame game)
     {
-        int port = PlayerRuns.FreePort();
-        server = GameServer.GameServerHost.Start(port);
-        LogicConst.sgame_addr = "http://127.0.0.1:" + port + "/sgame";
+        server = TestSupport.StartServer(out LogicConst.sgame_addr);
         GameLogic.OpenId = "level";
         GameLogic.OpenKey = "key";
         GameLogic.Logined = GameLogic.EnterGamed = false;
         GameLogic.gamesData = new ClientRoleGamesData();
         if (!UIBehavior.IsShow<PrivateLoginUIBehavior>()) UIBehavior.ShowUI<PrivateLoginUIBehavior>();
-        PrivateLoginUIBehavior login = UIBehavior.Root.Find("PrivateLoginUIBehavior").GetComponent<PrivateLoginUIBehavior>();
+        PrivateLoginUIBehavior login = Wnd<PrivateLoginUIBehavior>();
         // its panels as a fresh start opens them
         login.gameObject.SetActive(false);
         login.gameObject.SetActive(true);
+        // J27: the rotating waiting box turns while the login is out (on the local server that is within one step)
         login.Login();
+        Assert.True(UIBehavior.IsShow<RotateWaitingBoxUIBehavior>());
         Run(0.5f);
-        Cmd("tap PrivateLoginUIBehavior/SetInfoPanel/Confirm");
-        Cmd("tap PrivateLoginUIBehavior/AutoLoginPanel/EnterGame");
+        Assert.False(UIBehavior.IsShow<RotateWaitingBoxUIBehavior>());
+        Tap("PrivateLoginUIBehavior/SetInfoPanel/Confirm");
+        Tap("PrivateLoginUIBehavior/AutoLoginPanel/EnterGame");
         Assert.True(UIBehavior.IsShow<TowerDefenseGameUIBehavior>());
         Assert.Equal("1", Label(Hud + "Level"));
     }
@@ -108,37 +80,22 @@ public class LevelServerTests : IDisposable
     // back to the login scene of a fresh start, where the booted game starts
     public void Dispose()
     {
-        foreach (string button in new[] { "Btn1", "Btn2", "Btn3" })
-            if (UIBehavior.IsShow<MessageBoxUIBehavior>()) Cmd("tap MessageBoxUIBehavior/Buttons/" + button);
         UIBehavior.HideUI<GameRankUIBehavior>(true);
         UIBehavior.HideUI<GameResultUIBehavior>(true);
         LogicConst.sgame_addr = addr;
         GameLogic.Logined = GameLogic.EnterGamed = false;
         GameLogic.gamesData = new ClientRoleGamesData();
-        Singleton<GameSceneManager>.instance.ChangeScene(GameSceneManager.SceneType.LOGIN, Vector3f.zero, "");
-        Run(1);
+        BackToLogin();
         server.Stop();
     }
 
-    static void Run(float seconds) => Player.Boot.Run(seconds);
-    static int Const(int id) => Table_Constant.getById(id).Value;
     static string Label(string path) => UIBehavior.Root.Find(path).GetComponent<UILabel>().text;
-    static int Hp(LogicObject o) => o.GetComponent<Creature>().HP;
-    static TowerDefenseAttacker[] Attackers => Object.FindObjectsOfType<TowerDefenseAttacker>();
-
-    static void Cmd(string line)
-    {
-        var output = new StringWriter();
-        Player.Commands.Run(line, output);
-        Assert.DoesNotMatch("no open widget|landed on", output.ToString());
-    }
 
     // the first wave comes in, the waves are cleared and the attackers on the way killed: /endlevel answers
     static void Win()
     {
         Run(Const(703) + 1);
-        for (int i = 0; i < Scene.GetTotalBatchCount(); i++)
-            while (Scene.GetAttackTowerBatch(i).towers.Count > 0) Scene.GetAttackTowerBatch(i).CreateTower();
+        SendAllWaves();
         Assert.NotEmpty(Attackers);
         foreach (TowerDefenseAttacker a in Attackers) a.Hurt(100000);
         Run(1);
@@ -147,21 +104,17 @@ public class LevelServerTests : IDisposable
 
     static void SetLevel(int level)
     {
-        Cmd("tap " + Hud + "SetLevel");
+        Tap(Hud + "SetLevel");
         Cmd("type " + Input + "Input " + level);
-        Cmd("tap " + Input + "Confirm");
+        Tap(Input + "Confirm");
     }
 
     [Fact]
     public void J11_TappingAnAttacker_ShowsItsNameLevelHpSpeedAttackAndDefense()
     {
-        Camera cam = Camera.main;
-        Func<TowerDefenseAttacker, Vector3> at = a => cam.WorldToScreenPoint(a.GetComponent<Collider>().bounds.center);
-        Func<TowerDefenseAttacker, bool> central = a => { Vector3 p = at(a); return p.z > 0 && p.x > 300 && p.x < 950 && p.y > 200 && p.y < 520; };
-        for (float t = 0; t < 30 && !Attackers.Any(central); t += 0.1f) EngineLoop.Step(0.1f);
-        TowerDefenseAttacker target = Attackers.First(central);
-        Vector3 p = at(target);
-        Cmd(FormattableString.Invariant($"tapat {p.x} {p.y}"));
+        RunUntil(30, () => Attackers.Any(Central));
+        TowerDefenseAttacker target = Attackers.First(Central);
+        TapAt(target);
 
         Table_AttackTower info = Table_AttackTower.getById(target.towerInfo.Id);
         const string Bar = Hud + "AttackerBar/Root/";
@@ -187,13 +140,13 @@ public class LevelServerTests : IDisposable
         Assert.Equal(Label(Result + "Success/Score"), Label(Result + "Success/HistoryScore"));
         Assert.Equal("1", Label(Result + "Success/Rank"));
 
-        Cmd("tap " + Result + "Success/NextLevel");
+        Tap(Result + "Success/NextLevel");
         Assert.False(UIBehavior.IsShow<GameResultUIBehavior>());
         Assert.Equal("2", Label(Hud + "Level"));
         Assert.Equal(1, GameLogic.CurLevel);
 
         Win();
-        Cmd("tap " + Result + "Success/ResetLevel");
+        Tap(Result + "Success/ResetLevel");
         Assert.False(UIBehavior.IsShow<GameResultUIBehavior>());
         Assert.Equal("2", Label(Hud + "Level"));
         Assert.Empty(Attackers);
@@ -211,7 +164,7 @@ public class LevelServerTests : IDisposable
         Assert.True(UIBehavior.IsShow<GameResultUIBehavior>());
         Assert.Equal("挑战失败", Label(Result + "Fail/Title"));
 
-        Cmd("tap " + Result + "Fail/RestartLevel");
+        Tap(Result + "Fail/RestartLevel");
         Assert.False(UIBehavior.IsShow<GameResultUIBehavior>());
         Assert.Equal("1", Label(Hud + "Level"));
         Assert.Empty(Attackers);
@@ -226,7 +179,7 @@ public class LevelServerTests : IDisposable
     public void J15_SetLevel_ThroughTheInputBox_GoesBackToAPassedLevel()
     {
         Win();
-        Cmd("tap " + Result + "Success/NextLevel");
+        Tap(Result + "Success/NextLevel");
         Assert.Equal("2", Label(Hud + "Level"));
         SetLevel(1);
         Assert.False(UIBehavior.IsShow<InputBoxUIBehavior>());
@@ -240,7 +193,7 @@ public class LevelServerTests : IDisposable
     {
         Win();
         string score = Label(Result + "Success/Score");
-        Cmd("tap " + Result + "Rank");
+        Tap(Result + "Rank");
         Assert.True(UIBehavior.IsShow<GameRankUIBehavior>());
         Assert.Equal("剩余能源", Label("GameRankUIBehavior/Header/Data1"));
         Assert.Equal("用时(秒)", Label("GameRankUIBehavior/Header/Data2"));
@@ -249,7 +202,7 @@ public class LevelServerTests : IDisposable
             new[] { row.RankLabel, row.NameLabel, row.TotalScoreLabel, row.Data1Label, row.Data2Label }.Select(l => l.text));
         Assert.NotEqual("", GameLogic.Name);
 
-        Cmd("tap GameRankUIBehavior/Close");
+        Tap("GameRankUIBehavior/Close");
         Assert.False(UIBehavior.IsShow<GameRankUIBehavior>());
         Assert.True(UIBehavior.IsShow<GameResultUIBehavior>());
     }
@@ -262,10 +215,10 @@ public class LevelServerTests : IDisposable
         int diamonds = GameLogic.Diamond;
         for (int i = 0; i < game.FreeLevels; i++)
         {
-            if (i > 0) Cmd("tap " + Result + "Success/NextLevel");
+            if (i > 0) Tap(Result + "Success/NextLevel");
             Win();
         }
-        Cmd("tap " + Result + "Success/ResetLevel");
+        Tap(Result + "Success/ResetLevel");
         for (int i = 0; i < game.DailyChallengeCount; i++) SetLevel(2);
         Assert.False(UIBehavior.IsShow<MessageBoxUIBehavior>());
         Assert.Equal(diamonds.ToString(), Label(Hud + "Diamond"));
@@ -273,7 +226,7 @@ public class LevelServerTests : IDisposable
         SetLevel(1);
         Assert.Equal(StrDictionary.GetStr(833, game.ChallengeUseDiamond), Label("MessageBoxUIBehavior/Text"));
         Assert.Equal("2", Label(Hud + "Level"));
-        Cmd("tap MessageBoxUIBehavior/Buttons/Btn2");
+        Tap("MessageBoxUIBehavior/Buttons/Btn2");
         Assert.Equal("1", Label(Hud + "Level"));
         Assert.Equal((diamonds - game.ChallengeUseDiamond).ToString(), Label(Hud + "Diamond"));
     }

@@ -1,11 +1,10 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
+using static BootedGame;
 
 // The tower-defence level (J7-J22) in the booted game: the game scene entered as /entergame's answer
 // enters it, then taps on the screen and the HUD's buttons as the Player types them.
@@ -18,7 +17,6 @@ public class LevelTests : IDisposable
     readonly Action<E_TowerDefenseLevelSuccess> onSuccess;
     readonly Action<E_TowerDefenseLevelFailed> onFailed;
     readonly Action<E_TowerDefenseUseToolComplete> onTool;
-    static TowerDefenseSceneManager Scene => Singleton<TowerDefenseSceneManager>.instance;
 
     public LevelTests(BootedGame game)
     {
@@ -35,26 +33,7 @@ public class LevelTests : IDisposable
         EventManager.RemoveEventHandler(onSuccess);
         EventManager.RemoveEventHandler(onFailed);
         EventManager.RemoveEventHandler(onTool);
-        foreach (string button in new[] { "Btn1", "Btn2", "Btn3" })
-            if (UIBehavior.IsShow<MessageBoxUIBehavior>()) Cmd("tap MessageBoxUIBehavior/Buttons/" + button);
-        Singleton<GameSceneManager>.instance.ChangeScene(GameSceneManager.SceneType.LOGIN, Vector3f.zero, "");
-        Run(1);
-    }
-
-    static int Const(int id) => Table_Constant.getById(id).Value;
-    static void Run(float seconds) => Player.Boot.Run(seconds);
-
-    // long waits in steps of a tenth of a second
-    static void RunUntil(float seconds, Func<bool> done)
-    {
-        for (float t = 0; t < seconds && !done(); t += 0.1f) EngineLoop.Step(0.1f);
-    }
-
-    static string Cmd(string line)
-    {
-        var output = new StringWriter();
-        Player.Commands.Run(line, output);
-        return output.ToString();
+        BackToLogin();
     }
 
     static void Enter(int level, int mode)
@@ -67,28 +46,19 @@ public class LevelTests : IDisposable
         Assert.True(UIBehavior.IsShow<TowerDefenseGameUIBehavior>());
     }
 
-    static Vector3 ScreenPoint(Component c) => Camera.main.WorldToScreenPoint(c.GetComponent<Collider>().bounds.center);
-    // well inside the screen, away from the HUD's bars
-    static bool Central(Component c) { Vector3 p = ScreenPoint(c); return p.z > 0 && p.x > 300 && p.x < 950 && p.y > 200 && p.y < 520; }
-    static void TapAt(Component c) { Vector3 p = ScreenPoint(c); Cmd(FormattableString.Invariant($"tapat {p.x} {p.y}")); }
     static string Label(string path) => UIBehavior.Root.Find(Hud + path).GetComponent<UILabel>().text;
     static bool Shown(string path) => UIBehavior.Root.Find(Hud + path).gameObject.activeInHierarchy;
 
     static EmptyTowerDefenser[] Slots => Object.FindObjectsOfType<EmptyTowerDefenser>();
     static EmptyTowerDefenser[] FreeCells => Slots.Where(s => s.active && !s.hole && Central(s)).ToArray();
     static TowerDefenser[] Towers => Object.FindObjectsOfType<TowerDefenser>().Where(t => t.GetType() == typeof(TowerDefenser) && t.active).ToArray();
-    static TowerDefenseAttacker[] Attackers => Object.FindObjectsOfType<TowerDefenseAttacker>();
     static string PreviewMaterial => GameObject.Find("PutPreview")?.GetComponentInChildren<Renderer>().sharedMaterial.name;
-    static int Hp(LogicObject o) => o.GetComponent<Creature>().HP;
     IEnumerable<ModuleEvent> Ends => events.Where(e => e is E_TowerDefenseLevelSuccess || e is E_TowerDefenseLevelFailed);
 
     // whether a tower on the cell cuts the way of the level's generated grid
     static bool Cuts(int level, EmptyTowerDefenser cell)
     {
-        var cells = new List<List<bool>>();
-        Rect range = new Rect();
-        Vector3 power = Vector3.zero;
-        TowerDefenseUtils.GenerateLevel(new System.Random(level), new List<Vector3>(), cells, ref range, ref power);
+        TestSupport.GenerateLevel(level, out _, out var cells, out Rect range, out Vector3 power);
         cells[cell.x][cell.y] = false;
         return TowerDefenseUtils.FindingPath(cells, -(int)range.xMin, -(int)range.yMin, (int)(power.x - range.xMin), (int)(power.z - range.yMin)).Count == 0;
     }
@@ -98,10 +68,7 @@ public class LevelTests : IDisposable
     public void LevelStart_BuildsFloorPowerSourceTowerListAndWaves_AndEnteringAgainRebuilds()
     {
         Enter(0, 0);
-        var boxes = new List<Vector3>();
-        Rect range = new Rect();
-        Vector3 power = Vector3.zero;
-        TowerDefenseUtils.GenerateLevel(new System.Random(0), boxes, new List<List<bool>>(), ref range, ref power);
+        TestSupport.GenerateLevel(0, out var boxes, out _, out _, out Vector3 power);
 
         Assert.Equal(boxes.OrderBy(b => b.x).ThenBy(b => b.z), Slots.Where(s => !s.hole).Select(s => s.transform.position).OrderBy(b => b.x).ThenBy(b => b.z));
         Assert.Equal(power, Scene.powerSource.transform.position);
@@ -114,8 +81,7 @@ public class LevelTests : IDisposable
         Assert.True(Shown("Towers/Tower4") && !Shown("Towers/Tower5"));
 
         Enter(1, 0);
-        boxes.Clear();
-        TowerDefenseUtils.GenerateLevel(new System.Random(1), boxes, new List<List<bool>>(), ref range, ref power);
+        TestSupport.GenerateLevel(1, out boxes, out _, out _, out _);
         Assert.Equal(boxes.Count, Slots.Count(s => !s.hole));
         Assert.Single(Object.FindObjectsOfType<TowerDefenser>(), t => !t.active && !(t is EmptyTowerDefenser));
         Assert.Equal("2", Label("Level"));
@@ -131,7 +97,7 @@ public class LevelTests : IDisposable
         Enter(0, 0);
         EmptyTowerDefenser cut = FreeCells.First(s => Cuts(0, s));
         EmptyTowerDefenser[] free = FreeCells.Where(s => !Cuts(0, s)).ToArray();
-        Cmd("tap " + Hud + "Towers/Tower2");
+        Tap(Hud + "Towers/Tower2");
         Table_DefenseTower sniper = Table_DefenseTower.getById(2);
         Assert.Equal(sniper.GetDesc(), Label("TowerDesc"));
 
@@ -139,19 +105,19 @@ public class LevelTests : IDisposable
         Assert.Equal(cut.transform, ((E_TowerDefenseShowPutMenu)events.Last()).target);
         Assert.True(Shown("PutMenu/Root"));
         Assert.Equal("TurretMaterial_r", PreviewMaterial);
-        Cmd("tap " + Hud + "PutMenu/Root/Put");
+        Tap(Hud + "PutMenu/Root/Put");
         Assert.False(Shown("PutMenu/Root"));
         Assert.Null(PreviewMaterial);
         Assert.Empty(Towers);
 
         TapAt(free[0]);
         Assert.Equal("TurretMaterial_g", PreviewMaterial);
-        Cmd("tap " + Hud + "PutMenu/Root/Delete");
+        Tap(Hud + "PutMenu/Root/Delete");
         Assert.Null(PreviewMaterial);
         Assert.Empty(Towers);
 
         TapAt(free[0]);
-        Cmd("tap " + Hud + "PutMenu/Root/Put");
+        Tap(Hud + "PutMenu/Root/Put");
         TowerDefenser tower = Assert.Single(Towers);
         Assert.Equal(sniper, tower.towerInfo);
         Assert.Equal(free[0].transform.position + new Vector3(0, 0.5f, 0), tower.transform.position);
@@ -159,7 +125,7 @@ public class LevelTests : IDisposable
 
         Scene.curResource = sniper.Resource - 1;
         TapAt(free.Last());
-        Cmd("tap " + Hud + "PutMenu/Root/Put");
+        Tap(Hud + "PutMenu/Root/Put");
         Assert.Single(Towers);
         Assert.Equal(sniper.Resource - 1, Scene.curResource);
     }
@@ -171,7 +137,7 @@ public class LevelTests : IDisposable
         Enter(0, 0);
         EmptyTowerDefenser cell = FreeCells.First(s => !Cuts(0, s));
         TapAt(cell);
-        Cmd("tap " + Hud + "PutMenu/Root/Put");
+        Tap(Hud + "PutMenu/Root/Put");
         TowerDefenser tower = Assert.Single(Towers);
         Table_DefenseTower info = tower.towerInfo;
         Scene.curResource = 100;
@@ -180,7 +146,7 @@ public class LevelTests : IDisposable
         {
             TapAt(tower);
             Assert.Equal(tower.GetLevelUpDesc(), Label("LevelUpBar/Root/LevelUp/Label"));
-            Cmd("tap " + Hud + "LevelUpBar/Root/LevelUp");
+            Tap(Hud + "LevelUpBar/Root/LevelUp");
         }
         Assert.Equal(3, tower.level);
         Assert.Equal(100 - info.LevelUpResource_[0] - info.LevelUpResource_[1], Scene.curResource);
@@ -189,7 +155,7 @@ public class LevelTests : IDisposable
         Assert.Equal(StrDictionary.GetStr(855, info.SellOutResource_[2]), Label("LevelUpBar/Root/Sell/Label"));
 
         int before = Scene.curResource;
-        Cmd("tap " + Hud + "LevelUpBar/Root/Sell");
+        Tap(Hud + "LevelUpBar/Root/Sell");
         Assert.Equal(before + info.SellOutResource_[2], Scene.curResource);
         Assert.Empty(Towers);
         Assert.True(cell.active);
@@ -221,8 +187,7 @@ public class LevelTests : IDisposable
     {
         Enter(0, 0);
         Run(Const(703) + 3);
-        for (int i = 0; i < Scene.GetTotalBatchCount(); i++)
-            while (Scene.GetAttackTowerBatch(i).towers.Count > 0) Scene.GetAttackTowerBatch(i).CreateTower();
+        SendAllWaves();
         int before = Scene.curResource, killed = Attackers.Length;
         Assert.True(killed > 0);
         foreach (TowerDefenseAttacker a in Attackers) a.Hurt(1000);
@@ -251,7 +216,7 @@ public class LevelTests : IDisposable
         Assert.Single(Ends);
 
         Assert.True(UIBehavior.IsShow<GameResultUIBehavior>());
-        Cmd("tap GameResultUIBehavior/Fail/Exit");
+        Tap("GameResultUIBehavior/Fail/Exit");
         Run(1);
         Assert.True(UIBehavior.IsShow<PrivateLoginUIBehavior>());
     }
@@ -265,7 +230,7 @@ public class LevelTests : IDisposable
         TowerDefenseToolPanel panel = UIBehavior.Root.Find(Hud + "ToolPanel").GetComponent<TowerDefenseToolPanel>();
         UIToggle toggle = UIBehavior.Root.Find(Hud + "ToolPanel/Tool1").GetComponent<UIToggle>();
         toggle.Set(true, false);
-        typeof(TowerDefenseToolPanel).GetField("_toggle", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(panel, toggle);
+        SetField(panel, "_toggle", toggle);
         Scene.curToolIndex = 1;
 
         TowerDefenseAttacker target = Attackers.First(Central);

@@ -42,7 +42,7 @@ public class LogicTests
     [Fact]
     public void Tables_AllFourteenRegisteredAndLoadedFromFiles()
     {
-        TestSupport.InitLogic();
+        InitLogicOnLoad.Init(); // the Logic part's start-up, as GameManager runs it
         Assert.Equal(14, TableManager.configs.Count);
 
         int calls = 0;
@@ -68,7 +68,7 @@ public class LogicTests
     [Fact]
     public void Tables_MalformedRowIsLoggedAndTheOthersLoad()
     {
-        TestSupport.InitLogic();
+        InitLogicOnLoad.Init();
         string root = TestSupport.TempResources("AttackTower",
             "Id\tName\tHp\tMoveSpeed\tAttack\tDefense\tInVisiable\tA0\tA1\tD0\tD1\n" +
             "0\tSoldier\t100\t1.5\t10\t0\t0\t5\t10\t2\t4\n" +

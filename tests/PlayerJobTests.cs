@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -13,11 +11,12 @@ using Xunit;
 /// <summary>
 /// The game server stand-in on a free port, and the Player program run as a person runs it: a fresh
 /// process fed typed lines on standard input, its data in a folder of its own; `show` prints the screen.
-/// The first start plays the login screen into the game; the second start runs on the same folder.
+/// The first start plays the login screen into the game; the second start runs on the same folder;
+/// the level run is a new player's, in a folder of its own, who enters the game and plays the level's HUD.
 /// </summary>
 public sealed class PlayerRuns : IDisposable
 {
-    const string P = "PrivateLoginUIBehavior/", H = "TowerDefenseGameUIBehavior/", Box = "MessageBoxUIBehavior/Buttons/", Input = "InputBoxUIBehavior/";
+    const string P = "PrivateLoginUIBehavior/", H = "TowerDefenseGameUIBehavior/", Box = "MessageBoxUIBehavior/Buttons/", Input = "InputBoxUIBehavior/", Mode = "GameModeSettingUIBehavior/";
 
     static readonly string[] FirstStart =
     {
@@ -42,34 +41,34 @@ public sealed class PlayerRuns : IDisposable
 
     static readonly string[] SecondStart = { "# J2", "show", "tap " + P + "AutoLoginPanel/Setting", "show" };
 
+    static readonly string[] LevelRun =
+    {
+        "type " + P + "PhoneLoginPanel/Phone 13900000002", "tap " + P + "PhoneLoginPanel/ReqCode",
+        "type " + P + "PhoneLoginPanel/Code 123456", "tap " + P + "PhoneLoginPanel/Login",
+        "tap " + P + "SetInfoPanel/Confirm", "tap " + P + "AutoLoginPanel/EnterGame",
+        "# J21", "show", "drag 640 360 700 360", "show",
+        "# J16", "tap " + H + "SetMode", "show", "tap " + Mode + "Container/Mode2", "tap " + Mode + "Set", "show",
+    };
+
     readonly GameServer.GameServerHost server;
     readonly string url;
-    internal readonly string dataPath = Path.Combine(Path.GetTempPath(), "player_" + Path.GetRandomFileName());
-    readonly Lazy<string> first, second;
+    readonly string dataPath = Path.Combine(Path.GetTempPath(), "player_" + Path.GetRandomFileName());
+    readonly Lazy<string> first, second, level;
 
     public PlayerRuns()
     {
-        int port = FreePort();
-        server = GameServer.GameServerHost.Start(port);
-        url = "http://127.0.0.1:" + port + "/sgame";
+        server = TestSupport.StartServer(out url);
         Directory.CreateDirectory(dataPath);
         first = new Lazy<string>(() => Play(dataPath, FirstStart));
         second = new Lazy<string>(() => { var unused = first.Value; return Play(dataPath, SecondStart); });
-    }
-
-    public static int FreePort()
-    {
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        return port;
+        level = new Lazy<string>(() => Play(Directory.CreateDirectory(dataPath + "_level").FullName, LevelRun));
     }
 
     public void Dispose()
     {
         server.Stop();
-        Directory.Delete(dataPath, true);
+        foreach (string dir in new[] { dataPath, dataPath + "_level" })
+            if (Directory.Exists(dir)) Directory.Delete(dir, true);
     }
 
     /// <summary>
@@ -78,7 +77,9 @@ public sealed class PlayerRuns : IDisposable
     /// </summary>
     public List<string> Shows(string name, bool secondStart = false) => Shows(secondStart ? second.Value : first.Value, name);
 
-    public static List<string> Shows(string output, string name)
+    public List<string> LevelShows(string name) => Shows(level.Value, name);
+
+    static List<string> Shows(string output, string name)
     {
         int start = output.IndexOf("> # " + name + "\n", StringComparison.Ordinal);
         Assert.True(start >= 0, "no part " + name + " in:\n" + output);
@@ -96,7 +97,7 @@ public sealed class PlayerRuns : IDisposable
     }
 
     /// <summary>Runs the Player on the lines, then quits; returns what it printed.</summary>
-    internal string Play(string data, IEnumerable<string> lines)
+    string Play(string data, IEnumerable<string> lines)
     {
         var start = new ProcessStartInfo(Environment.GetEnvironmentVariable("DOTNET_HOST_PATH") ?? "dotnet")
         {

@@ -57,22 +57,13 @@ public class TowerDefenseUtilsTests
         Assert.Empty(TowerDefenseUtils.FindingPath(closed, 0, 0, 4, 0));
     }
 
-    static void Generate(int seed, out List<Vector3> boxes, out List<List<bool>> cells, out Rect range, out Vector3 power)
-    {
-        boxes = new List<Vector3>();
-        cells = new List<List<bool>>();
-        range = new Rect();
-        power = Vector3.zero;
-        TowerDefenseUtils.GenerateLevel(new System.Random(seed), boxes, cells, ref range, ref power);
-    }
-
     [Fact]
     public void GenerateLevel_IsRepeatableAndKeepsAWayToThePowerSource()
     {
         for (int seed = 0; seed < 30; seed++)
         {
-            Generate(seed, out var boxes, out var cells, out var range, out var power);
-            Generate(seed, out var boxes2, out var cells2, out var range2, out var power2);
+            TestSupport.GenerateLevel(seed, out var boxes, out var cells, out var range, out var power);
+            TestSupport.GenerateLevel(seed, out var boxes2, out var cells2, out var range2, out var power2);
             Assert.Equal(boxes, boxes2);
             Assert.Equal(cells, cells2);
             Assert.Equal(range, range2);

@@ -18,7 +18,7 @@ public class TowerDefenseSceneManager
     public List<int> enabledDefenseTowers = new List<int>();
     public int curResource;
     /// <summary>The tool bought for the next tap on the map, -1 for none.</summary>
-    public int curToolIndex { get; set; }
+    public int curToolIndex { get; set; } = -1;
     public TowerDefenser powerSource;
 
     private GameObject _root;
@@ -36,11 +36,6 @@ public class TowerDefenseSceneManager
     private GameObject _preview;
     private Camera _camera;
     private Vector3 _cameraHome;
-
-    public TowerDefenseSceneManager()
-    {
-        curToolIndex = -1;
-    }
 
     /// <summary>
     /// Registered at load, before the HUD's first StartLevel dispatches the event.
@@ -468,8 +463,6 @@ public class TowerDefenseSceneManager
         if (_root == null)
         {
             _running = false;
-            _attackers.Clear();
-            _towers.Clear();
             return;
         }
         float dt = Time.deltaTime;

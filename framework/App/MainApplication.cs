@@ -14,17 +14,9 @@ public class MainApplication
 
     public static string AppName;
 
-    static MainApplication _instance;
     public static MainApplication Instance
     {
-        get
-        {
-            if (_instance == null)
-            {
-                _instance = new MainApplication();
-            }
-            return _instance;
-        }
+        get { return Singleton<MainApplication>.instance; }
     }
 
     static List<BaseManager> _managers = new List<BaseManager>();

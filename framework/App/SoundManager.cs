@@ -7,17 +7,9 @@ using UnityEngine;
 /// </summary>
 public class SoundManager
 {
-    static SoundManager _instance;
     public static SoundManager Instance
     {
-        get
-        {
-            if (_instance == null)
-            {
-                _instance = new SoundManager();
-            }
-            return _instance;
-        }
+        get { return Singleton<SoundManager>.instance; }
     }
 
     float _systemVolumn = PlayerPrefs.GetFloat("SystemVolumn", 1f);

@@ -50,20 +50,8 @@ namespace FrameWork.Event
         /// </summary>
         public void BeginInitLocalOnly(Action<Exception> done)
         {
-            Exception error = null;
-            try
-            {
-                string tables = Path.Combine(Resources.RootPath, "Table");
-                if (!Directory.Exists(tables))
-                {
-                    throw new DirectoryNotFoundException("local resources not found: " + tables);
-                }
-            }
-            catch (Exception e)
-            {
-                error = e;
-            }
-            done(error);
+            string tables = Path.Combine(Resources.RootPath, "Table");
+            done(Directory.Exists(tables) ? null : new DirectoryNotFoundException("local resources not found: " + tables));
         }
     }
 }

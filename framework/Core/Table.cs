@@ -13,18 +13,14 @@ public class Table
 {
 }
 
+/// <summary>
+/// Column of a row field; rows read their cells in their own Load, so nothing reads it back.
+/// </summary>
 [AttributeUsage(AttributeTargets.Field)]
 public class TableMemberAttribute : Attribute
 {
-    public int column;
-    public bool isKey;
-    public bool isGroupKey;
-
     public TableMemberAttribute(int column, bool isKey, bool isGroupKey)
     {
-        this.column = column;
-        this.isKey = isKey;
-        this.isGroupKey = isGroupKey;
     }
 }
 

@@ -8,10 +8,6 @@ namespace hcore
     [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
     public class ProtoMemberAttribute : Attribute
     {
-        public int Tag;
-
-        public ProtoMemberAttribute(int tag) { Tag = tag; }
-        public ProtoMemberAttribute(int tag, bool a) : this(tag) { }
-        public ProtoMemberAttribute(int tag, bool a, bool b) : this(tag) { }
+        public ProtoMemberAttribute(int tag, bool a = false, bool b = false) { }
     }
 }

@@ -35,8 +35,8 @@ public class ScriptAction : MonoBehaviour
     }
 }
 
-/// <summary>Runs its actions in order when its window is shown (UIManager runs it).</summary>
-public class OnShowUIAction : ScriptAction
+/// <summary>Runs its actions in order.</summary>
+public class ScriptActionList : ScriptAction
 {
     public ScriptAction[] Actions;
 
@@ -49,18 +49,14 @@ public class OnShowUIAction : ScriptAction
     }
 }
 
-/// <summary>Runs its actions in order when its window is hidden (UIManager runs it).</summary>
-public class OnHideUIAction : ScriptAction
+/// <summary>Runs its actions when its window is shown (UIManager runs it).</summary>
+public class OnShowUIAction : ScriptActionList
 {
-    public ScriptAction[] Actions;
+}
 
-    protected override void RunImp()
-    {
-        foreach (ScriptAction a in Actions)
-        {
-            a.Run();
-        }
-    }
+/// <summary>Runs its actions when its window is hidden (UIManager runs it).</summary>
+public class OnHideUIAction : ScriptActionList
+{
 }
 
 /// <summary>Marks an inactive object that runs its activation code once when its window is shown.</summary>

@@ -25,7 +25,7 @@ namespace UnityEngine
 		const int MaxDepth = 7;
 		static readonly Dictionary<Type, FieldInfo[]> s_Fields = new Dictionary<Type, FieldInfo[]>();
 
-		internal static Object Instantiate(Object original, Transform parent, bool worldStays, (Vector3 pos, Quaternion rot)? at)
+		internal static Object Instantiate(Object original, Transform parent, (Vector3 pos, Quaternion rot)? at)
 		{
 			if (!Object.Alive(original)) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject src = original as GameObject ?? (original as Component)?.gameObject;
@@ -41,7 +41,7 @@ namespace UnityEngine
 				if (pair.Key is Component c && !(c is Transform)) CopyFields(c, pair.Value, c.GetType(), map, 0);
 			clone.name = src.name + "(Clone)";
 			Transform ct = clone.transform, st = src.transform;
-			if (parent == null || worldStays) { ct.m_LocalPosition = st.position; ct.m_LocalRotation = st.rotation; }
+			if (parent == null) { ct.m_LocalPosition = st.position; ct.m_LocalRotation = st.rotation; }
 			// make the clone live, then attach it and run Awake/OnEnable
 			foreach (GameObject g in GameObject.WalkAll(clone))
 			{
@@ -52,7 +52,6 @@ namespace UnityEngine
 			{
 				ct.m_Parent = parent;
 				parent.m_Children.Add(ct);
-				if (worldStays) { ct.position = st.position; ct.rotation = st.rotation; }
 			}
 			if (at.HasValue) { ct.position = at.Value.pos; ct.rotation = at.Value.rot; }
 			EngineLoop.RefreshTree(clone);

@@ -15,7 +15,6 @@ namespace UnityEngine
 		[SerializeField] int m_EventMask = -1;
 		[SerializeField] CameraClearFlags m_ClearFlags = CameraClearFlags.Skybox;
 
-		public float fieldOfView { get { return m_FieldOfView; } set { m_FieldOfView = value; } }
 		public float nearClipPlane { get { return m_Near; } set { m_Near = value; } }
 		public float farClipPlane { get { return m_Far; } set { m_Far = value; } }
 		public bool orthographic { get { return m_Orthographic; } set { m_Orthographic = value; } }
@@ -24,11 +23,7 @@ namespace UnityEngine
 		public int eventMask { get { return m_EventMask; } set { m_EventMask = value; } }
 		public CameraClearFlags clearFlags { get { return m_ClearFlags; } set { m_ClearFlags = value; } }
 		public Rect rect { get { return m_Rect; } set { m_Rect = value; } }
-		public Rect pixelRect
-		{
-			get { return new Rect(m_Rect.x * Screen.width, m_Rect.y * Screen.height, m_Rect.width * Screen.width, m_Rect.height * Screen.height); }
-			set { m_Rect = new Rect(value.x / Screen.width, value.y / Screen.height, value.width / Screen.width, value.height / Screen.height); }
-		}
+		public Rect pixelRect => new Rect(m_Rect.x * Screen.width, m_Rect.y * Screen.height, m_Rect.width * Screen.width, m_Rect.height * Screen.height);
 		public float aspect => pixelRect.height > 0 ? pixelRect.width / pixelRect.height : 1f;
 
 		public static Camera main => allCameras.FirstOrDefault(c => c.gameObject.CompareTag("MainCamera"));
@@ -154,7 +149,6 @@ namespace UnityEngine
 		public bool enabled { get { return m_RendererEnabled; } set { m_RendererEnabled = value; } }
 		public Material[] sharedMaterials { get { return (Material[])m_Materials.Clone(); } set { m_Materials = value != null ? (Material[])value.Clone() : new Material[0]; } }
 		public Material sharedMaterial { get { return m_Materials.Length > 0 ? m_Materials[0] : null; } set { if (m_Materials.Length == 0) m_Materials = new Material[1]; m_Materials[0] = value; } }
-		public Material[] materials { get { return sharedMaterials; } set { sharedMaterials = value; } }
 		public Material material
 		{
 			get { if (sharedMaterial == null) sharedMaterial = new Material((Shader)null) { name = "Default-Material" }; return sharedMaterial; }

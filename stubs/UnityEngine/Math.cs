@@ -139,7 +139,6 @@ namespace UnityEngine
 				}
 				return new Vector3(Mathf.Repeat(ex * Mathf.Rad2Deg, 360), Mathf.Repeat(ey * Mathf.Rad2Deg, 360), Mathf.Repeat(ez * Mathf.Rad2Deg, 360));
 			}
-			set { this = Euler(value); }
 		}
 		public static Quaternion LookRotation(Vector3 forward, Vector3 up)
 		{
@@ -157,7 +156,6 @@ namespace UnityEngine
 			else { float s = (float)Math.Sqrt(1 + m22 - m00 - m11) * 2; q = new Quaternion((m02 + m20) / s, (m12 + m21) / s, 0.25f * s, (m10 - m01) / s); }
 			return q.normalized;
 		}
-		public static Quaternion LookRotation(Vector3 forward) => LookRotation(forward, Vector3.up);
 		public bool Equals(Quaternion o) => x == o.x && y == o.y && z == o.z && w == o.w;
 		public override bool Equals(object o) => o is Quaternion q && Equals(q);
 		public override int GetHashCode() => HashCode.Combine(x, y, z, w);
@@ -294,8 +292,6 @@ namespace UnityEngine
 	{
 		Vector3 m_Normal; float m_Distance;
 		public Plane(Vector3 inNormal, Vector3 inPoint) { m_Normal = inNormal.normalized; m_Distance = -Vector3.Dot(m_Normal, inPoint); }
-		public Vector3 normal { get { return m_Normal; } set { m_Normal = value; } }
-		public float distance { get { return m_Distance; } set { m_Distance = value; } }
 		public bool Raycast(Ray ray, out float enter)
 		{
 			float vdot = Vector3.Dot(ray.direction, m_Normal), ndot = -Vector3.Dot(ray.origin, m_Normal) - m_Distance;
@@ -313,14 +309,12 @@ namespace UnityEngine
 		public static float Abs(float f) => Math.Abs(f);
 		public static float Sqrt(float f) => (float)Math.Sqrt(f);
 		public static float Pow(float f, float p) => (float)Math.Pow(f, p);
-		public static float Sin(float f) => (float)Math.Sin(f);
 		public static float Exp(float f) => (float)Math.Exp(f);
 		public static float Min(float a, float b) => a < b ? a : b;
 		public static int Min(int a, int b) => a < b ? a : b;
 		public static float Max(float a, float b) => a > b ? a : b;
 		public static int Max(int a, int b) => a > b ? a : b;
 		public static float Floor(float f) => (float)Math.Floor(f);
-		public static float Ceil(float f) => (float)Math.Ceiling(f);
 		public static float Round(float f) => (float)Math.Round(f);
 		public static int CeilToInt(float f) => (int)Math.Ceiling(f);
 		public static int RoundToInt(float f) => (int)Math.Round(f);
@@ -337,7 +331,5 @@ namespace UnityEngine
 	{
 		static System.Random s_Rng = new System.Random();
 		public static int Range(int min, int max) => max <= min ? min : s_Rng.Next(min, max);
-		public static float Range(float min, float max) => min + (float)s_Rng.NextDouble() * (max - min);
-		public static float value => (float)s_Rng.NextDouble();
 	}
 }

@@ -39,7 +39,6 @@ namespace UnityEngine
 			EngineLoop.QueueDestroy(obj, t);
 		}
 		public static void DestroyImmediate(Object obj) => EngineLoop.DestroyNow(obj);
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) => EngineLoop.DestroyNow(obj);
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
@@ -62,14 +61,12 @@ namespace UnityEngine
 			return list.ToArray();
 		}
 
-		public static Object Instantiate(Object original) => Cloner.Instantiate(original, null, false, null);
-		public static Object Instantiate(Object original, Transform parent) => Cloner.Instantiate(original, parent, false, null);
-		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) => Cloner.Instantiate(original, parent, instantiateInWorldSpace, null);
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloner.Instantiate(original, null, false, (position, rotation));
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Cloner.Instantiate(original, parent, false, (position, rotation));
+		public static Object Instantiate(Object original) => Cloner.Instantiate(original, null, null);
+		public static Object Instantiate(Object original, Transform parent) => Cloner.Instantiate(original, parent, null);
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloner.Instantiate(original, null, (position, rotation));
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Cloner.Instantiate(original, parent, (position, rotation));
 		public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
 		public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Instantiate((Object)original, parent);
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Instantiate((Object)original, parent, worldPositionStays);
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Instantiate((Object)original, position, rotation);
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Instantiate((Object)original, position, rotation, parent);
 	}
@@ -150,19 +147,11 @@ namespace UnityEngine
 		public T[] GetComponents<T>() => GetComponents(typeof(T)).Cast<T>().ToArray();
 		public Component[] GetComponents(Type type) => m_Components.Where(c => !c.m_Destroyed && type.IsInstanceOfType(c)).ToArray();
 
-		public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
-		public T GetComponentInChildren<T>(bool includeInactive) => (T)(object)GetComponentInChildren(typeof(T), includeInactive);
-		public Component GetComponentInChildren(Type type, bool includeInactive)
-		{
-			foreach (Component c in Collect(type, includeInactive, true)) return c;
-			return null;
-		}
+		public T GetComponentInChildren<T>() => (T)(object)Collect(typeof(T), false, true).FirstOrDefault();
 		public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
 		public T[] GetComponentsInChildren<T>(bool includeInactive) => Collect(typeof(T), includeInactive, true).Cast<T>().ToArray();
 
-		public T GetComponentInParent<T>() => GetComponentInParent<T>(false);
-		public T GetComponentInParent<T>(bool includeInactive) => (T)(object)Collect(typeof(T), includeInactive, false).FirstOrDefault();
-		public Component GetComponentInParent(Type type) => Collect(type, false, false).FirstOrDefault();
+		public T GetComponentInParent<T>() => (T)(object)Collect(typeof(T), false, false).FirstOrDefault();
 
 		IEnumerable<Component> Collect(Type type, bool includeInactive, bool down)
 		{
@@ -215,18 +204,11 @@ namespace UnityEngine
 			return null;
 		}
 
-		public void SendMessage(string methodName) => Messages.Send(this, methodName, null, false, SendMessageOptions.RequireReceiver, 0);
-		public void SendMessage(string methodName, object value) => Messages.Send(this, methodName, value, true, SendMessageOptions.RequireReceiver, 0);
-		public void SendMessage(string methodName, SendMessageOptions options) => Messages.Send(this, methodName, null, false, options, 0);
-		public void SendMessage(string methodName, object value, SendMessageOptions options) => Messages.Send(this, methodName, value, true, options, 0);
-		public void BroadcastMessage(string methodName) => Messages.Send(this, methodName, null, false, SendMessageOptions.RequireReceiver, 1);
-		public void BroadcastMessage(string methodName, object parameter) => Messages.Send(this, methodName, parameter, true, SendMessageOptions.RequireReceiver, 1);
-		public void BroadcastMessage(string methodName, SendMessageOptions options) => Messages.Send(this, methodName, null, false, options, 1);
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) => Messages.Send(this, methodName, parameter, true, options, 1);
-		public void SendMessageUpwards(string methodName) => Messages.Send(this, methodName, null, false, SendMessageOptions.RequireReceiver, -1);
-		public void SendMessageUpwards(string methodName, object value) => Messages.Send(this, methodName, value, true, SendMessageOptions.RequireReceiver, -1);
-		public void SendMessageUpwards(string methodName, SendMessageOptions options) => Messages.Send(this, methodName, null, false, options, -1);
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) => Messages.Send(this, methodName, value, true, options, -1);
+		public void SendMessage(string methodName) => Messages.Send(this, methodName, null, false, SendMessageOptions.RequireReceiver, false);
+		public void SendMessage(string methodName, object value) => Messages.Send(this, methodName, value, true, SendMessageOptions.RequireReceiver, false);
+		public void SendMessage(string methodName, SendMessageOptions options) => Messages.Send(this, methodName, null, false, options, false);
+		public void SendMessage(string methodName, object value, SendMessageOptions options) => Messages.Send(this, methodName, value, true, options, false);
+		public void BroadcastMessage(string methodName, SendMessageOptions options) => Messages.Send(this, methodName, null, false, options, true);
 	}
 
 	public partial class Component : Object
@@ -240,27 +222,13 @@ namespace UnityEngine
 		public T GetComponent<T>() => m_GameObject.GetComponent<T>();
 		public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
 		public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
-		public Component[] GetComponents(Type type) => m_GameObject.GetComponents(type);
 		public T GetComponentInChildren<T>() => m_GameObject.GetComponentInChildren<T>();
-		public T GetComponentInChildren<T>(bool includeInactive) => m_GameObject.GetComponentInChildren<T>(includeInactive);
 		public T[] GetComponentsInChildren<T>() => m_GameObject.GetComponentsInChildren<T>();
 		public T[] GetComponentsInChildren<T>(bool includeInactive) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
 		public T GetComponentInParent<T>() => m_GameObject.GetComponentInParent<T>();
-		public T GetComponentInParent<T>(bool includeInactive) => m_GameObject.GetComponentInParent<T>(includeInactive);
-		public Component GetComponentInParent(Type t) => m_GameObject.GetComponentInParent(t);
 
 		public void SendMessage(string methodName) => m_GameObject.SendMessage(methodName);
-		public void SendMessage(string methodName, object value) => m_GameObject.SendMessage(methodName, value);
-		public void SendMessage(string methodName, SendMessageOptions options) => m_GameObject.SendMessage(methodName, options);
-		public void SendMessage(string methodName, object value, SendMessageOptions options) => m_GameObject.SendMessage(methodName, value, options);
-		public void BroadcastMessage(string methodName) => m_GameObject.BroadcastMessage(methodName);
-		public void BroadcastMessage(string methodName, object parameter) => m_GameObject.BroadcastMessage(methodName, parameter);
 		public void BroadcastMessage(string methodName, SendMessageOptions options) => m_GameObject.BroadcastMessage(methodName, options);
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) => m_GameObject.BroadcastMessage(methodName, parameter, options);
-		public void SendMessageUpwards(string methodName) => m_GameObject.SendMessageUpwards(methodName);
-		public void SendMessageUpwards(string methodName, object value) => m_GameObject.SendMessageUpwards(methodName, value);
-		public void SendMessageUpwards(string methodName, SendMessageOptions options) => m_GameObject.SendMessageUpwards(methodName, options);
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) => m_GameObject.SendMessageUpwards(methodName, value, options);
 	}
 
 	public partial class Behaviour : Component
@@ -284,8 +252,6 @@ namespace UnityEngine
 		internal bool m_Awoken, m_On, m_Started, m_StartQueued;
 
 		public Coroutine StartCoroutine(IEnumerator routine) => EngineLoop.StartCoroutine(this, routine);
-		public void StopCoroutine(Coroutine routine) => EngineLoop.StopCoroutines(this, c => c == routine);
-		public void StopCoroutine(IEnumerator routine) => EngineLoop.StopCoroutines(this, c => c.m_Root == routine);
 		public void StopAllCoroutines() => EngineLoop.StopCoroutines(this, c => true);
 
 		public void Invoke(string methodName, float time) => EngineLoop.AddInvoke(this, methodName, time, -1);
@@ -331,15 +297,12 @@ namespace UnityEngine
 			catch (Exception e) { Debug.LogException(e); }
 			return null;
 		}
-		// dir: 0 = this object, 1 = this and children, -1 = this and parents
-		internal static void Send(GameObject go, string name, object value, bool hasValue, SendMessageOptions options, int dir)
+		// broadcast: this object and its children, else this object alone
+		internal static void Send(GameObject go, string name, object value, bool hasValue, SendMessageOptions options, bool broadcast)
 		{
 			// like Unity, inactive objects get no messages
 			if (!go.activeInHierarchy) return;
-			var targets = new List<GameObject>();
-			if (dir > 0) targets.AddRange(GameObject.WalkAll(go).Where(g => g.activeInHierarchy));
-			else if (dir < 0) for (Transform t = go.transform; t != null; t = t.m_Parent) targets.Add(t.gameObject);
-			else targets.Add(go);
+			List<GameObject> targets = broadcast ? GameObject.WalkAll(go).Where(g => g.activeInHierarchy).ToList() : new List<GameObject> { go };
 			bool received = false;
 			foreach (GameObject g in targets)
 				foreach (Component c in g.m_Components.ToArray())

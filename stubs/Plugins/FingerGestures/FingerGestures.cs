@@ -21,9 +21,7 @@ public class FingerGestures : MonoBehaviour
         public int Index;
         public bool IsDown, WasDown, Filtered;
         public Vector2 Position, PreviousPosition, StartPosition;
-        public float StartTime;
         public bool JustDown { get { return IsDown && !WasDown; } }
-        public bool JustUp { get { return !IsDown && WasDown; } }
     }
 
     internal class FingerList : List<Finger>, IFingerList { }
@@ -93,7 +91,6 @@ public class FingerGestures : MonoBehaviour
             f.Position = pos;
             if (f.WasDown) continue;
             f.PreviousPosition = f.StartPosition = pos;
-            f.StartTime = Time.time;
             f.Filtered = GlobalTouchFilter != null && !GlobalTouchFilter(f.Index, pos);
         }
     }
@@ -133,7 +130,6 @@ public abstract class Gesture
     public FingerGestures.IFingerList Fingers { get { return fingers; } }
     public GestureState State { get; internal set; }
     public Vector2 Position { get; internal set; }
-    public Vector2 StartPosition { get; internal set; }
 }
 
 // In FingerGestures a TapGesture is a DiscreteGesture, which the client declares itself; here it derives from Gesture.
@@ -144,7 +140,6 @@ public class ContinuousGesture : Gesture { }
 public class DragGesture : ContinuousGesture
 {
     public Vector2 DeltaMove { get; internal set; }
-    public Vector2 TotalMove { get { return Position - StartPosition; } }
 }
 
 public class PinchGesture : ContinuousGesture
@@ -191,7 +186,6 @@ public class TapRecognizer : GestureRecognizer
             {
                 mGesture.fingers.Clear();
                 mGesture.State = GestureState.Started;
-                mGesture.StartPosition = f.Position;
             }
             if (!mGesture.fingers.Contains(f)) mGesture.fingers.Add(f);
         }
@@ -247,7 +241,6 @@ public class DragRecognizer : GestureRecognizer
             mGesture.fingers.Clear();
             mGesture.fingers.Add(f);
             mGesture.State = GestureState.Started;
-            mGesture.StartPosition = f.StartPosition;
             mGesture.Position = f.Position;
             mGesture.DeltaMove = f.Position - f.StartPosition;
             Send("OnDrag", mGesture);
@@ -291,7 +284,6 @@ public class PinchRecognizer : GestureRecognizer
             mGesture.fingers.Clear();
             mGesture.fingers.AddRange(touching);
             mGesture.State = GestureState.Started;
-            mGesture.StartPosition = Average(touching);
             mGesture.Delta = gap - mStartGap;
         }
         mGesture.Gap = gap;

@@ -64,7 +64,6 @@ public class EventDelegate
     public MonoBehaviour target;
     public string methodName;
     public Parameter[] mParameters;
-    public bool oneShot;
     [NonSerialized] Callback mCallback;
 
     public EventDelegate() { }
@@ -142,7 +141,7 @@ public class EventDelegate
         return target != null ? target.GetType().Name + "." + methodName : methodName;
     }
 
-    // Runs every delegate of the list; one that fails is logged and the rest still run; one-shot ones are removed.
+    // Runs every delegate of the list; one that fails is logged and the rest still run.
     public static void Execute(List<EventDelegate> list)
     {
         if (list == null) return;
@@ -155,40 +154,17 @@ public class EventDelegate
                 catch (Exception e) { Debug.LogException(e); }
                 if (i >= list.Count) break;
                 if (list[i] != del) continue;
-                if (del.oneShot) { list.RemoveAt(i); continue; }
             }
             ++i;
         }
     }
 
-    public static EventDelegate Add(List<EventDelegate> list, Callback callback) { return Add(list, callback, false); }
-
-    public static EventDelegate Add(List<EventDelegate> list, Callback callback, bool oneShot)
+    public static EventDelegate Add(List<EventDelegate> list, Callback callback)
     {
-        var del = new EventDelegate(callback) { oneShot = oneShot };
+        var del = new EventDelegate(callback);
         list.Add(del);
         return del;
     }
-
-    public static void Add(List<EventDelegate> list, EventDelegate del)
-    {
-        if (del != null && !list.Contains(del)) list.Add(del);
-    }
-
-    public static EventDelegate Set(List<EventDelegate> list, Callback callback)
-    {
-        list.Clear();
-        return Add(list, callback);
-    }
-
-    public static bool Remove(List<EventDelegate> list, Callback callback)
-    {
-        int i = list.FindIndex(d => d != null && d.mCallback == callback);
-        if (i >= 0) list.RemoveAt(i);
-        return i >= 0;
-    }
-
-    public static bool Remove(List<EventDelegate> list, EventDelegate del) { return list.Remove(del); }
 
     // View value: "Path/To/Object.Method(arg, ...)"; an arg is a path (GameObject or, by the method's parameter type,
     // its component), a number, true/false or a "string". The target is the component on the object owning the method.

@@ -1,11 +1,8 @@
 // Stands in for NGUI's helpers NGUITools, NGUIMath and RealTime.
-using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 public static class NGUITools
 {
-    public static float soundVolume = 1f;
     static AudioSource mSource;
 
     public static AudioSource PlaySound(AudioClip clip) { return PlaySound(clip, 1f); }
@@ -13,7 +10,7 @@ public static class NGUITools
     // Plays a clip on one kept sound object.
     public static AudioSource PlaySound(AudioClip clip, float volume)
     {
-        if (clip == null || volume * soundVolume <= 0.01f) return null;
+        if (clip == null || volume <= 0.01f) return null;
         if (mSource == null)
         {
             var go = new GameObject("NGUI Sound");
@@ -22,7 +19,7 @@ public static class NGUITools
             mSource.playOnAwake = false;
         }
         mSource.clip = clip;
-        mSource.volume = volume * soundVolume;
+        mSource.volume = volume;
         mSource.Play();
         return mSource;
     }
@@ -40,8 +37,6 @@ public static class NGUITools
     }
 
     public static bool GetActive(GameObject go) { return go != null && go.activeInHierarchy; }
-
-    public static void SetActive(GameObject go, bool state) { SetActive(go, state, true); }
 
     public static void SetActive(GameObject go, bool state, bool compatibilityMode)
     {
@@ -66,8 +61,6 @@ public static class NGUIMath
         return any ? b : new Bounds(relativeTo.InverseTransformPoint(content.position), Vector3.zero);
     }
 
-    public static Bounds CalculateRelativeWidgetBounds(Transform t) { return CalculateRelativeWidgetBounds(t, t); }
-
     // The world movement that a screen movement makes at the depth of a world point, seen by the UI camera.
     public static Vector3 ScreenToWorldDelta(Vector2 screenPos, Vector2 screenDelta, Vector3 atWorld)
     {
@@ -77,26 +70,6 @@ public static class NGUIMath
         Vector3 a = cam.ScreenToWorldPoint(new Vector3(screenPos.x - screenDelta.x, screenPos.y - screenDelta.y, z));
         Vector3 b = cam.ScreenToWorldPoint(new Vector3(screenPos.x, screenPos.y, z));
         return b - a;
-    }
-
-    // Orders for UIGrid.Sorting: 1 by name, 2 left to right, 3 top to bottom; others keep the order.
-    internal static Comparison<Transform> Comparison(int sorting)
-    {
-        switch (sorting)
-        {
-            case 1: return (a, b) => string.CompareOrdinal(a.name, b.name);
-            case 2: return (a, b) => a.localPosition.x.CompareTo(b.localPosition.x);
-            case 3: return (a, b) => b.localPosition.y.CompareTo(a.localPosition.y);
-            default: return null;
-        }
-    }
-
-    // A stable sort (List.Sort is not), so equal items keep their sibling order.
-    internal static void Sort(List<Transform> list, Comparison<Transform> comparison)
-    {
-        if (comparison == null) return;
-        var order = new List<Transform>(list);
-        list.Sort((a, b) => { int c = comparison(a, b); return c != 0 ? c : order.IndexOf(a).CompareTo(order.IndexOf(b)); });
     }
 }
 

@@ -14,28 +14,23 @@ public class UICamera : MonoBehaviour
         public Vector2 pos, lastPos, delta, totalDelta;
         public GameObject current, pressed, dragged;
         public bool dragStarted;
-        public float pressTime;
     }
 
     public delegate void VoidDelegate(GameObject go);
-    public delegate void BoolDelegate(GameObject go, bool state);
     public delegate void VectorDelegate(GameObject go, Vector2 delta);
 
     public static List<UICamera> list = new List<UICamera>();
-    public static UICamera current;
     public static Camera currentCamera;
     public static MouseOrTouch currentTouch;
     public static int currentTouchID = -100;
     public static GameObject hoveredObject;
-    public static Vector3 lastWorldPosition;
     public static Vector2 lastEventPosition { get; set; }
 
-    public static VoidDelegate onClick, onDragStart, onDragEnd;
-    public static BoolDelegate onPress, onSelect;
+    public static VoidDelegate onDragStart, onDragEnd;
     public static VectorDelegate onDrag;
 
     // Screen pixels a touch must travel before it counts as a drag (and no longer as a click).
-    public float touchDragThreshold = 40f;
+    const float touchDragThreshold = 40f;
 
     static readonly Dictionary<int, MouseOrTouch> mTouches = new Dictionary<int, MouseOrTouch>();
     static GameObject mSelected;
@@ -51,12 +46,10 @@ public class UICamera : MonoBehaviour
             if (mSelected == value) return;
             GameObject old = mSelected;
             mSelected = value;
-            if (old != null) { Notify(old, "OnSelect", false); if (onSelect != null) onSelect(old, false); }
-            if (value != null) { Notify(value, "OnSelect", true); if (onSelect != null) onSelect(value, true); }
+            if (old != null) Notify(old, "OnSelect", false);
+            if (value != null) Notify(value, "OnSelect", true);
         }
     }
-
-    public static bool isDragging { get { foreach (MouseOrTouch t in mTouches.Values) if (t.dragStarted) return true; return false; } }
 
     // True while a touch is over a widget, or when the last touch event was.
     public static bool isOverUI
@@ -112,7 +105,6 @@ public class UICamera : MonoBehaviour
                 if (depth > bestDepth || depth == bestDepth && level > bestLevel)
                 {
                     best = go; bestDepth = depth; bestLevel = level; cam = uc;
-                    lastWorldPosition = hit.point;
                 }
             }
             if (best != null) break;
@@ -174,12 +166,11 @@ public class UICamera : MonoBehaviour
         UICamera cam;
         t.current = RaycastObject(pos, out cam);
         hoveredObject = t.current;
-        current = cam != null ? cam : list.Count > 0 ? list[0] : null;
-        currentCamera = current != null ? current.cachedCamera : null;
+        if (cam == null && list.Count > 0) cam = list[0];
+        currentCamera = cam != null ? cam.cachedCamera : null;
         currentTouch = t;
         currentTouchID = fingerId;
         lastEventPosition = pos;
-        float threshold = current != null ? current.touchDragThreshold : 40f;
 
         if (phase == TouchPhase.Began)
         {
@@ -187,12 +178,7 @@ public class UICamera : MonoBehaviour
             t.dragged = null;
             t.dragStarted = false;
             t.totalDelta = Vector2.zero;
-            t.pressTime = RealTime.time;
-            if (t.pressed != null)
-            {
-                Notify(t.pressed, "OnPress", true);
-                if (onPress != null) onPress(t.pressed, true);
-            }
+            if (t.pressed != null) Notify(t.pressed, "OnPress", true);
             selectedObject = t.pressed;
         }
         else if (phase == TouchPhase.Moved || phase == TouchPhase.Stationary)
@@ -201,7 +187,7 @@ public class UICamera : MonoBehaviour
             {
                 t.totalDelta += t.delta;
                 Vector2 delta = t.delta;
-                if (!t.dragStarted && t.totalDelta.magnitude > threshold)
+                if (!t.dragStarted && t.totalDelta.magnitude > touchDragThreshold)
                 {
                     t.dragStarted = true;
                     t.dragged = t.pressed;
@@ -223,17 +209,12 @@ public class UICamera : MonoBehaviour
             {
                 bool click = phase == TouchPhase.Ended && !t.dragStarted && t.current == t.pressed;
                 Notify(t.pressed, "OnPress", false);
-                if (onPress != null) onPress(t.pressed, false);
                 if (t.dragStarted)
                 {
                     Notify(t.dragged, "OnDragEnd", null);
                     if (onDragEnd != null) onDragEnd(t.dragged);
                 }
-                if (click)
-                {
-                    Notify(t.pressed, "OnClick", null);
-                    if (onClick != null) onClick(t.pressed);
-                }
+                if (click) Notify(t.pressed, "OnClick", null);
             }
         }
         currentTouch = null;

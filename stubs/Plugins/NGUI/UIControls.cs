@@ -9,16 +9,12 @@ public class UIWidgetContainer : MonoBehaviour
 
 public class UIButtonColor : UIWidgetContainer
 {
-    // The object whose widget shows the button's state; this object when not set.
-    public GameObject tweenTarget;
     [SerializeField] protected Color mDefaultColor = Color.white;
-
-    protected UIWidget targetWidget { get { return (tweenTarget != null ? tweenTarget : gameObject).GetComponent<UIWidget>(); } }
 
     public Color defaultColor
     {
         get { return mDefaultColor; }
-        set { mDefaultColor = value; UIWidget w = targetWidget; if (w != null) w.color = value; }
+        set { mDefaultColor = value; UIWidget w = GetComponent<UIWidget>(); if (w != null) w.color = value; }
     }
 }
 
@@ -56,7 +52,7 @@ public class UIButton : UIButtonColor
 
     void ShowSprite(string name)
     {
-        UISprite s = (tweenTarget != null ? tweenTarget : gameObject).GetComponent<UISprite>();
+        UISprite s = GetComponent<UISprite>();
         if (s != null && !string.IsNullOrEmpty(name)) s.spriteName = name;
     }
 
@@ -81,7 +77,6 @@ public class UIToggle : UIWidgetContainer
 
     // Toggles of one non-zero group are exclusive: turning one on turns the others off.
     public int group;
-    public UIWidget activeSprite;
     public bool startsActive;
     public bool optionCanBeNone;
     public List<EventDelegate> onChange = new List<EventDelegate>();
@@ -103,7 +98,6 @@ public class UIToggle : UIWidgetContainer
         if (mAwake) return;
         mAwake = true;
         mValue = startsActive;
-        if (activeSprite != null) activeSprite.alpha = mValue ? 1f : 0f;
     }
 
     void OnEnable() { if (!list.Contains(this)) list.Add(this); }
@@ -118,7 +112,6 @@ public class UIToggle : UIWidgetContainer
         if (state && group != 0)
             foreach (UIToggle t in list.ToArray())
                 if (t != this && t.group == group && t.value) t.Set(false, notify);
-        if (activeSprite != null) activeSprite.alpha = state ? 1f : 0f;
         if (!notify) return;
         UIToggle prev = current;
         current = this;
@@ -134,14 +127,12 @@ public class UIToggle : UIWidgetContainer
 
 public class UIInput : MonoBehaviour
 {
-    public enum InputType { Standard, AutoCorrect, Password }
     public enum Validation { None, Integer, Float, Alphanumeric, Username, Name }
 
     public static UIInput current;
     public static UIInput selection;
 
     public UILabel label;
-    public InputType inputType = InputType.Standard;
     public Validation validation = Validation.None;
     public int characterLimit;
     public List<EventDelegate> onChange = new List<EventDelegate>();
@@ -150,7 +141,6 @@ public class UIInput : MonoBehaviour
     string mDefaultText;
     bool mInit;
 
-    public string defaultText { get { Init(); return mDefaultText; } set { Init(); mDefaultText = value; UpdateLabel(); } }
     public bool isSelected { get { return selection == this; } }
 
     public string value
@@ -181,7 +171,7 @@ public class UIInput : MonoBehaviour
     {
         if (label == null) return;
         if (mValue.Length == 0) label.text = mDefaultText;
-        else label.text = inputType == InputType.Password ? new string('*', mValue.Length) : mValue;
+        else label.text = mValue;
     }
 
     void OnSelect(bool isSelected)
@@ -249,21 +239,18 @@ public class UIProgressBar : UIWidgetContainer
     public List<EventDelegate> onChange = new List<EventDelegate>();
     public UIWidget foregroundWidget, backgroundWidget;
     public FillDirection fillDirection = FillDirection.LeftToRight;
-    public int numberOfSteps;
     [SerializeField] protected float mValue = 1f;
 
-    // 0..1, snapped to the steps when there are any.
+    // 0..1
     public float value
     {
-        get { return numberOfSteps > 1 ? Mathf.Round(mValue * (numberOfSteps - 1)) / (numberOfSteps - 1) : mValue; }
+        get { return mValue; }
         set
         {
             float v = Mathf.Clamp01(value);
             if (mValue == v) return;
-            float before = this.value;
             mValue = v;
-            if (foregroundWidget is UIBasicSprite s && s.type == UIBasicSprite.Type.Filled) s.fillAmount = this.value;
-            if (before == this.value) return;
+            if (foregroundWidget is UIBasicSprite s && s.type == UIBasicSprite.Type.Filled) s.fillAmount = v;
             UIProgressBar prev = current;
             current = this;
             try { EventDelegate.Execute(onChange); }
@@ -307,10 +294,9 @@ public class UIEventTrigger : MonoBehaviour
 
     public List<EventDelegate> onClick = new List<EventDelegate>();
     public List<EventDelegate> onPress = new List<EventDelegate>();
-    public List<EventDelegate> onRelease = new List<EventDelegate>();
 
     void OnClick() { Run(onClick); }
-    void OnPress(bool pressed) { Run(pressed ? onPress : onRelease); }
+    void OnPress(bool pressed) { if (pressed) Run(onPress); }
 
     void Run(List<EventDelegate> list)
     {

@@ -10,14 +10,11 @@ using UnityEngine;
 public class UIPanel : UIRect
 {
     public enum Clipping { None, SoftClip, ConstrainButDontClip }
-    public enum RenderQueue { Automatic, StartAt, Explicit }
     public delegate void OnClippingMoved(UIPanel panel);
 
     public static List<UIPanel> list = new List<UIPanel>();
 
     public OnClippingMoved onClipMove;
-    public RenderQueue renderQueue = RenderQueue.Automatic;
-    public int startingRenderQueue = 3000;
 
     [SerializeField] int mDepth;
     [SerializeField] float mAlpha = 1f;
@@ -35,11 +32,8 @@ public class UIPanel : UIRect
     public int depth { get { return mDepth; } set { mDepth = value; } }
     public override float alpha { get { return mAlpha; } set { mAlpha = Mathf.Clamp01(value); } }
     public Clipping clipping { get { return mClipping; } set { mClipping = value; } }
-    public bool hasClipping { get { return mClipping == Clipping.SoftClip; } }
     public Vector4 baseClipRegion { get { return mClipRange; } set { mClipRange = value; } }
     public Vector2 clipSoftness { get { return mClipSoftness; } set { mClipSoftness = value; } }
-    public int drawCallCount { get { return mDrawCalls; } }
-    public int currentRenderQueue { get { return mQueue; } }
 
     public Vector2 clipOffset
     {
@@ -124,9 +118,8 @@ public class UIPanel : UIRect
         foreach (UIPanel p in panels)
         {
             p.mDrawCalls = p.CountDrawCalls();
-            if (p.renderQueue == RenderQueue.Automatic) { p.mQueue = queue; queue += p.mDrawCalls; }
-            else if (p.renderQueue == RenderQueue.StartAt) { p.mQueue = p.startingRenderQueue; queue = p.mQueue + p.mDrawCalls; }
-            else p.mQueue = p.startingRenderQueue;
+            p.mQueue = queue;
+            queue += p.mDrawCalls;
             p.RefreshRenderQueues();
         }
     }
@@ -171,9 +164,6 @@ public class UIRoot : MonoBehaviour
     public int manualHeight = 720;
 
     public int activeHeight { get { return manualHeight > 0 ? manualHeight : Screen.height; } }
-
-    // Screen pixels per UI unit is Screen.height / activeHeight.
-    public float pixelSizeAdjustment { get { return (float)activeHeight / Screen.height; } }
 
     void Awake() { UpdateScale(); }
     void OnEnable() { if (!list.Contains(this)) list.Add(this); }

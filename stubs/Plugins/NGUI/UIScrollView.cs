@@ -5,23 +5,10 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-public class UIGrid : UIWidgetContainer
+// What UIGrid and UITable share: which children they lay out, and when.
+public abstract class UILayoutContainer : UIWidgetContainer
 {
-    public enum Arrangement { Horizontal, Vertical }
-    public enum Sorting { None, Alphabetic, Horizontal, Vertical, Custom }
-    public delegate void OnReposition();
-
-    public Arrangement arrangement = Arrangement.Horizontal;
-    public Sorting sorting = Sorting.None;
-    public UIWidget.Pivot pivot = UIWidget.Pivot.TopLeft;
-    // Cells per row (or column for Vertical); 0 puts every child on one line.
-    public int maxPerLine;
-    public float cellWidth = 200f;
-    public float cellHeight = 200f;
     public bool hideInactive;
-    public bool keepWithinPanel;
-    public OnReposition onReposition;
-    public Comparison<Transform> onCustomSort;
 
     protected bool mReposition;
 
@@ -38,14 +25,31 @@ public class UIGrid : UIWidgetContainer
             Transform t = transform.GetChild(i);
             if (!hideInactive || t.gameObject.activeSelf) list.Add(t);
         }
-        NGUIMath.Sort(list, sorting == Sorting.Custom ? onCustomSort : NGUIMath.Comparison((int)sorting));
         return list;
     }
 
     public virtual void Reposition()
     {
         mReposition = false;
-        List<Transform> list = GetChildList();
+        Layout(GetChildList());
+    }
+
+    protected abstract void Layout(List<Transform> list);
+}
+
+public class UIGrid : UILayoutContainer
+{
+    public enum Arrangement { Horizontal, Vertical }
+
+    public Arrangement arrangement = Arrangement.Horizontal;
+    public UIWidget.Pivot pivot = UIWidget.Pivot.TopLeft;
+    // Cells per row (or column for Vertical); 0 puts every child on one line.
+    public int maxPerLine;
+    public float cellWidth = 200f;
+    public float cellHeight = 200f;
+
+    protected override void Layout(List<Transform> list)
+    {
         int lines = 0, perLine = 0;
         for (int i = 0; i < list.Count; ++i)
         {
@@ -63,52 +67,18 @@ public class UIGrid : UIWidgetContainer
             Vector3 shift = new Vector3(-(p % 3) * 0.5f * (cols - 1) * cellWidth, (p / 3) * 0.5f * (rows - 1) * cellHeight, 0f);
             foreach (Transform t in list) t.localPosition += shift;
         }
-        if (keepWithinPanel)
-        {
-            UIScrollView sv = NGUITools.FindInParents<UIScrollView>(gameObject);
-            if (sv != null) sv.RestrictWithinBounds(true);
-        }
-        if (onReposition != null) onReposition();
     }
 }
 
-public class UITable : UIWidgetContainer
+public class UITable : UILayoutContainer
 {
-    public enum Direction { Down, Up }
-
-    // Items per row; 0 puts every child on one row. Each column is as wide and each row as high as its largest item.
+    // Items per row, laid out downwards; 0 puts every child on one row. Each column is as wide and each row as high as its largest item.
     public int columns;
-    public Direction direction = Direction.Down;
-    public UIGrid.Sorting sorting = UIGrid.Sorting.None;
-    public Vector2 padding = Vector2.zero;
-    public bool hideInactive = true;
-    public bool keepWithinPanel;
-    public UIGrid.OnReposition onReposition;
-    public Comparison<Transform> onCustomSort;
 
-    protected bool mReposition;
+    public UITable() { hideInactive = true; }
 
-    public bool repositionNow { set { if (value) { mReposition = true; enabled = true; } } }
-
-    protected virtual void Start() { Reposition(); }
-    protected virtual void Update() { if (mReposition) Reposition(); }
-
-    public List<Transform> GetChildList()
+    protected override void Layout(List<Transform> list)
     {
-        var list = new List<Transform>();
-        for (int i = 0; i < transform.childCount; ++i)
-        {
-            Transform t = transform.GetChild(i);
-            if (!hideInactive || t.gameObject.activeSelf) list.Add(t);
-        }
-        NGUIMath.Sort(list, sorting == UIGrid.Sorting.Custom ? onCustomSort : NGUIMath.Comparison((int)sorting));
-        return list;
-    }
-
-    public virtual void Reposition()
-    {
-        mReposition = false;
-        List<Transform> list = GetChildList();
         int cols = columns > 0 ? columns : Mathf.Max(1, list.Count);
         var bounds = new Bounds[list.Count];
         var colWidth = new float[cols];
@@ -127,45 +97,34 @@ public class UITable : UIWidgetContainer
             {
                 int i = row * cols + col;
                 Bounds b = bounds[i];
-                float py = direction == Direction.Down ? -y - padding.y - b.max.y : y + padding.y - b.min.y;
-                list[i].localPosition = new Vector3(x + padding.x - b.min.x, py, list[i].localPosition.z);
-                x += colWidth[col] + padding.x * 2f;
+                list[i].localPosition = new Vector3(x - b.min.x, -y - b.max.y, list[i].localPosition.z);
+                x += colWidth[col];
             }
-            y += rowHeight[row] + padding.y * 2f;
+            y += rowHeight[row];
         }
-        if (keepWithinPanel)
-        {
-            UIScrollView sv = NGUITools.FindInParents<UIScrollView>(gameObject);
-            if (sv != null) sv.RestrictWithinBounds(true);
-        }
-        if (onReposition != null) onReposition();
     }
 }
 
 public class UIScrollView : MonoBehaviour
 {
-    public enum Movement { Horizontal, Vertical, Unrestricted, Custom }
-    public enum DragEffect { None, Momentum, MomentumAndSpring }
+    public enum Movement { Horizontal, Vertical }
     public delegate void OnDragNotification();
 
     public Movement movement = Movement.Horizontal;
-    public DragEffect dragEffect = DragEffect.MomentumAndSpring;
-    public Vector2 customMovement = new Vector2(1f, 0f);
     public bool restrictWithinPanel = true;
-    public OnDragNotification onDragStarted, onDragFinished;
+    public OnDragNotification onDragFinished;
     public UICenterOnChild centerOnChild;
 
     UIPanel mPanel;
     bool mPressed, mDragged;
 
     public UIPanel panel { get { if (mPanel == null) mPanel = GetComponent<UIPanel>(); return mPanel; } }
-    public bool isDragging { get { return mPressed && mDragged; } }
 
     // The content's widgets, in the panel's space.
     public Bounds bounds { get { return NGUIMath.CalculateRelativeWidgetBounds(transform, transform); } }
 
-    public virtual bool canMoveHorizontally { get { return movement == Movement.Horizontal || movement == Movement.Unrestricted || movement == Movement.Custom && customMovement.x != 0f; } }
-    public virtual bool canMoveVertically { get { return movement == Movement.Vertical || movement == Movement.Unrestricted || movement == Movement.Custom && customMovement.y != 0f; } }
+    public bool canMoveHorizontally { get { return movement == Movement.Horizontal; } }
+    public bool canMoveVertically { get { return movement == Movement.Vertical; } }
     public virtual bool shouldMoveHorizontally { get { return canMoveHorizontally && bounds.size.x > panel.finalClipRegion.z; } }
     public virtual bool shouldMoveVertically { get { return canMoveVertically && bounds.size.y > panel.finalClipRegion.w; } }
 
@@ -175,12 +134,6 @@ public class UIScrollView : MonoBehaviour
         transform.localPosition += relative;
         Vector2 co = panel.clipOffset;
         panel.clipOffset = new Vector2(co.x - relative.x, co.y - relative.y);
-    }
-
-    public void MoveAbsolute(Vector3 absolute)
-    {
-        Vector3 a = transform.InverseTransformPoint(absolute), b = transform.InverseTransformPoint(Vector3.zero);
-        MoveRelative(a - b);
     }
 
     // The offset that brings the clip region inside the content (or the content to the region's top-left when smaller).
@@ -204,7 +157,7 @@ public class UIScrollView : MonoBehaviour
         if (panel == null || transform.childCount == 0) return false;
         Vector3 offset = ConstrainOffset();
         if (offset.sqrMagnitude < 0.01f) return false;
-        if (instant || dragEffect != DragEffect.MomentumAndSpring) { DisableSpring(); MoveRelative(offset); }
+        if (instant) { DisableSpring(); MoveRelative(offset); }
         else SpringPanel.Begin(panel.cachedGameObject, transform.localPosition + offset, 13f);
         return true;
     }
@@ -247,27 +200,21 @@ public class UIScrollView : MonoBehaviour
         if (!mPressed) return;
         mPressed = false;
         if (centerOnChild != null) centerOnChild.Recenter();
-        else if (restrictWithinPanel) RestrictWithinBounds(dragEffect == DragEffect.None);
+        else if (restrictWithinPanel) RestrictWithinBounds(false);
         if (mDragged && onDragFinished != null) onDragFinished();
     }
 
-    // Moves with a touch drag (screen pixels); without a spring back the content is held inside the panel.
+    // Moves with a touch drag (screen pixels); the content springs back inside the panel when let go.
     public void Drag(Vector2 delta)
     {
         if (!mPressed || !enabled) return;
-        if (!mDragged)
-        {
-            mDragged = true;
-            if (onDragStarted != null) onDragStarted();
-        }
+        mDragged = true;
         Vector3 world = NGUIMath.ScreenToWorldDelta(UICamera.lastEventPosition, delta, transform.position);
         Vector3 local = transform.parent != null ? transform.parent.InverseTransformVector(world) : world;
         if (movement == Movement.Horizontal) local.y = 0f;
-        else if (movement == Movement.Vertical) local.x = 0f;
-        else if (movement == Movement.Custom) { local.x *= customMovement.x; local.y *= customMovement.y; }
+        else local.x = 0f;
         local.z = 0f;
         MoveRelative(local);
-        if (restrictWithinPanel && dragEffect != DragEffect.MomentumAndSpring) RestrictWithinBounds(true);
     }
 
     void OnPress(bool pressed) { Press(pressed); }
@@ -277,13 +224,8 @@ public class UIScrollView : MonoBehaviour
 // Eases a panel's local position to a target, moving its clip offset the other way.
 public class SpringPanel : MonoBehaviour
 {
-    public delegate void OnFinished();
-
-    public static SpringPanel current;
-
     public Vector3 target = Vector3.zero;
     public float strength = 10f;
-    public OnFinished onFinished;
 
     UIPanel mPanel;
 
@@ -301,12 +243,7 @@ public class SpringPanel : MonoBehaviour
             Vector2 co = mPanel.clipOffset;
             mPanel.clipOffset = new Vector2(co.x - moved.x, co.y - moved.y);
         }
-        if (!done) return;
-        enabled = false;
-        if (onFinished == null) return;
-        current = this;
-        try { onFinished(); }
-        finally { current = null; }
+        if (done) enabled = false;
     }
 
     public static SpringPanel Begin(GameObject go, Vector3 pos, float strength)
@@ -315,7 +252,6 @@ public class SpringPanel : MonoBehaviour
         if (sp == null) sp = go.AddComponent<SpringPanel>();
         sp.target = pos;
         sp.strength = strength;
-        sp.onFinished = null;
         sp.enabled = true;
         return sp;
     }
@@ -328,12 +264,8 @@ public class UICenterOnChild : MonoBehaviour
 
     public float springStrength = 8f;
     public OnCenterCallback onCenter;
-    public SpringPanel.OnFinished onFinished;
 
     UIScrollView mScrollView;
-    GameObject mCenteredObject;
-
-    public GameObject centeredObject { get { return mCenteredObject; } }
 
     void OnEnable()
     {
@@ -364,9 +296,8 @@ public class UICenterOnChild : MonoBehaviour
         if (!mScrollView.canMoveHorizontally) offset.x = 0f;
         if (!mScrollView.canMoveVertically) offset.y = 0f;
         offset.z = 0f;
-        SpringPanel.Begin(mScrollView.panel.cachedGameObject, pt.localPosition - offset, springStrength).onFinished = onFinished;
-        mCenteredObject = closest.gameObject;
-        if (onCenter != null) onCenter(mCenteredObject);
+        SpringPanel.Begin(mScrollView.panel.cachedGameObject, pt.localPosition - offset, springStrength);
+        if (onCenter != null) onCenter(closest.gameObject);
     }
 }
 
@@ -376,12 +307,9 @@ public class UIWrapContent : MonoBehaviour
     public delegate void OnInitializeItem(GameObject go, int wrapIndex, int realIndex);
 
     public int itemSize = 100;
-    // Allowed real indices when minIndex < maxIndex; any index otherwise.
-    public int minIndex, maxIndex;
     public OnInitializeItem onInitializeItem;
 
     UIPanel mPanel;
-    UIScrollView mScroll;
     bool mHorizontal;
     readonly List<Transform> mChildren = new List<Transform>();
 
@@ -396,9 +324,9 @@ public class UIWrapContent : MonoBehaviour
 
     public void SortBasedOnScrollMovement()
     {
-        mScroll = NGUITools.FindInParents<UIScrollView>(gameObject);
-        mPanel = mScroll != null ? mScroll.panel : NGUITools.FindInParents<UIPanel>(gameObject);
-        mHorizontal = mScroll != null && mScroll.movement == UIScrollView.Movement.Horizontal;
+        UIScrollView sv = NGUITools.FindInParents<UIScrollView>(gameObject);
+        mPanel = sv != null ? sv.panel : NGUITools.FindInParents<UIPanel>(gameObject);
+        mHorizontal = sv != null && sv.movement == UIScrollView.Movement.Horizontal;
         mChildren.Clear();
         for (int i = 0; i < transform.childCount; ++i) mChildren.Add(transform.GetChild(i));
         for (int i = 0; i < mChildren.Count; ++i)
@@ -422,8 +350,6 @@ public class UIWrapContent : MonoBehaviour
             float shift = distance < -extents ? extents * 2f : distance > extents ? -extents * 2f : 0f;
             if (shift == 0f) continue;
             if (mHorizontal) pos.x += shift; else pos.y += shift;
-            int realIndex = Mathf.RoundToInt((mHorizontal ? pos.x : pos.y) / itemSize);
-            if (minIndex < maxIndex && (realIndex < minIndex || realIndex > maxIndex)) continue;
             t.localPosition = pos;
             UpdateItem(t, i);
         }

@@ -4,49 +4,26 @@ using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
 {
-    public enum Method { Linear, EaseIn, EaseOut, EaseInOut }
-    public enum Style { Once, Loop, PingPong }
-
     public static UITweener current;
 
-    public Method method = Method.Linear;
-    public Style style = Style.Once;
     public float delay;
     public float duration = 1f;
-    public bool ignoreTimeScale = true;
-    public int tweenGroup;
     public List<EventDelegate> onFinished = new List<EventDelegate>();
 
     bool mStarted;
-    float mStartTime, mFactor, mDirection = 1f;
-
-    public float tweenFactor { get { return mFactor; } set { mFactor = Mathf.Clamp01(value); } }
-    public int direction { get { return mDirection < 0f ? -1 : 1; } }
-    float amountPerDelta { get { return duration > 0f ? mDirection / duration : mDirection * 1000f; } }
+    float mStartTime, mFactor;
 
     protected virtual void Update()
     {
-        float delta = ignoreTimeScale ? RealTime.deltaTime : Time.deltaTime;
-        float time = ignoreTimeScale ? RealTime.time : Time.time;
+        float delta = RealTime.deltaTime, time = RealTime.time;
         if (!mStarted)
         {
             mStarted = true;
             mStartTime = time + delay;
         }
         if (time < mStartTime) return;
-        mFactor += amountPerDelta * delta;
-        if (style == Style.Loop)
-        {
-            if (mFactor > 1f) mFactor -= Mathf.Floor(mFactor);
-            else if (mFactor < 0f) mFactor += Mathf.Ceil(-mFactor);
-        }
-        else if (style == Style.PingPong)
-        {
-            if (mFactor > 1f) { mFactor = 2f - mFactor; mDirection = -mDirection; }
-            else if (mFactor < 0f) { mFactor = -mFactor; mDirection = -mDirection; }
-            mFactor = Mathf.Clamp01(mFactor);
-        }
-        if (style == Style.Once && (mFactor > 1f || mFactor < 0f || duration <= 0f))
+        mFactor += duration > 0f ? delta / duration : delta * 1000f;
+        if (mFactor > 1f || duration <= 0f)
         {
             mFactor = Mathf.Clamp01(mFactor);
             Sample(mFactor, true);
@@ -59,42 +36,21 @@ public abstract class UITweener : MonoBehaviour
         else Sample(mFactor, false);
     }
 
-    public void Sample(float factor, bool isFinished)
-    {
-        float f = Mathf.Clamp01(factor);
-        switch (method)
-        {
-            case Method.EaseIn: f = 1f - Mathf.Sin(0.5f * Mathf.PI * (1f - f)); break;
-            case Method.EaseOut: f = Mathf.Sin(0.5f * Mathf.PI * f); break;
-            case Method.EaseInOut: f = f - Mathf.Sin(2f * Mathf.PI * f) / (2f * Mathf.PI); break;
-        }
-        OnUpdate(f, isFinished);
-    }
+    public void Sample(float factor, bool isFinished) { OnUpdate(Mathf.Clamp01(factor), isFinished); }
 
     protected abstract void OnUpdate(float factor, bool isFinished);
 
-    public void Play(bool forward)
-    {
-        mDirection = forward ? 1f : -1f;
-        enabled = true;
-    }
+    public void PlayForward() { enabled = true; }
 
-    public void PlayForward() { Play(true); }
-    public void PlayReverse() { Play(false); }
-    public void Toggle() { Play(mDirection < 0f); }
-
-    // Back to the start of the current direction, sampled there; the delay counts again.
+    // Back to the start, sampled there; the delay counts again.
     public void ResetToBeginning()
     {
         mStarted = false;
-        mFactor = mDirection < 0f ? 1f : 0f;
+        mFactor = 0f;
         Sample(mFactor, false);
     }
 
     public void AddOnFinished(EventDelegate.Callback del) { EventDelegate.Add(onFinished, del); }
-    public void AddOnFinished(EventDelegate del) { EventDelegate.Add(onFinished, del); }
-    public void RemoveOnFinished(EventDelegate del) { onFinished.Remove(del); }
-    public void SetOnFinished(EventDelegate.Callback del) { EventDelegate.Set(onFinished, del); }
 }
 
 public class TweenPosition : UITweener

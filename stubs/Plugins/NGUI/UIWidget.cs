@@ -61,16 +61,13 @@ public class UIWidget : UIRect
     [SerializeField] protected int mDepth;
     [SerializeField] protected Color mColor = Color.white;
     [SerializeField] protected Pivot mPivot = Pivot.Center;
-    // Keeps a BoxCollider on the same object the size of the widget.
-    public bool autoResizeBoxCollider;
 
-    public virtual int width { get { return mWidth; } set { mWidth = Mathf.Max(2, value); ResizeCollider(); } }
-    public virtual int height { get { return mHeight; } set { mHeight = Mathf.Max(2, value); ResizeCollider(); } }
+    public virtual int width { get { return mWidth; } set { mWidth = Mathf.Max(2, value); } }
+    public virtual int height { get { return mHeight; } set { mHeight = Mathf.Max(2, value); } }
     public int depth { get { return mDepth; } set { mDepth = value; } }
     public Color color { get { return mColor; } set { mColor = value; } }
     public override float alpha { get { return mColor.a; } set { mColor.a = value; } }
-    public Pivot pivot { get { return mPivot; } set { mPivot = value; ResizeCollider(); } }
-    public Vector2 localSize { get { return new Vector2(mWidth, mHeight); } }
+    public Pivot pivot { get { return mPivot; } set { mPivot = value; } }
     public UIPanel panel { get { return NGUITools.FindInParents<UIPanel>(gameObject); } }
     public int raycastDepth { get { UIPanel p = panel; return (p != null ? p.depth * 1000 : 0) + mDepth; } }
 
@@ -105,12 +102,6 @@ public class UIWidget : UIRect
         }
     }
 
-    protected override void Start()
-    {
-        ResizeCollider();
-        base.Start();
-    }
-
     public virtual void MakePixelPerfect()
     {
         Vector3 p = transform.localPosition;
@@ -124,7 +115,6 @@ public class UIWidget : UIRect
         mWidth = Mathf.Max(2, Mathf.RoundToInt(w));
         mHeight = Mathf.Max(2, Mathf.RoundToInt(h));
         transform.localPosition = new Vector3(x + po.x * mWidth, y + po.y * mHeight, transform.localPosition.z);
-        ResizeCollider();
     }
 
     protected override void OnAnchor()
@@ -138,16 +128,6 @@ public class UIWidget : UIRect
         if (bottomAnchor.target) { Vector4 r = GetRect(bottomAnchor.target, parent); bottom = Mathf.Lerp(r.y, r.w, bottomAnchor.relative) + bottomAnchor.absolute; }
         if (topAnchor.target) { Vector4 r = GetRect(topAnchor.target, parent); top = Mathf.Lerp(r.y, r.w, topAnchor.relative) + topAnchor.absolute; }
         SetRect(left, bottom, right - left, top - bottom);
-    }
-
-    void ResizeCollider()
-    {
-        if (!autoResizeBoxCollider) return;
-        BoxCollider box = GetComponent<BoxCollider>();
-        if (box == null) return;
-        Vector3[] c = localCorners;
-        box.center = (c[0] + c[2]) * 0.5f;
-        box.size = new Vector3(mWidth, mHeight, 0f);
     }
 }
 
