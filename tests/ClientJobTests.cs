@@ -176,13 +176,14 @@ public class ClientJobTests
         Singleton<GameSceneManager>.instance.ChangeScene(GameSceneManager.SceneType.L2_GAME, Vector3f.zero, "");
         LoadingUIBehavior loading = Wnd<LoadingUIBehavior>();
         Assert.True(Shown<LoadingUIBehavior>());
-        Assert.Equal("L2_GAME", loading.ProgressLabel.text);
+        Assert.Equal("塔防", loading.ProgressLabel.text);
         Player.Boot.Frame();
         Assert.True(loading.SliderBar.value >= 0.5f);
         Run(0.5f);
         Assert.False(Shown<LoadingUIBehavior>());
         Assert.Equal("0%", loading.SliderText.text);
         Assert.True(Shown<TowerDefenseGameUIBehavior>());
+        OneMusicPlays();
 
         Send(new E_ShowHelpBox("Help", "#98"));
         Run(0.2f);
@@ -201,7 +202,12 @@ public class ClientJobTests
         Assert.False(Shown<LoadingUIBehavior>());
         Assert.True(Shown<PrivateLoginUIBehavior>());
         Assert.Equal(before + 1, game.Log.Count(l => l == "Statistic: ShowLoginPanel 1"));
+        OneMusicPlays();
     }
+
+    // the music player's track is the one background music: the scene starts none over it
+    static void OneMusicPlays() =>
+        Assert.Equal(new[] { LocalMusicManager.instance.GetComponent<AudioSource>() }, Object.FindObjectsOfType<AudioSource>().Where(s => s.isPlaying));
 
     // ---- J27 waiting box, rotating waiting box, operation lock, progress bar
 

@@ -60,9 +60,12 @@ public class LogicTests
         Assert.Empty(Table_RandomName.getListByType(4));
         Assert.True(Table_UIWnd.getById("PrivateLoginUIBehavior").HideMainCamera);
         Assert.True(Table_UIWnd.getById("TowerDefenseGameUIBehavior").IsSceneWnd);
-        Assert.Equal("L2_GAME", Table_Scene.getById(5).Name);
-        Assert.Equal("Sell for 12", StrDictionary.GetStr(855, 12));
-        Assert.Equal("Today's challenges are used up. Spend 5 diamonds to play?", StrDictionary.ParseStr("#833#5"));
+        Assert.Equal("塔防", Table_Scene.getById(5).Name);
+        Assert.Equal("出售（12）", StrDictionary.GetStr(855, 12));
+        // a negative attack bonus (the Frost tower's stronger slow) reads as a slow
+        Assert.Equal("升到2级：花费25，攻击+10", StrDictionary.GetStr(859, 2, 25, 10));
+        Assert.Equal("升到2级：花费25，减速+10", StrDictionary.GetStr(859, 2, 25, -10));
+        Assert.Equal("今日挑战次数已用完，该操作需要花费5钻石，是否继续？", StrDictionary.ParseStr("#833#5"));
     }
 
     [Fact]

@@ -147,7 +147,7 @@ public class PlayerJobTests : IClassFixture<PlayerRuns>
         Assert.StartsWith("[window] PrivateLoginUIBehavior\n", show);
         Assert.Contains("input  PrivateLoginUIBehavior/PhoneLoginPanel/Phone = \"\"", show);
         // the resend button's caption is StrDictionary row 501
-        Assert.Contains("button PrivateLoginUIBehavior/PhoneLoginPanel/ReqCode \"Get code\"", show);
+        Assert.Contains("button PrivateLoginUIBehavior/PhoneLoginPanel/ReqCode \"获取登录码\"", show);
         Assert.DoesNotContain("AutoLoginPanel", show);
     }
 
@@ -159,7 +159,7 @@ public class PlayerJobTests : IClassFixture<PlayerRuns>
         Assert.Contains("label  PrivateLoginUIBehavior/Notice: 短信登录码发送成功", code[0]);
         Assert.Equal("\"29\"", Regex.Match(code[0], "ReqCode (.*)").Groups[1].Value);
         Assert.Equal("\"26\"", Regex.Match(code[1], "ReqCode (.*)").Groups[1].Value);
-        Assert.Equal("\"Get code\"", Regex.Match(code[2], "ReqCode (.*)").Groups[1].Value);
+        Assert.Equal("\"获取登录码\"", Regex.Match(code[2], "ReqCode (.*)").Groups[1].Value);
         // the game server answered the login: the phone panel made way
         string login = runs.Shows("J3")[0];
         Assert.DoesNotContain("PhoneLoginPanel", login);
@@ -246,17 +246,17 @@ public class PlayerJobTests : IClassFixture<PlayerRuns>
     {
         List<string> shows = runs.Shows("J25");
         Assert.Contains("label  MessageBoxUIBehavior/Text: 该操作需要花费2钻石，是否继续？（下次不再提示）", shows[0]);
-        Assert.Contains("button MessageBoxUIBehavior/Buttons/Btn1 \"Cancel\"", shows[0]);
-        Assert.Contains("button MessageBoxUIBehavior/Buttons/Btn2 \"OK\"", shows[0]);
+        Assert.Contains("button MessageBoxUIBehavior/Buttons/Btn1 \"取消\"", shows[0]);
+        Assert.Contains("button MessageBoxUIBehavior/Buttons/Btn2 \"确定\"", shows[0]);
         // cancel: the tool is not taken
         Assert.DoesNotContain("MessageBoxUIBehavior", shows[1]);
-        Assert.Contains("toggle TowerDefenseGameUIBehavior/ToolPanel/Tool0 \"初级导弹\" = off", shows[1]);
+        Assert.Contains("toggle TowerDefenseGameUIBehavior/ToolPanel/Tool0 \"初级弹道导弹\" = off", shows[1]);
         // OK: the tool is bought
-        Assert.Contains("toggle TowerDefenseGameUIBehavior/ToolPanel/Tool0 \"初级导弹\" = on", shows[2]);
+        Assert.Contains("toggle TowerDefenseGameUIBehavior/ToolPanel/Tool0 \"初级弹道导弹\" = on", shows[2]);
         Assert.Contains("label  TowerDefenseGameUIBehavior/Diamond: 198", shows[2]);
         // a notice has one button
         Assert.Contains("label  MessageBoxUIBehavior/Text: 请打开设置界面输入礼包码获得钻石！", shows[3]);
-        Assert.Contains("button MessageBoxUIBehavior/Buttons/Btn1 \"OK\"", shows[3]);
+        Assert.Contains("button MessageBoxUIBehavior/Buttons/Btn1 \"确定\"", shows[3]);
         Assert.DoesNotContain("Btn2", shows[3]);
         Assert.DoesNotContain("MessageBoxUIBehavior", shows[4]);
     }
