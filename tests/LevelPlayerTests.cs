@@ -158,6 +158,7 @@ public class LevelServerTests : IDisposable
     [Fact]
     public void J14_LosingThePowerSource_ThenRetry_RestartsTheLevel()
     {
+        Tap(Hud + "Towers/Tower2");
         Run(Const(703) + 1);
         TowerDefenseSceneManager.Damage(Scene.powerSource.logicObject, Const(702));
         Run(0.5f);
@@ -170,6 +171,9 @@ public class LevelServerTests : IDisposable
         Assert.Empty(Attackers);
         Assert.Equal(Const(702), Hp(Scene.powerSource.logicObject));
         Assert.Equal(1, GameLogic.gamesData.gameChallengeCounts[7]);
+        // the first tower's toggle is lit again, as its description shows
+        Assert.Equal(new[] { true, false }, new[] { "Tower0", "Tower2" }.Select(t => UIBehavior.Root.Find(Hud + "Towers/" + t).GetComponent<UIToggle>().value));
+        Assert.Equal(Table_DefenseTower.getById(0).GetDesc(), Label(Hud + "TowerDesc"));
         // the level plays again
         Run(Const(703) + 1);
         Assert.NotEmpty(Attackers);

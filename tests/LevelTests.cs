@@ -159,6 +159,42 @@ public class LevelTests : IDisposable
         Assert.Equal(before + info.SellOutResource_[2], Scene.curResource);
         Assert.Empty(Towers);
         Assert.True(cell.active);
+
+        // a wall (Range 0) does not attack: it is at its top level and sells for its own price
+        Tap(Hud + "Towers/Tower3");
+        TapAt(cell);
+        Tap(Hud + "PutMenu/Root/Put");
+        TowerDefenser wall = Assert.Single(Towers);
+        Assert.Equal(8, wall.towerInfo.Id);
+        TapAt(wall);
+        Assert.Equal(StrDictionary.GetStr(860), Label("LevelUpBar/Root/LevelUp/Label"));
+        before = Scene.curResource;
+        Tap(Hud + "LevelUpBar/Root/LevelUp");
+        Assert.Equal(1, wall.level);
+        Assert.Equal(before, Scene.curResource);
+        TapAt(wall);
+        Tap(Hud + "LevelUpBar/Root/Sell");
+        Assert.Equal(before + wall.towerInfo.SellOutResource_[0], Scene.curResource);
+    }
+
+    // J13, J14: a tower hits an invisible attacker as any other
+    [Fact]
+    public void Tower_HitsAnInvisibleAttacker()
+    {
+        Enter(0, 0);
+        // a sniper beside a corner of the attackers' way
+        Tap(Hud + "Towers/Tower2");
+        TestSupport.GenerateLevel(0, out _, out var cells, out Rect range, out Vector3 power);
+        var way = TowerDefenseUtils.FindingPath(cells, -(int)range.xMin, -(int)range.yMin, (int)(power.x - range.xMin), (int)(power.z - range.yMin));
+        TapAt(FreeCells.Where(s => !Cuts(0, s)).OrderBy(s => way.Min(c => Math.Abs(c.Key - s.x) + Math.Abs(c.Value - s.y))).First());
+        Tap(Hud + "PutMenu/Root/Put");
+        TowerDefenser sniper = Assert.Single(Towers);
+        RunUntil(Const(703), () => Attackers.Any());
+        TowerDefenseAttacker ghost = Attackers.First();
+        ghost.towerInfo = Table_AttackTower.getById(TowerDefenseUtils.InVisiableTowerId);
+        int hp = Hp(ghost.logicObject);
+        RunUntil(60, () => Hp(ghost.logicObject) < hp);
+        Assert.Equal(hp - sniper.attack, Hp(ghost.logicObject));
     }
 
     // J12

@@ -395,12 +395,12 @@ public class TowerDefenseSceneManager
         AudioSource.PlayClipAtPoint(sound, pos);
     }
 
-    /// <summary>The first visible attacker within range of pos.</summary>
+    /// <summary>The first attacker within range of pos.</summary>
     public TowerDefenseAttacker FindTarget(Vector3 pos, float range)
     {
         foreach (TowerDefenseAttacker attacker in _attackers)
         {
-            if (!attacker.towerInfo.InVisiable && MathUtils.HorizenLength(attacker.transform.position - pos) <= range)
+            if (MathUtils.HorizenLength(attacker.transform.position - pos) <= range)
             {
                 return attacker;
             }

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// A placed defence tower: by its DefenseTower row and level it hits the first visible attacker
+/// A placed defence tower: by its DefenseTower row and level it hits the first attacker
 /// in Range every AttackTime. The power source is one too, inactive, with its logic object.
 /// </summary>
 public class TowerDefenser : MonoBehaviour
@@ -46,10 +46,10 @@ public class TowerDefenser : MonoBehaviour
         }
     }
 
-    /// <summary>The next level's cost and attack bonus, or the top-level text at level 3.</summary>
+    /// <summary>The next level's cost and attack bonus, or the top-level text at level 3 and for what does not attack (Range 0).</summary>
     public string GetLevelUpDesc()
     {
-        if (level >= 3)
+        if (level >= 3 || towerInfo.Range <= 0)
         {
             return StrDictionary.GetStr(860);
         }
@@ -65,7 +65,7 @@ public class TowerDefenser : MonoBehaviour
     public void LevelUp()
     {
         TowerDefenseSceneManager scene = Singleton<TowerDefenseSceneManager>.instance;
-        if (level >= 3 || scene.curResource < towerInfo.LevelUpResource_[level - 1])
+        if (level >= 3 || towerInfo.Range <= 0 || scene.curResource < towerInfo.LevelUpResource_[level - 1])
         {
             return;
         }

@@ -66,6 +66,8 @@ public class TowerDefenseGameUIBehavior : SingletonUIBehaviour<TowerDefenseGameU
 
         // Index 0 requires at least one enabled tower; an empty list throws here.
         SetTowerDesc(0);
+        // The first tower's toggle is lit again, as the description and the level's current tower are.
+        DefenseTowerContainer.GetComponentInChildren<UIToggle>().Set(true, false);
 
         // Modes outside 0 to 3 leave the label with its previous text.
         if (GameLogic.CurMode == 0)
