@@ -73,6 +73,7 @@ public class LevelTests : IDisposable
         Assert.Equal(boxes.OrderBy(b => b.x).ThenBy(b => b.z), Slots.Where(s => !s.hole).Select(s => s.transform.position).OrderBy(b => b.x).ThenBy(b => b.z));
         Assert.Equal(power, Scene.powerSource.transform.position);
         Assert.Equal(Const(702), Hp(Scene.powerSource.logicObject));
+        Assert.Equal("能源", ((HeadBoardImp)Scene.powerSource.GetComponent<HeadBoardOwnerGfx>().headBoard).NameLabel.text);
         Assert.Equal(new[] { 0, 1, 2, 8, 9 }, Scene.enabledDefenseTowers);
         Assert.Equal("1", Label("Level"));
         Assert.Equal(Const(701).ToString(), Label("Resource"));

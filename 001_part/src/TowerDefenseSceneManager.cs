@@ -131,7 +131,7 @@ public class TowerDefenseSceneManager
         powerSource = power.AddComponent<TowerDefenser>();
         powerSource.active = false;
         powerSource.towerInfo = Table_DefenseTower.getById(TowerDefenseUtils.BaseTowerId);
-        powerSource.logicObject = CreateCreature(power.name, 1, Const(PowerSourceHpId));
+        powerSource.logicObject = CreateCreature("能源", 1, Const(PowerSourceHpId));
         power.AddComponent<HeadBoardOwnerGfx>().logicObject = powerSource.logicObject;
 
         enabledDefenseTowers = TowerDefenseUtils.GenerateEnabledDefenseTowers(level, new System.Random(level));
