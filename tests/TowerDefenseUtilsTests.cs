@@ -55,6 +55,13 @@ public class TowerDefenseUtilsTests
 
         var closed = Grid(5, 5, (x, y) => x != 2);
         Assert.Empty(TowerDefenseUtils.FindingPath(closed, 0, 0, 4, 0));
+
+        // the open node of lowest total cost goes first, so the way found is the shortest one (10, not 12)
+        string[] rows = { "#.....", ".#.##.", ".#....", "..##..", "......" }; // y = 4 down to 0
+        var maze = Grid(6, 5, (x, y) => rows[4 - y][x] == '.');
+        Assert.Equal(10, Length(TowerDefenseUtils.FindingPath(maze, 4, 4, 0, 0), 0, 0));
+        // a way from the end cell itself is that cell alone
+        Assert.Equal(new[] { new KeyValuePair<int, int>(4, 0) }, TowerDefenseUtils.FindingPath(cells, 4, 0, 4, 0));
     }
 
     [Fact]

@@ -122,14 +122,14 @@ public static class TowerDefenseUtils
         while (openSet.Count > 0)
         {
             // Linear scan of the open set instead of a heap, so each step costs O(open set size).
-            // A node replaces the current one only when its fCost is no higher and its hCost is
-            // strictly lower, so fCost ties resolve toward the target.
+            // A node replaces the current one when its fCost is lower, or equal with a strictly
+            // lower hCost, so fCost ties resolve toward the target.
             NodeItem currentNode = openSet[0];
             for (int i = 0, max = openSet.Count; i < max; i++)
             {
-                if (openSet[i].fCost <= currentNode.fCost)
-                    if (openSet[i].hCost < currentNode.hCost)
-                        currentNode = openSet[i];
+                if (openSet[i].fCost < currentNode.fCost
+                    || openSet[i].fCost == currentNode.fCost && openSet[i].hCost < currentNode.hCost)
+                    currentNode = openSet[i];
             }
 
             openSet.Remove(currentNode);
@@ -200,9 +200,9 @@ public static class TowerDefenseUtils
         if (endNode != null)
         {
             // The walk starts at endNode.parent, so endNode itself is never added. When start and
-            // end are the same node its parent is null, and the loop would dereference null.
+            // end are the same node its parent is null, and the path is the start alone.
             NodeItem currentNode = endNode.parent;
-            while (currentNode != startNode)
+            while (currentNode != null && currentNode != startNode)
             {
                 path.Add(new KeyValuePair<int, int>(currentNode.x, currentNode.y));
 
