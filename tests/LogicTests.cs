@@ -85,9 +85,15 @@ public class LogicTests
         };
         string oldRoot = Resources.RootPath;
         hcore.LogSystemBase.OnOutput += log;
+        // a device whose numbers are written with a decimal comma
+        var culture = System.Globalization.CultureInfo.CurrentCulture;
+        var comma = (System.Globalization.CultureInfo)System.Globalization.CultureInfo.InvariantCulture.Clone();
+        comma.NumberFormat.NumberDecimalSeparator = ",";
+        comma.NumberFormat.NumberGroupSeparator = ".";
         try
         {
             Resources.RootPath = root;
+            System.Globalization.CultureInfo.CurrentCulture = comma;
             TableManager.Init(() => { });
 
             Assert.Equal(1.5f, Table_AttackTower.getById(0).MoveSpeed);
@@ -98,6 +104,7 @@ public class LogicTests
         }
         finally
         {
+            System.Globalization.CultureInfo.CurrentCulture = culture;
             hcore.LogSystemBase.OnOutput -= log;
             Resources.RootPath = oldRoot;
             System.IO.Directory.Delete(root, true);

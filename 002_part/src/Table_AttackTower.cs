@@ -41,7 +41,7 @@ public class Table_AttackTower : Table
 				Hp = int.Parse(columns[2]);
 			}
 			if (columns[3] != "") {
-				MoveSpeed = float.Parse(columns[3]);
+				MoveSpeed = float.Parse(columns[3], System.Globalization.CultureInfo.InvariantCulture);
 			}
 			if (columns[4] != "") {
 				Attack = int.Parse(columns[4]);

@@ -41,10 +41,10 @@ public class Table_DefenseTower : Table
 			}
 			Name = columns[1];
 			if (columns[2] != "") {
-				Range = float.Parse(columns[2]);
+				Range = float.Parse(columns[2], System.Globalization.CultureInfo.InvariantCulture);
 			}
 			if (columns[3] != "") {
-				AttackTime = float.Parse(columns[3]);
+				AttackTime = float.Parse(columns[3], System.Globalization.CultureInfo.InvariantCulture);
 			}
 			if (columns[4] != "") {
 				Attack = int.Parse(columns[4]);

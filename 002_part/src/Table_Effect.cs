@@ -103,9 +103,7 @@ public class Table_Effect : Table
             EffectName = columns[2];
             if (columns[3] != "")
             {
-                // float.Parse uses the current culture, so a comma-decimal locale reads "1.5"
-                // differently.
-                DelayTime = float.Parse(columns[3]);
+                DelayTime = float.Parse(columns[3], System.Globalization.CultureInfo.InvariantCulture);
             }
             if (columns[4] != "")
             {
@@ -130,27 +128,27 @@ public class Table_Effect : Table
             }
             if (columns[10] != "")
             {
-                X = float.Parse(columns[10]);
+                X = float.Parse(columns[10], System.Globalization.CultureInfo.InvariantCulture);
             }
             if (columns[11] != "")
             {
-                Y = float.Parse(columns[11]);
+                Y = float.Parse(columns[11], System.Globalization.CultureInfo.InvariantCulture);
             }
             if (columns[12] != "")
             {
-                Z = float.Parse(columns[12]);
+                Z = float.Parse(columns[12], System.Globalization.CultureInfo.InvariantCulture);
             }
             if (columns[13] != "")
             {
-                RotationX = float.Parse(columns[13]);
+                RotationX = float.Parse(columns[13], System.Globalization.CultureInfo.InvariantCulture);
             }
             if (columns[14] != "")
             {
-                RotationY = float.Parse(columns[14]);
+                RotationY = float.Parse(columns[14], System.Globalization.CultureInfo.InvariantCulture);
             }
             if (columns[15] != "")
             {
-                RotationZ = float.Parse(columns[15]);
+                RotationZ = float.Parse(columns[15], System.Globalization.CultureInfo.InvariantCulture);
             }
             if (columns[16] != "")
             {
@@ -158,7 +156,7 @@ public class Table_Effect : Table
             }
             if (columns[17] != "")
             {
-                Duration = float.Parse(columns[17]);
+                Duration = float.Parse(columns[17], System.Globalization.CultureInfo.InvariantCulture);
             }
             if (columns[18] != "")
             {

@@ -25,9 +25,7 @@ public class Table_Music : Table
 			}
 			Name = columns[1];
 			if (columns[2] != "") {
-				// float.Parse follows the current culture, so a decimal separator that differs
-				// from it fails and the whole row is skipped.
-				Length = float.Parse(columns[2]);
+				Length = float.Parse(columns[2], System.Globalization.CultureInfo.InvariantCulture);
 			}
 			Path = columns[3];
 			if (columns[4] != "") {

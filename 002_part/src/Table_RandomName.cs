@@ -31,6 +31,7 @@ public class Table_RandomName : Table
         }
         catch (Exception)
         {
+            LogSystem<LogicLog>.Error("load ./ClientTables/RandomName.txt :" + Type + "failed!");
         }
     }
 
@@ -64,10 +65,9 @@ public class Table_RandomName : Table
     {
         get
         {
-            // Unlike the getters, this keys on an empty map, so while the map stays empty every
-            // access runs the callback again.
-            if (mTypeMap.Count == 0 && _loadFileCB != null)
+            if (!loaded && _loadFileCB != null)
             {
+                loaded = true;
                 _loadFileCB();
             }
             return mTypeMap;

@@ -75,23 +75,23 @@ public class Table_Scene : Table
             ResourceName = columns[6];
             if (columns[7] != "")
             {
-                EntryX = float.Parse(columns[7]);
+                EntryX = float.Parse(columns[7], System.Globalization.CultureInfo.InvariantCulture);
             }
             if (columns[8] != "")
             {
-                EntryY = float.Parse(columns[8]);
+                EntryY = float.Parse(columns[8], System.Globalization.CultureInfo.InvariantCulture);
             }
             if (columns[9] != "")
             {
-                EntryZ = float.Parse(columns[9]);
+                EntryZ = float.Parse(columns[9], System.Globalization.CultureInfo.InvariantCulture);
             }
             if (columns[10] != "")
             {
-                PlayerViewRadius = float.Parse(columns[10]);
+                PlayerViewRadius = float.Parse(columns[10], System.Globalization.CultureInfo.InvariantCulture);
             }
             if (columns[11] != "")
             {
-                PlayerViewEdgeInc = float.Parse(columns[11]);
+                PlayerViewEdgeInc = float.Parse(columns[11], System.Globalization.CultureInfo.InvariantCulture);
             }
             if (columns[12] != "")
             {

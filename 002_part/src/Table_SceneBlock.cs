@@ -33,10 +33,10 @@ public class Table_SceneBlock:Table
 				this.Id = int.Parse(columns[0]);
 
 			if(columns[2] !="")
-				this.BlockWidth = float.Parse(columns[2]);
+				this.BlockWidth = float.Parse(columns[2], System.Globalization.CultureInfo.InvariantCulture);
 
 			if(columns[3] !="")
-				this.BlockHeight = float.Parse(columns[3]);
+				this.BlockHeight = float.Parse(columns[3], System.Globalization.CultureInfo.InvariantCulture);
 
 			if(columns[4] !="")
 				this.WidthCount = int.Parse(columns[4]);

@@ -63,32 +63,30 @@ public class Table_Sound:Table
 
 			this.FullPathName = columns[3];
 
-			// float.Parse uses the current culture, so a decimal comma or point in the data
-			// depends on the device locale.
 			if(columns[4] !="")
-				this.PanLevel = float.Parse(columns[4]);
+				this.PanLevel = float.Parse(columns[4], System.Globalization.CultureInfo.InvariantCulture);
 
 			if(columns[5] !="")
-				this.Volume = float.Parse(columns[5]);
+				this.Volume = float.Parse(columns[5], System.Globalization.CultureInfo.InvariantCulture);
 
 			if(columns[6] !="")
-				this.MinDistance = float.Parse(columns[6]);
+				this.MinDistance = float.Parse(columns[6], System.Globalization.CultureInfo.InvariantCulture);
 
 			if(columns[7] !="")
-				this.Spread = float.Parse(columns[7]);
+				this.Spread = float.Parse(columns[7], System.Globalization.CultureInfo.InvariantCulture);
 
 			// Looping is on only when the cell holds exactly 1.
 			if(columns[8] !="")
 				this.IsLoop = int.Parse(columns[8])==1;
 
 			if(columns[9] !="")
-				this.Delay = float.Parse(columns[9]);
+				this.Delay = float.Parse(columns[9], System.Globalization.CultureInfo.InvariantCulture);
 
 			if(columns[10] !="")
-				this.FadeInTime = float.Parse(columns[10]);
+				this.FadeInTime = float.Parse(columns[10], System.Globalization.CultureInfo.InvariantCulture);
 
 			if(columns[11] !="")
-				this.FadeOutTime = float.Parse(columns[11]);
+				this.FadeOutTime = float.Parse(columns[11], System.Globalization.CultureInfo.InvariantCulture);
 
 			if(columns[12] !="")
 				this.CurMaxPlayingCount = int.Parse(columns[12]);

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Reflection;
-using System.Threading;
 using UnityEngine;
 
 /// <summary>
@@ -51,8 +49,7 @@ namespace FrameWork
 
         /// <summary>
         /// Clears the rows, creates one T per data line and hands it the cells (missing trailing cells
-        /// as ""), then marks the table loaded. Numbers are read under the invariant culture; a row
-        /// that fails is logged by its own Load and left out.
+        /// as ""), then marks the table loaded. A row that fails is logged by its own Load and left out.
         /// </summary>
         public void Load()
         {
@@ -62,33 +59,24 @@ namespace FrameWork
                 hcore.LogSystem<FrameworkLog>.Error("table not found: " + path);
                 return;
             }
-            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
-            Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
-            try
+            typeof(T).GetMethod("Clear").Invoke(null, null);
+            string[] lines = asset.text.TrimStart('\uFEFF').Split('\n');
+            int columnCount = lines[0].TrimEnd('\r').Split('\t').Length;
+            for (int i = 1; i < lines.Length; i++)
             {
-                typeof(T).GetMethod("Clear").Invoke(null, null);
-                string[] lines = asset.text.TrimStart('\uFEFF').Split('\n');
-                int columnCount = lines[0].TrimEnd('\r').Split('\t').Length;
-                for (int i = 1; i < lines.Length; i++)
+                string line = lines[i].TrimEnd('\r');
+                if (line.Trim().Length == 0 || line.StartsWith("#"))
                 {
-                    string line = lines[i].TrimEnd('\r');
-                    if (line.Trim().Length == 0 || line.StartsWith("#"))
-                    {
-                        continue;
-                    }
-                    List<string> columns = new List<string>(line.Split('\t'));
-                    while (columns.Count < columnCount)
-                    {
-                        columns.Add("");
-                    }
-                    s_load.Invoke(new T(), new object[] { columns });
+                    continue;
                 }
-                typeof(T).GetMethod("SetLoaded").Invoke(null, null);
+                List<string> columns = new List<string>(line.Split('\t'));
+                while (columns.Count < columnCount)
+                {
+                    columns.Add("");
+                }
+                s_load.Invoke(new T(), new object[] { columns });
             }
-            finally
-            {
-                Thread.CurrentThread.CurrentCulture = culture;
-            }
+            typeof(T).GetMethod("SetLoaded").Invoke(null, null);
         }
     }
 }
