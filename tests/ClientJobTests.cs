@@ -61,10 +61,9 @@ public class ClientJobTests
 
     // ---- J23 local music player
 
-    // back to the table's tracks, with only the new track's end watched
+    // back to the table's tracks
     static void RestartMusic()
     {
-        LocalMusicManager.instance.GetComponent<AudioSourceBridge>().StopAllCoroutines();
         LocalMusicManager.instance.PlayNext();
         Run(0.2f);
     }
@@ -148,6 +147,14 @@ public class ClientJobTests
         Assert.Equal(Text("#579"), Toast);
         RestartMusic();
 
+        // 16-bit stereo: a data chunk of two and a half frames, then a LIST chunk; two frames are read
+        byte[] stereo = Encoding.ASCII.GetBytes("RIFF\0\0\0\0WAVEfmt ").Concat(new byte[] { 16, 0, 0, 0, 1, 0, 2, 0, 0x40, 0x1F, 0, 0, 0, 0x7D, 0, 0, 4, 0, 16, 0 })
+            .Concat(Encoding.ASCII.GetBytes("data")).Concat(new byte[] { 10, 0, 0, 0, 0, 0x40, 0, 0xC0, 0, 0x20, 0, 0, 0, 0x40 })
+            .Concat(Encoding.ASCII.GetBytes("LIST\x04\0\0\0abcd")).ToArray();
+        var wav = new AudioUtils.WAV(stereo);
+        Assert.Equal(new[] { 0.5f, 0.25f }, wav.LeftChannel);
+        Assert.Equal(new[] { -0.5f, 0f }, wav.RightChannel);
+
         // the video player's bridge, which AudioUtils picks when asked to
         AudioUtils.UseVideoPlayerAudio = true;
         AudioController video = AudioUtils.TryAddAudioController(new GameObject("Video"));
@@ -155,12 +162,14 @@ public class ClientJobTests
         var calls = new List<string>();
         video.endCallback = () => calls.Add("end");
         video.errorCallback = () => calls.Add("error");
+        // a second play before the first ends: one prepare and one end; then one error
+        video.PlayLocal(Wav("v.wav", 1));
         video.PlayLocal(Wav("v.wav", 1), () => calls.Add("play"));
         Run(0.2f);
         video.Close();
         video.PlayLocal(Path.Combine(dir, "none.wav"));
         Run(0.2f);
-        Assert.Equal(new[] { "play", "end", "error" }, calls.Distinct());
+        Assert.Equal(new[] { "play", "end", "error" }, calls);
         Object.Destroy(video.gameObject);
     }
 
@@ -369,6 +378,24 @@ public class ClientJobTests
         Assert.Equal(Text("#504"), Toast);
         Assert.Equal("", video);
         Assert.False(AndroidDevice.Choose(null));
+
+        // a picked file that is no image: notice #505 and no picture
+        picture = null;
+        UploadFileUtil.LoadPicture((Texture t, byte[] b, string f) => picture = t);
+        Assert.True(AndroidDevice.Choose(Save("bad.png", new byte[10])));
+        Run(0.3f);
+        Assert.Null(picture);
+        Assert.Equal(Text("#505"), Toast);
+        // from a web address as well
+        int port = TestSupport.FreePort();
+        using var http = new HttpListener();
+        http.Prefixes.Add("http://127.0.0.1:" + port + "/");
+        http.Start();
+        http.GetContextAsync().ContinueWith(t => { t.Result.Response.OutputStream.Write(new byte[10]); t.Result.Response.Close(); });
+        HttpWWW www = HttpWWW.CreateWWWMethod("http://127.0.0.1:" + port + "/p.png");
+        Assert.True(GameLogicTests.StepUntil(() => www.isDone));
+        Assert.Equal(10, www.bytes.Length);
+        Assert.Null(www.texture);
     }
 
     [Fact]

@@ -134,6 +134,12 @@ Lists
         Assert.Equal(new object[] { 4, 5, 1 }, abc());
         Click(v, "Back");
         Assert.Equal(new object[] { 3, 4, 5 }, abc());
+        // a page longer than the list wraps round as often as it takes
+        cycle.listData = new List<object> { 6 };
+        cycle.Reset();
+        cycle.OnLastPage();
+        Click(v, "Next");
+        Assert.Equal((0, (object)6), (cycle.CurIndex, shown["A"]));
 
         var pool = Get<UIRecycledItems>(v, "Pool");
         GameObject a = pool.CreateItem(), b = pool.CreateItem();
@@ -149,6 +155,14 @@ Lists
         Assert.Equal("10,20,-10000", ys());
         slots.OnNextItem();
         Assert.Equal("-10000,10,20", ys());
+        // more slots than items: a page wraps round as often as it takes
+        new GameObject("P2").transform.SetParent(T(v, "Slots/Pos"), false);
+        T(v, "Slots/Objs/Y").gameObject.SetActive(false);
+        T(v, "Slots/Objs/W").gameObject.SetActive(false);
+        slots.Reset();
+        slots.OnLastPage();
+        slots.OnNextPage();
+        Assert.Equal(10f, Pos(v, "Slots/Objs/X").y);
 
         T(v, "Keep/B").localPosition = new Vector3(50, 50, 0);
         Run(0.5f);
@@ -170,7 +184,10 @@ Warp : TweenPosition, UIWarpContainerTween TweenPosition.m_Enabled=false duratio
   Scroll2 : UIPanel, UIScrollView mClipping=SoftClip mClipRange=(0,0,200,100) movement=Vertical pos=(300,0,0)
     Grid : UIGrid cellHeight=40 maxPerLine=1
   Big : UIBigWarpContainer2 ItemPrefab=Big/Row ItemGrid=Scroll2/Grid ItemScrollView=Scroll2
-    Row : UISprite, BoxCollider, UIDragScrollView mWidth=100 mHeight=40 size=(100,40,0)");
+    Row : UISprite, BoxCollider, UIDragScrollView mWidth=100 mHeight=40 size=(100,40,0)
+  ScrollH : UIPanel, UIScrollView mClipping=SoftClip mClipRange=(0,0,200,100) movement=Horizontal pos=(0,-300,0)
+    Grid : UIGrid cellWidth=100
+  H : UIWarpContainer ItemGrid=ScrollH/Grid ItemScrollView=ScrollH AutoAlign=true");
         EngineLoop.Step(0.02f);
         Transform grid = T(v, "Scroll/Grid"), scroll = T(v, "Scroll");
         Get<ObjectVariable>(v, "Cont").value = Enumerable.Range(0, 12).Cast<object>().ToList();
@@ -214,6 +231,12 @@ Warp : TweenPosition, UIWarpContainerTween TweenPosition.m_Enabled=false duratio
         Swipe(new Vector2(300, 30), new Vector2(300, 4000), 2);
         Assert.Equal(50, grid2.Cast<Transform>().Count(t => t.gameObject.activeSelf));
         Assert.Equal(100, first[100]);
+
+        // a horizontal list let go 70 to the left snaps to the nearer whole cell, 100 to the left
+        T(v, "ScrollH").localPosition = new Vector3(-70, -300, 0);
+        Get<UIScrollView>(v, "ScrollH").onDragFinished();
+        Run(1f);
+        Assert.Equal(-100f, T(v, "ScrollH").localPosition.x, 0);
         Assert.Empty(errors);
     }
     [Fact]
@@ -299,7 +322,7 @@ Drag" + Counters + @"
         Assert.Equal("1,1,3,1", Counts(v));
         Assert.Equal(Vector3.zero, Pos(v, "G"));
 
-        // held for 1 s: from 0.6 s on, once a frame until the release
+        // held for 1 s: once, at 0.6 s
         UICamera.ProcessTouch(0, new Vector2(940, 360), TouchPhase.Began);
         Run(0.5f);
         Assert.Equal("1,1,3,1", Counts(v));
@@ -307,7 +330,7 @@ Drag" + Counters + @"
         UICamera.ProcessTouch(0, new Vector2(940, 360), TouchPhase.Ended);
         Get<UISlider>(v, "Sl").value = 0.5f;
         Run(0.2f);
-        Assert.Equal("1,2,3,21", Counts(v));
+        Assert.Equal("1,2,3,2", Counts(v));
         Assert.Empty(errors);
     }
     [Fact]
@@ -375,6 +398,13 @@ Anim" + Counters + @"
         Assert.Equal(41.3f, T(v, "Ro").localEulerAngles.y, 0);
         Assert.Equal(10f, Pos(v, "Pm").x, 0);
         Assert.False(pm.Going);
+        // enabled again, the effect waits for its delay once more
+        var op = Get<OpenPlayEffect>(v, "Op");
+        op.m_Delay = 0.1f;
+        op.gameObject.SetActive(false);
+        op.gameObject.SetActive(true);
+        Run(0.06f);
+        Assert.Equal(-100f, Pos(v, "Op").y);
         Transform bb = T(v, "Bb");
         Assert.InRange((main.transform.forward - bb.forward).magnitude + (main.transform.up - bb.up).magnitude, 0f, 1e-3f);
         Assert.Empty(errors);
@@ -524,9 +554,10 @@ Scene
     B : MeshRenderer pos=(0,0,40)
   Box : BoxCollider, CullByRect Rect=Box Targets=Box/T size=(10,10,10)
     T
-  Lt : Light, LightTrigger light=Lt zones=Zone actives=Lt/On
+  Lt : Light, LightTrigger light=Lt zones=Zones/Zone actives=Lt/On
     On
-  Zone : BoxCollider pos=(100,0,0) size=(10,10,10)
+  Zones pos=(100,0,0)
+    Zone : BoxCollider size=(10,10,10)
   Gyro : gero
   Bip01
     'Bip01 Spine'

@@ -56,7 +56,7 @@ public class GameLogicTests : IClassFixture<GameServerFixture>, IDisposable
     }
 
     // Steps the player loop until done() holds; false after the bounded wait.
-    static bool StepUntil(Func<bool> done, double seconds = 10)
+    internal static bool StepUntil(Func<bool> done, double seconds = 10)
     {
         var sw = Stopwatch.StartNew();
         while (!done())

@@ -69,11 +69,12 @@ public class AudioSourceBridge : AudioController {
     #region API
     /// <summary>
     /// The clip, playback, callback and end watcher all run only after loading finishes; callback
-    /// fires whether or not play is set.
+    /// fires whether or not play is set. A new clip ends the watcher of the one before.
     /// </summary>
     public override void PlayFromRemote(string url, bool play=true, Action callback = null, bool cache = false) {
         AudioUtils.LoadRemoteAudio(url, (clip) => {
             _audioSource.clip = clip;
+            StopAllCoroutines();
             if (play) {
                 _audioSource.Play();
             }
@@ -86,6 +87,7 @@ public class AudioSourceBridge : AudioController {
     public override void PlayLocal(string path, Action callback = null) {
         AudioUtils.LoadLocalAudio(path, (clip) => {
             _audioSource.clip = clip;
+            StopAllCoroutines();
             Play();
             if (callback != null) callback();
             if (endCallback != null) {
@@ -97,6 +99,7 @@ public class AudioSourceBridge : AudioController {
     public override void PlayBundle(string path, Action callback = null) {
         Singleton<AssetLoader>.instance.LoadAsset<AudioClip>(path, (clip) => {
             _audioSource.clip = clip;
+            StopAllCoroutines();
             Play();
             if (callback != null) callback();
             if (endCallback != null) {

@@ -204,10 +204,11 @@ public class AudioUtils
                 pos += 4 + chunkSize;
             }
             // Skips the "data" ID and its 4-byte size so pos lands on the first sample.
+            int dataSize = bytesToInt(wav, pos + 4);
             pos += 8;
 
             // Pos is now positioned to start of actual sound data.
-            this.SampleCount = (wav.Length - pos) / 2;     // 2 bytes per sample (16 bit sound mono)
+            this.SampleCount = dataSize / 2;     // 2 bytes per sample (16 bit sound mono)
             // Stereo frames interleave left and right, so a frame is 4 bytes; 400 data bytes give
             // 200 mono or 100 stereo frames.
             if (ChannelCount == 2) SampleCount /= 2;        // 4 bytes per sample (16 bit stereo)
@@ -217,11 +218,10 @@ public class AudioUtils
             if (ChannelCount == 2) RightChannel = new float[SampleCount];
             else RightChannel = null;
 
-            // Write to float array/s:
+            // Write to float array/s; only whole frames of the data chunk are read, and chunks after
+            // it are left out.
             int i = 0;
-            // An odd trailing byte makes wav[pos + 1] read past the end, so the data chunk must
-            // hold whole frames.
-            while (pos < wav.Length)
+            while (i < SampleCount)
             {
                 LeftChannel[i] = bytesToFloat(wav[pos], wav[pos + 1]);
                 pos += 2;

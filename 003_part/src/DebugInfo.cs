@@ -53,8 +53,8 @@ public class DebugInfo : SingletonMonoBehavior<DebugInfo>
         {
             return;
         }
-        // Time.timeScale scales the figure, so it reads 0 while the game is paused.
-        lastInterval += Time.timeScale / Time.deltaTime;
+        // A paused game has no frame time and adds 0, so the figure reads 0 while it is paused.
+        lastInterval += Time.deltaTime > 0 ? Time.timeScale / Time.deltaTime : 0;
         count += 1;
     }
 

@@ -27,10 +27,12 @@ public class LightTrigger : MonoBehaviour
 		bool current = false;
 		foreach (var zone in zones)
 		{
-			Vector3 center = zone.transform.localPosition + zone.center;
+			// The position is taken into the zone's own space, where its box lies.
+			Vector3 pos = zone.transform.InverseTransformPoint(_lastPos);
+			Vector3 center = zone.center;
 			Vector3 xyz = zone.size / 2;
 			// Only x and z are compared, with exclusive bounds, so height never matters.
-			if (_lastPos.x > center.x - xyz.x && _lastPos.x < center.x + xyz.x && _lastPos.z > center.z - xyz.z && _lastPos.z < center.z + xyz.z)
+			if (pos.x > center.x - xyz.x && pos.x < center.x + xyz.x && pos.z > center.z - xyz.z && pos.z < center.z + xyz.z)
 			{
 				current = true;
 				break;

@@ -32,9 +32,10 @@ public class LongClickNotify : MonoBehaviour
         if (!isPressed)
             return;
 
-        // This fires on every frame after the threshold until release, not once per press.
+        // This fires once per press, on the first frame after the threshold.
         if (Time.time -pressStartTime > second)
         {
+            isPressed = false;
             if (OnLongClicked != null)
             {
                 OnLongClicked.Execute();

@@ -56,7 +56,7 @@ public class ParabolaMotion : MonoBehaviour {
             _transform = transform;
         }
 		//判断运动飞行时间是否已经超过飞行时间
-		if (Time.fixedTime - fBeginTime <= fMotionTime) {
+		if (Time.time - fBeginTime <= fMotionTime) {
 			_transform.localPosition +=  vecVelocity * Time.deltaTime;
 			vecVelocity += vecAcceleration * Time.deltaTime;
 		} else {

@@ -19,8 +19,7 @@ public class SetSpriteName : ScriptAction
             base.LogError("invalid variable type!");
             return;
         }
-        // The sprite name is the variable object's string form, not what getValue returns.
-        Sprite.spriteName = "" + Variable;
+        Sprite.spriteName = "" + Variable.getValue();
     }
 
 }

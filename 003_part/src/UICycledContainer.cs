@@ -99,9 +99,9 @@ public class UICycledContainer : MonoBehaviour
 
     public void OnNextPage()
     {
-        // Page steps larger than the list wrap only once, so the index can stay out of range.
+        // A page can be longer than the list, so the index wraps until it is back in range.
         _itemIndex += Expand.GetChildrenOnly(transform).Length;
-        if (_itemIndex >= _listWillShow.Count)
+        while (_listWillShow.Count > 0 && _itemIndex >= _listWillShow.Count)
         {
             _itemIndex -= _listWillShow.Count;
         }
@@ -111,7 +111,7 @@ public class UICycledContainer : MonoBehaviour
     public void OnLastPage()
     {
         _itemIndex -= Expand.GetChildrenOnly(transform).Length;
-        if (_itemIndex < 0)
+        while (_listWillShow.Count > 0 && _itemIndex < 0)
         {
             _itemIndex += _listWillShow.Count;
         }

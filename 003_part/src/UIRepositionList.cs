@@ -33,8 +33,7 @@ public class UIRepositionList : MonoBehaviour
 			if (i < _listTransform.Count)
 			{
                 cs[i].gameObject.SetActive(true);
-				// Wraps once only; this holds because each step moves the index by less than a
-				// full list.
+				// Wraps once only; this holds because the index is kept within the list.
 				int index=_itemIndex+i;
 				if(index>=_listTransform.Count)
 				{
@@ -72,9 +71,9 @@ public class UIRepositionList : MonoBehaviour
 	
 	public void OnNextPage()
 	{
-		// A page is the number of position slots.
+		// A page is the number of position slots, which can be more than the items.
 		_itemIndex+=Expand.GetChildrenOnly(PosRoot).Length;
-		if(_itemIndex>=_listTransform.Count)
+		while(_listTransform.Count>0 && _itemIndex>=_listTransform.Count)
 		{
 			_itemIndex-=_listTransform.Count;
 		}
@@ -84,7 +83,7 @@ public class UIRepositionList : MonoBehaviour
 	public void OnLastPage()
 	{
 		_itemIndex-=Expand.GetChildrenOnly(PosRoot).Length;
-		if(_itemIndex<0)
+		while(_listTransform.Count>0 && _itemIndex<0)
 		{
 			_itemIndex+=_listTransform.Count;
 		}

@@ -183,10 +183,13 @@ public class UIWarpContainer : MonoBehaviour
     {
         Prepare();
         Clear();
-        if (listData == null)
-            return;
         m_firstObj = null;
         m_curItemIndex = 0;
+        if (listData == null)
+        {
+            FreeAllItems();
+            return;
+        }
         foreach (var data in listData)
         {
             if (filterItem != null && !filterItem(data))
@@ -267,7 +270,7 @@ public class UIWarpContainer : MonoBehaviour
             if (ItemScrollView.movement == UIScrollView.Movement.Vertical)
             {
                 //分页变化时也发出callback
-                if (ItemScrollView.panel.clipOffset.y <= -(ItemGrid.cellHeight * listData.Count / ItemGrid.maxPerLine - ItemScrollView.panel.height))
+                if (ItemScrollView.panel.clipOffset.y <= -(ItemGrid.cellHeight * m_curItemIndex / ItemGrid.maxPerLine - ItemScrollView.panel.height))
                     DragEndCallback(true);
                 else if (ItemScrollView.panel.clipOffset.y >= 0)
                     DragEndCallback(false);
@@ -275,7 +278,7 @@ public class UIWarpContainer : MonoBehaviour
             else if (ItemScrollView.movement == UIScrollView.Movement.Horizontal)
             {
                 //分页变化时也发出callback
-                if (ItemScrollView.panel.clipOffset.x >= (ItemGrid.cellWidth * listData.Count / ItemGrid.maxPerLine - ItemScrollView.panel.width))
+                if (ItemScrollView.panel.clipOffset.x >= (ItemGrid.cellWidth * m_curItemIndex / ItemGrid.maxPerLine - ItemScrollView.panel.width))
                     DragEndCallback(true);
                 else if(ItemScrollView.panel.clipOffset.x <= 0)
                     DragEndCallback(false);
@@ -290,8 +293,10 @@ public class UIWarpContainer : MonoBehaviour
         if (ItemScrollView.movement == UIScrollView.Movement.Horizontal)
         {
             // Example: cellWidth 100 and x offset 230 give a remainder of 30, so the panel springs
-            // back by 30.
+            // back by 30; offset -70 gives -70, counted as 30 from -100, so it springs to -100.
             int x = (int)t.localPosition.x % (int)ItemGrid.cellWidth;
+            if (x < 0)
+                x += (int)ItemGrid.cellWidth;
             if (x != 0)
             {
                 if (x < (int)ItemGrid.cellWidth / 2)
@@ -307,6 +312,8 @@ public class UIWarpContainer : MonoBehaviour
         else if (ItemScrollView.movement == UIScrollView.Movement.Vertical)
         {
             int y = (int)t.localPosition.y % (int)ItemGrid.cellHeight;
+            if (y < 0)
+                y += (int)ItemGrid.cellHeight;
             if (y != 0)
             {
                 if (y < (int)ItemGrid.cellHeight / 2)

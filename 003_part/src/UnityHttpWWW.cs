@@ -59,7 +59,7 @@ public class UnityHttpWWW : HttpWWW
 	}
 
 	/// <summary>
-	/// Each read decodes the bytes into a new Texture2D.
+	/// Each read decodes the bytes into a new Texture2D; bytes that are no image give null.
 	/// </summary>
 	public override Texture texture
 	{
@@ -72,7 +72,11 @@ public class UnityHttpWWW : HttpWWW
 			// The 2x2 size is only a starting size, because LoadImage resizes the texture to the
 			// decoded image.
 			Texture2D texture2D = new Texture2D(2, 2, TextureFormat.RGBA32, false, false);
-			texture2D.LoadImage(bytes);
+			if (!texture2D.LoadImage(bytes))
+			{
+				Object.Destroy(texture2D);
+				return null;
+			}
 			// Only power-of-two sizes get compressed, e.g. 512x256 does but 500x300 stays
 			// uncompressed.
 			if (Mathf.IsPowerOfTwo(texture2D.width) && Mathf.IsPowerOfTwo(texture2D.height))

@@ -46,7 +46,8 @@ public class UnityWebRequestWWW : HttpWWW
 	}
 
 	/// <summary>
-	/// Each read decodes a new Texture2D, and only power-of-two sizes are compressed.
+	/// Each read decodes a new Texture2D, and only power-of-two sizes are compressed; bytes that are
+	/// no image give null.
 	/// </summary>
 	public override Texture texture
 	{
@@ -57,7 +58,11 @@ public class UnityWebRequestWWW : HttpWWW
 				return null;
 			}
 			Texture2D texture2D = new Texture2D(2, 2, TextureFormat.RGBA32, false, false);
-			texture2D.LoadImage(bytes);
+			if (!texture2D.LoadImage(bytes))
+			{
+				Object.Destroy(texture2D);
+				return null;
+			}
 			if (Mathf.IsPowerOfTwo(texture2D.width) && Mathf.IsPowerOfTwo(texture2D.height))
 			{
 				texture2D.Compress(highQuality: true);

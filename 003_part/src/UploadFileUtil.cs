@@ -56,9 +56,10 @@ public class UploadFileUtil
 		// Success needs both an empty error and a decoded texture, and either failure shows #505.
 		if (string.IsNullOrEmpty(www.error))
 		{
-			if (www.texture != null)
+			Texture texture = www.texture;
+			if (texture != null)
 			{
-				callback(www.texture);
+				callback(texture);
 			}
 			else
 			{
@@ -83,8 +84,8 @@ public class UploadFileUtil
 	}
 
 	/// <summary>
-	/// This loader also passes the raw bytes and the file name, and it checks only that a texture
-	/// decoded.
+	/// This loader also passes the raw bytes and the file name; a load error or an undecoded image
+	/// shows #505.
 	/// </summary>
 	private static IEnumerator WaitLoadPicture(string fileName, Action<Texture, byte[], string> callback)
 	{
@@ -95,9 +96,10 @@ public class UploadFileUtil
 		{
 			yield return null;
 		}
-		if (www.texture != null)
+		Texture texture = string.IsNullOrEmpty(www.error) ? www.texture : null;
+		if (texture != null)
 		{
-			callback(www.texture, www.bytes, fileName);
+			callback(texture, www.bytes, fileName);
 		}
 		else
 		{

@@ -116,7 +116,11 @@ public class VideoPlayerAudioBridge : AudioController
 		_videoPrepared = false;
 		vp.enabled = true;
 		vp.url = url;
-		// Each handler removes itself after its first event.
+		// Each handler removes itself after its first event; one left from an earlier play is
+		// taken off first, so each is added once.
+		vp.prepareCompleted -= prepareCompleted;
+		vp.loopPointReached -= OnVideoStopped;
+		vp.errorReceived -= errorReceived;
 		vp.prepareCompleted += prepareCompleted;
 		vp.loopPointReached += OnVideoStopped;
 		vp.errorReceived += errorReceived;
@@ -131,6 +135,9 @@ public class VideoPlayerAudioBridge : AudioController
 		_videoPrepared = false;
 		vp.enabled = true;
 		vp.url = "file://" + path;
+		vp.prepareCompleted -= prepareCompleted;
+		vp.loopPointReached -= OnVideoStopped;
+		vp.errorReceived -= errorReceived;
 		vp.prepareCompleted += prepareCompleted;
 		vp.loopPointReached += OnVideoStopped;
 		vp.errorReceived += errorReceived;

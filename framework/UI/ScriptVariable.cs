@@ -20,13 +20,6 @@ public class ScriptVariable : MonoBehaviour
     {
         return typeof(object);
     }
-
-    /// <summary>The value as text ("" for none); SetSpriteName reads a variable as "" + variable.</summary>
-    public override string ToString()
-    {
-        object v = getValue();
-        return v != null ? v.ToString() : "";
-    }
 }
 
 /// <summary>Holds any object, e.g. the data of one list item.</summary>
