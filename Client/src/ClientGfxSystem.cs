@@ -7,9 +7,9 @@ using System.Collections.Generic;
 /// </summary>
 public class ClientGfxSystem : GfxSystem
 {
-    public override IComponentGfx createGfxComponent(int componentType, ObjectComponent component)
+    public override IComponentGfx createGfxComponent(int gfxComponentType, ObjectComponent component)
     {
-        switch ((GfxComponentType)componentType)
+        switch ((GfxComponentType)gfxComponentType)
         {
             case GfxComponentType.AttrOwnerGfx:
                 return new AttrOwnerGfx((AttrOwner)component);

@@ -3,9 +3,9 @@ using hcore;
 using UnityEngine;
 
 /// <summary>
-/// Component type 2 must stay fixed, because serialized data refers to it.
+/// Component type AttrOwner (2) must stay fixed, because serialized data refers to it.
 /// </summary>
-[ComponentType(2)]
+[ComponentType((int)ComponentType.AttrOwner)]
 public class AttrOwner : ObjectComponent//这个类已经参与序列化不能删掉
 {
     #region
@@ -30,7 +30,7 @@ public class AttrOwner : ObjectComponent//这个类已经参与序列化不能�
 
     public override void Start()
     {
-        _gfx = GfxSystem.instance.createGfxComponent(1, this);
+        _gfx = GfxSystem.instance.createGfxComponent((int)GfxComponentType.AttrOwnerGfx, this);
     }
 
     public IAttrOwnerGfx gfx

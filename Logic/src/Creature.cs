@@ -2,7 +2,7 @@ using System;
 using hcore;
 using FrameWork;
 
-[ComponentType(31)]
+[ComponentType((int)ComponentType.Creature)]
 public class Creature : ObjectComponent//这个类已经参与序列化不能删掉
 {
 	#region
@@ -29,7 +29,7 @@ public class Creature : ObjectComponent//这个类已经参与序列化不能删
     public override void Start()
     {
         logicObject.RegisterHandler<E_Die>(OnDie);
-        _gfx = GfxSystem.instance.createGfxComponent(10, this);
+        _gfx = GfxSystem.instance.createGfxComponent((int)GfxComponentType.CreatureGfx, this);
     }
     #endregion
 

@@ -1,6 +1,6 @@
 /// <summary>
 /// Members are implicitly numbered from 0, so inserting one shifts every later value; TOTAL_NUMBER
-/// is the count, 26.
+/// is the count, 27.
 /// </summary>
 public enum GfxComponentType
 {

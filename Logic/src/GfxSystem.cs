@@ -7,5 +7,5 @@ public abstract class GfxSystem
         instance = this;
     }
 
-    public abstract IComponentGfx createGfxComponent(int componentType, ObjectComponent component);
+    public abstract IComponentGfx createGfxComponent(int gfxComponentType, ObjectComponent component);
 }

@@ -8,8 +8,8 @@ public class SimulationLogic : Singleton<SimulationLogic>
     {
         // These counts bound the component type ids; ComponentType numbers and the gfx ids passed
         // to createGfxComponent must stay below them.
-        LogicObject.ComponentTypeNumber = 55;
-        LogicObject.GfxComponentTypeNumber = 27;
+        LogicObject.ComponentTypeNumber = (int)ComponentType.TOTAL_NUMBER;
+        LogicObject.GfxComponentTypeNumber = (int)GfxComponentType.TOTAL_NUMBER;
         instance.Init();
     }
 
