@@ -378,7 +378,7 @@ public class TowerDefenseSceneManager
     {
         int i = curToolIndex;
         curToolIndex = -1;
-        PlayEffect(TowerDefenseUtils.GetToolEffectPrefab(i), TowerDefenseUtils.toolSoundPrefab, point);
+        PlayEffect(TowerDefenseUtils.GetToolEffectPrefab(i), TowerDefenseUtils.toolSound, point);
         foreach (TowerDefenseAttacker attacker in _attackers.ToArray())
         {
             if (MathUtils.HorizenLength(attacker.transform.position - point) <= TowerDefenseUtils.ToolRanges[i])

@@ -50,7 +50,7 @@ public static class TowerDefenseUtils
         get { return ResUtils.Load<GameObject>("Game/TowerDefense/RangeIndicatorR"); }
     }
 
-    public static AudioClip toolSoundPrefab
+    public static AudioClip toolSound
     {
         get { return ResUtils.Load<AudioClip>("Game/TowerDefense/ToolSound"); }
     }
@@ -107,7 +107,7 @@ public static class TowerDefenseUtils
     }
 
     /// <summary>
-    /// A* search with four-way moves. It returns the path from FindPath(start, end) when the target
+    /// A* search with four-way moves. It returns the path from RetracePath(start, end) when the target
     /// is reached, and an empty list when the open set runs out first.
     /// </summary>
     private static List<KeyValuePair<int, int>> FindPath(List<NodeItem> grid, int srcPosX, int srcPosY, int dstPosX, int dstPosY)
@@ -137,8 +137,7 @@ public static class TowerDefenseUtils
 
             if (currentNode == endNode)
             {
-                List<KeyValuePair<int, int>> path = FindPath(startNode, endNode);
-                return path;
+                return RetracePath(startNode, endNode);
             }
 
             List<NodeItem> neighbours = new List<NodeItem>();
@@ -175,7 +174,7 @@ public static class TowerDefenseUtils
             }
         }
 
-        return FindPath(startNode, null);
+        return RetracePath(startNode, null);
     }
 
     /// <summary>
@@ -193,7 +192,7 @@ public static class TowerDefenseUtils
     /// every cell. The start is appended last and the list is then reversed, giving start to corner
     /// to goal order. A null endNode yields an empty list.
     /// </summary>
-    private static List<KeyValuePair<int, int>> FindPath(NodeItem startNode, NodeItem endNode)
+    private static List<KeyValuePair<int, int>> RetracePath(NodeItem startNode, NodeItem endNode)
     {
         List<KeyValuePair<int, int>> path = new List<KeyValuePair<int, int>>();
 
@@ -271,17 +270,17 @@ public static class TowerDefenseUtils
         int attackTowerCount = 0;
         int attackTowerTypeCount = 6;
 
-        int arrowTowerCountMin = 0;
+        int emptyUnitCount = 0;
         // In each group, this many of the last units become type -1. Mode 0 replaces the most and
         // mode 3 none. Any other mode also leaves the value at 0.
         if (mode == 0)
-            arrowTowerCountMin = 9;
+            emptyUnitCount = 9;
         else if (mode == 1)
-            arrowTowerCountMin = 6;
+            emptyUnitCount = 6;
         else if (mode == 2)
-            arrowTowerCountMin = 3;
+            emptyUnitCount = 3;
         else if (mode == 3)
-            arrowTowerCountMin = 0;
+            emptyUnitCount = 0;
 
         // The first wave holds only type 0, that is i, with 15 to 20 units.
         for (int i = 0; i < 1; i++)
@@ -293,10 +292,10 @@ public static class TowerDefenseUtils
             for (int j = 0; j < count; j++)
             {
                 AttackTowerBatch.AttackTower attackTower = new AttackTowerBatch.AttackTower();
-                // Places the type -1 units at the end of each group. Example: with count 17 and a
-                // minimum of 6, indices 11 to 16 are -1. When the minimum is at least count, the
-                // whole group is -1.
-                if (j + arrowTowerCountMin >= count)
+                // Places the type -1 units at the end of each group. Example: with count 17 and an
+                // emptyUnitCount of 6, indices 11 to 16 are -1. When emptyUnitCount is at least count,
+                // the whole group is -1.
+                if (j + emptyUnitCount >= count)
                     attackTower.type = -1;
                 else
                     attackTower.type = i;
@@ -323,7 +322,7 @@ public static class TowerDefenseUtils
                 for (int k = 0; k < count; k++)
                 {
                     AttackTowerBatch.AttackTower attackTower = new AttackTowerBatch.AttackTower();
-                    if (k + arrowTowerCountMin >= count)
+                    if (k + emptyUnitCount >= count)
                         attackTower.type = -1;
                     else
                         attackTower.type = typeList[j];
@@ -347,7 +346,7 @@ public static class TowerDefenseUtils
                 for (int k = 0; k < count; k++)
                 {
                     AttackTowerBatch.AttackTower attackTower = new AttackTowerBatch.AttackTower();
-                    if (k + arrowTowerCountMin >= count)
+                    if (k + emptyUnitCount >= count)
                         attackTower.type = -1;
                     else
                         attackTower.type = typeList[j];
@@ -370,7 +369,7 @@ public static class TowerDefenseUtils
                 for (int j = 0; j < count; j++)
                 {
                     AttackTowerBatch.AttackTower attackTower = new AttackTowerBatch.AttackTower();
-                    if (j + arrowTowerCountMin >= count)
+                    if (j + emptyUnitCount >= count)
                         attackTower.type = -1;
                     else
                         attackTower.type = type;
@@ -393,7 +392,7 @@ public static class TowerDefenseUtils
                 for (int j = 0; j < count; j++)
                 {
                     AttackTowerBatch.AttackTower attackTower = new AttackTowerBatch.AttackTower();
-                    if (j + arrowTowerCountMin >= count)
+                    if (j + emptyUnitCount >= count)
                         attackTower.type = -1;
                     else
                         attackTower.type = type;
@@ -420,7 +419,7 @@ public static class TowerDefenseUtils
                 for (int k = 0; k < count; k++)
                 {
                     AttackTowerBatch.AttackTower attackTower = new AttackTowerBatch.AttackTower();
-                    if (k + arrowTowerCountMin >= count)
+                    if (k + emptyUnitCount >= count)
                         attackTower.type = -1;
                     else
                         attackTower.type = typeList[j];
@@ -443,7 +442,7 @@ public static class TowerDefenseUtils
                 for (int j = 0; j < count; j++)
                 {
                     AttackTowerBatch.AttackTower attackTower = new AttackTowerBatch.AttackTower();
-                    if (j + arrowTowerCountMin >= count)
+                    if (j + emptyUnitCount >= count)
                         attackTower.type = -1;
                     else
                         attackTower.type = type;
@@ -467,7 +466,7 @@ public static class TowerDefenseUtils
                 for (int j = 0; j < count; j++)
                 {
                     AttackTowerBatch.AttackTower attackTower = new AttackTowerBatch.AttackTower();
-                    if (j + arrowTowerCountMin >= count)
+                    if (j + emptyUnitCount >= count)
                         attackTower.type = -1;
                     else
                         attackTower.type = type;
@@ -490,7 +489,7 @@ public static class TowerDefenseUtils
                 for (int j = 0; j < count; j++)
                 {
                     AttackTowerBatch.AttackTower attackTower = new AttackTowerBatch.AttackTower();
-                    if (j + arrowTowerCountMin >= count)
+                    if (j + emptyUnitCount >= count)
                         attackTower.type = -1;
                     else
                         attackTower.type = type;
@@ -514,7 +513,7 @@ public static class TowerDefenseUtils
                 for (int k = 0; k < count; k++)
                 {
                     AttackTowerBatch.AttackTower attackTower = new AttackTowerBatch.AttackTower();
-                    if (k + arrowTowerCountMin >= count)
+                    if (k + emptyUnitCount >= count)
                         attackTower.type = -1;
                     else
                         attackTower.type = typeList[j];
@@ -537,7 +536,7 @@ public static class TowerDefenseUtils
                 for (int j = 0; j < count; j++)
                 {
                     AttackTowerBatch.AttackTower attackTower = new AttackTowerBatch.AttackTower();
-                    if (j + arrowTowerCountMin >= count)
+                    if (j + emptyUnitCount >= count)
                         attackTower.type = -1;
                     else
                         attackTower.type = type;
@@ -560,7 +559,7 @@ public static class TowerDefenseUtils
                 for (int j = 0; j < count; j++)
                 {
                     AttackTowerBatch.AttackTower attackTower = new AttackTowerBatch.AttackTower();
-                    if (j + arrowTowerCountMin >= count)
+                    if (j + emptyUnitCount >= count)
                         attackTower.type = -1;
                     else
                         attackTower.type = type;
@@ -583,7 +582,7 @@ public static class TowerDefenseUtils
                 for (int j = 0; j < count; j++)
                 {
                     AttackTowerBatch.AttackTower attackTower = new AttackTowerBatch.AttackTower();
-                    if (j + arrowTowerCountMin >= count)
+                    if (j + emptyUnitCount >= count)
                         attackTower.type = -1;
                     else
                         attackTower.type = type;
@@ -607,7 +606,7 @@ public static class TowerDefenseUtils
                 for (int j = 0; j < count; j++)
                 {
                     AttackTowerBatch.AttackTower attackTower = new AttackTowerBatch.AttackTower();
-                    if (j + arrowTowerCountMin >= count)
+                    if (j + emptyUnitCount >= count)
                         attackTower.type = -1;
                     else
                         attackTower.type = type;
@@ -630,7 +629,7 @@ public static class TowerDefenseUtils
                 for (int j = 0; j < count; j++)
                 {
                     AttackTowerBatch.AttackTower attackTower = new AttackTowerBatch.AttackTower();
-                    if (j + arrowTowerCountMin >= count)
+                    if (j + emptyUnitCount >= count)
                         attackTower.type = -1;
                     else
                         attackTower.type = type;
@@ -653,7 +652,7 @@ public static class TowerDefenseUtils
                 for (int j = 0; j < count; j++)
                 {
                     AttackTowerBatch.AttackTower attackTower = new AttackTowerBatch.AttackTower();
-                    if (j + arrowTowerCountMin >= count)
+                    if (j + emptyUnitCount >= count)
                         attackTower.type = -1;
                     else
                         attackTower.type = type;
@@ -934,8 +933,8 @@ public static class TowerDefenseUtils
         towerList.Add(0);
         towerList.Add(1);
         towerList.Add(2);
-        towerList.Add(8);
-        towerList.Add(9);
+        towerList.Add(BaseTowerId);
+        towerList.Add(FloorTowerId);
 
         if (curLevel == 0)
         {
