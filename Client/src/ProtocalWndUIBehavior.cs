@@ -1,0 +1,21 @@
+public class ProtocalWndUIBehavior : UIBehavior
+{
+    public UILabel ContentLabel;
+
+    [InitOnLoad]
+    static void Init()
+    {
+        EventManager.RegisterEventHandler<E_ShowProtocalWnd>((E_ShowProtocalWnd evt) => { Show(evt.Content); });
+    }
+
+    static public void Show(string content)
+    {
+        ShowUIImp<ProtocalWndUIBehavior>(new object[]{content});
+    }
+
+    protected override void OnShowImp(params object[] args)
+    {
+        string content = (string)args[0];
+        ContentLabel.text = StrDictionary.ParseStr(content);
+    }
+}
