@@ -19,7 +19,7 @@ public class GameManager : MonoBehaviour
 	private void Awake()
 	{
 		MainApplication.AppName = "ryrs";
-		MainApplication.OnPostStarted = (MainApplication.OnPostStartedMethod)Delegate.Combine(MainApplication.OnPostStarted, new MainApplication.OnPostStartedMethod(OnPostStarted));
+		MainApplication.OnPostStarted += OnPostStarted;
 		Init();
 	}
 
@@ -50,7 +50,7 @@ public class GameManager : MonoBehaviour
 		hcore.LogSystem<GameLog>.Info("MainApplication.OnAppInited");
 		// Exceptions go to statistics and Debug.LogError. Errors, SceneLog and GameLog always
 		// print, and other sources print only with FileLog.logAll.
-		hcore.LogSystemBase.OnOutput = (hcore.LogSystemOutputDelegation)Delegate.Combine(hcore.LogSystemBase.OnOutput, new hcore.LogSystemOutputDelegation(delegate(Type sender, hcore.Log_Type type, string msg)
+		hcore.LogSystemBase.OnOutput += delegate(Type sender, hcore.Log_Type type, string msg)
 		{
 			if (hcore.Log_Type.Exception == type)
 			{
@@ -73,7 +73,7 @@ public class GameManager : MonoBehaviour
 			{
 				Debug.Log(msg);
 			}
-		}));
+		};
 		// Unity exceptions come back as framework errors. Those print with Debug.Log, so they do
 		// not re-enter this handler.
 		Application.logMessageReceived += Handler;
