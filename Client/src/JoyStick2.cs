@@ -29,7 +29,7 @@ public partial class JoyStick2 : MonoBehaviour
         m_originPos = m_trans.localPosition;
 
         // The tween only ever carries the knob back to where it sat at Awake.
-        m_tween = Expand.TryAddComponent<TweenPosition>(gameObject);
+        m_tween = gameObject.TryAddComponent<TweenPosition>();
         m_tween.to = m_originPos;
         m_tween.duration = 0.1f;
     }
@@ -88,14 +88,14 @@ public partial class JoyStick2 : MonoBehaviour
         //回调
         if (m_func != null)
         {
-            float s = (m_trans.localPosition.x - m_originPos.x) / MaxRadius;
-            float o = (m_trans.localPosition.y - m_originPos.y) / MaxRadius;
+            float offsetX = (m_trans.localPosition.x - m_originPos.x) / MaxRadius;
+            float offsetY = (m_trans.localPosition.y - m_originPos.y) / MaxRadius;
             if (m_func.isValid)
             {
                 // m_func must have at least three parameters.
                 m_func.parameters[0] = new EventDelegate.Parameter((int)EventType.Drag);
-                m_func.parameters[1] = new EventDelegate.Parameter(s);
-                m_func.parameters[2] = new EventDelegate.Parameter(o);
+                m_func.parameters[1] = new EventDelegate.Parameter(offsetX);
+                m_func.parameters[2] = new EventDelegate.Parameter(offsetY);
                 m_func.Execute();
             }
         }

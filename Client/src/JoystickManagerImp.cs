@@ -34,8 +34,7 @@ public partial class JoystickManagerImp : JoystickManager
         // Kept across scenes, so the handlers below are registered once for the process lifetime.
         DontDestroyOnLoad(gameObject);
 
-        // Starts hidden; only an E_HideJoyStick handler is registered, as E_ShowJoyStick is
-        // handled by a member not in this listing.
+        // Starts hidden.
         HideJoyStick();
 
         EventManager.RegisterEventHandler<E_ShowJoyStick>(OnShowJoyStick);
@@ -65,12 +64,12 @@ public partial class JoystickManagerImp : JoystickManager
         UICamera.Notify(_joystick.gameObject, "OnPress", false);
     }
     /// <summary>
-    /// eventType 0 is move, 1 is move start, 2 is move end; other values are ignored and leave
-    /// IsJoystickMoved unchanged.
+    /// eventType is a JoyStick2.EventType: Drag is move, Press is move start, Release is move end;
+    /// other values are ignored and leave IsJoystickMoved unchanged.
     /// </summary>
     public void OnJoyStickEvent(int eventType, float horizon, float vertical)
     {
-        if (eventType == 0)
+        if (eventType == (int)JoyStick2.EventType.Drag)
         {
             IsJoystickMoved = true;
             if (On_Move != null)
@@ -78,7 +77,7 @@ public partial class JoystickManagerImp : JoystickManager
                 On_Move(new Vector2(horizon, vertical));
             }
         }
-        else if(eventType == 1)
+        else if(eventType == (int)JoyStick2.EventType.Press)
         {
             IsJoystickMoved = true;
             if (On_MoveStart != null)
@@ -86,7 +85,7 @@ public partial class JoystickManagerImp : JoystickManager
                 On_MoveStart(new Vector2(horizon, vertical));
             }
         }
-        else if (eventType == 2)
+        else if (eventType == (int)JoyStick2.EventType.Release)
         {
             IsJoystickMoved = false;
             if (On_MoveEnd != null)
