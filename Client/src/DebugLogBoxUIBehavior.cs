@@ -49,11 +49,11 @@ public class DebugLogBoxUIBehavior : UIBehavior
             sb.AppendLine(str);
         }
 
-        string str2 = sb.ToString();
-        if (str2.Length > length)
+        string log = sb.ToString();
+        if (log.Length > length)
         {
-            return str2.Substring(str2.Length - length);
+            return log.Substring(log.Length - length);
         }
-        return str2;
+        return log;
     }
 }

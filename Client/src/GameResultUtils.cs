@@ -57,7 +57,7 @@ public class GameResultUtils
             // Packs the rank key as type*10^7 + mode*10^6 + level. For example, type 2, mode 1,
             // level 35 gives 21000035. This assumes the level stays below 1000000 and the mode
             // below 10, or keys collide.
-            int levelhyid = GameLogic.CurGameType * 10000000 + GameLogic.CurMode * 1000000 + GameLogic.CurLevel;
+            int rankType = GameLogic.CurGameType * 10000000 + GameLogic.CurMode * 1000000 + GameLogic.CurLevel;
             // Receives an empty or null error on success, and only shows a notice when there is a
             // real error.
             Action<string> failDelegate = delegate (string error)
@@ -67,7 +67,7 @@ public class GameResultUtils
                     EventManager.DispatchEvent(new E_PopUpNotice("操作失败，请检查您的网络是否正常！错误码：" + error, null, true));
                 }
             };
-            GameLogic.LoadDynamicRank(levelhyid, failDelegate, delegate (List<DynamicRankFullPlayerData> ranks)
+            GameLogic.LoadDynamicRank(rankType, failDelegate, delegate (List<DynamicRankFullPlayerData> ranks)
             {
                 GameRankUIBehavior.Show(dataname1, dataname2, ranks);
             });
@@ -103,7 +103,7 @@ public class GameResultUtils
         {
             // This uses the same key layout as in GameSuccess, and both must stay in step with
             // each other.
-            int levelhyid = GameLogic.CurGameType * 10000000 + GameLogic.CurMode * 1000000 + GameLogic.CurLevel;
+            int rankType = GameLogic.CurGameType * 10000000 + GameLogic.CurMode * 1000000 + GameLogic.CurLevel;
             Action<string> failDelegate = delegate (string error)
             {
                 if (!string.IsNullOrEmpty(error))
@@ -111,7 +111,7 @@ public class GameResultUtils
                     EventManager.DispatchEvent(new E_PopUpNotice("操作失败，请检查您的网络是否正常！错误码：" + error, null, true));
                 }
             };
-            GameLogic.LoadDynamicRank(levelhyid, failDelegate, delegate (List<DynamicRankFullPlayerData> ranks)
+            GameLogic.LoadDynamicRank(rankType, failDelegate, delegate (List<DynamicRankFullPlayerData> ranks)
             {
                 GameRankUIBehavior.Show(dataname1, dataname2, ranks);
             });

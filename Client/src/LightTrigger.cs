@@ -30,9 +30,9 @@ public class LightTrigger : MonoBehaviour
 			// The position is taken into the zone's own space, where its box lies.
 			Vector3 pos = zone.transform.InverseTransformPoint(_lastPos);
 			Vector3 center = zone.center;
-			Vector3 xyz = zone.size / 2;
+			Vector3 halfSize = zone.size / 2;
 			// Only x and z are compared, with exclusive bounds, so height never matters.
-			if (pos.x > center.x - xyz.x && pos.x < center.x + xyz.x && pos.z > center.z - xyz.z && pos.z < center.z + xyz.z)
+			if (pos.x > center.x - halfSize.x && pos.x < center.x + halfSize.x && pos.z > center.z - halfSize.z && pos.z < center.z + halfSize.z)
 			{
 				current = true;
 				break;
