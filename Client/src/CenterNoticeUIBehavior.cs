@@ -54,7 +54,7 @@ public class CenterNoticeUIBehavior : UIBehavior
     {
         // Ends up false if any slot is still within its 5-second window; a new notice then waits
         // for the one-second timer, otherwise it is shown at once.
-        bool hasShowing = true;
+        bool noneShowing = true;
         for (int i = 0; i < m_DefaultNoticeCount; i++)
         {
             if (Time.time - m_ShowTimer[i] > m_ShowTime)
@@ -64,11 +64,11 @@ public class CenterNoticeUIBehavior : UIBehavior
             }
             else
             {
-                if (hasShowing)    hasShowing = false;
+                if (noneShowing)    noneShowing = false;
             }
         }
 
-        if (!hasShowing && !showNextTimer.At())
+        if (!noneShowing && !showNextTimer.At())
             return;
 
         string str = GetNextNotice();
@@ -86,7 +86,7 @@ public class CenterNoticeUIBehavior : UIBehavior
     void Add(string szNotice, bool bFilterRepeat = false)
     {
         string noticeText = StrDictionary.ParseStr(szNotice);
-        if (m_NoticeList.Count > 0 & bFilterRepeat)
+        if (m_NoticeList.Count > 0 && bFilterRepeat)
         {
             if (m_NoticeList[m_NoticeList.Count - 1] != noticeText)
             {

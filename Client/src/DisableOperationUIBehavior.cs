@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class DisableOperationUIBehavior : UIBehavior
 {
-    private SimpleTimer m_At;
+    private SimpleTimer m_LifeTimer;
 
     [InitOnLoad]
     public static void Init()
@@ -18,12 +18,12 @@ public class DisableOperationUIBehavior : UIBehavior
     {
         int time = (int)args[0];
         // Auto-hides after the given number of seconds, so the overlay can never stay up for good.
-        m_At = new SimpleTimer(time, false);
+        m_LifeTimer = new SimpleTimer(time, false);
     }
 
     void Update()
     {
-        if (m_At != null && m_At.At())
+        if (m_LifeTimer != null && m_LifeTimer.At())
         {
             GameLog.Debug("auto hide DisableOperation!");
             Hide();
