@@ -67,7 +67,7 @@ public class ProgressBarUIBehavior : UIBehavior
 
     public static void Show(E_ShowProgressBar evt)
     {
-        ShowUIImp<ProgressBarUIBehavior>(new object[] { evt });
+        ShowUIImp<ProgressBarUIBehavior>(evt);
     }
 
     protected override void OnShowImp(params object[] args)

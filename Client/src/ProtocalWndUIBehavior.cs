@@ -10,7 +10,7 @@ public class ProtocalWndUIBehavior : UIBehavior
 
     static public void Show(string content)
     {
-        ShowUIImp<ProtocalWndUIBehavior>(new object[]{content});
+        ShowUIImp<ProtocalWndUIBehavior>(content);
     }
 
     protected override void OnShowImp(params object[] args)
