@@ -11,7 +11,7 @@ public class AttackTowerInfoBar:MonoBehaviour
     public UILabel      SpeedLabel;
     public UILabel      AttackLabel;
     public UILabel      DefenseLabel;
-    TowerDefenseAttacker m_attack;
+    TowerDefenseAttacker m_attacker;
 
     Transform m_transform;
     public new Transform transform
@@ -41,23 +41,23 @@ public class AttackTowerInfoBar:MonoBehaviour
         ControllerManager.On_SelectObject -= OnSelectObject;
     }
 
-    void Show(TowerDefenseAttacker attack)
+    void Show(TowerDefenseAttacker attacker)
     {
-        m_attack = attack;
+        m_attacker = attacker;
         Root.SetActive(true);
-        NameLabel.text  = attack.towerInfo.Name + "(" + attack.level + "级)";
+        NameLabel.text  = attacker.towerInfo.Name + "(" + attacker.level + "级)";
         RefreshInfo();
         // Speed, attack and defense are read once at selection. Only HP is refreshed each frame.
-        SpeedLabel.text = attack.towerInfo.MoveSpeed.ToString();
-        AttackLabel.text = attack.attack.ToString();
-        DefenseLabel.text = attack.defense.ToString();
+        SpeedLabel.text = attacker.towerInfo.MoveSpeed.ToString();
+        AttackLabel.text = attacker.attack.ToString();
+        DefenseLabel.text = attacker.defense.ToString();
     }
     public void OnSelectObject(GameObject obj, Vector3 hitPoint)
     {
-        TowerDefenseAttacker attack = obj.GetComponentInChildren<TowerDefenseAttacker>();
-        if (attack != null)
+        TowerDefenseAttacker attacker = obj.GetComponentInChildren<TowerDefenseAttacker>();
+        if (attacker != null)
         {
-            Show(attack);
+            Show(attacker);
             return;
         }
         Root.SetActive(false);
@@ -67,12 +67,12 @@ public class AttackTowerInfoBar:MonoBehaviour
     {
         if (!Root.activeSelf) { return; }
         // The target can stop being valid while selected, so the bar hides instead of reading it.
-        if (!m_attack.IsValid())
+        if (!m_attacker.IsValid())
         {
             Root.SetActive(false);
             return;
         }
-        Vector3 pos = m_attack.transform.position;
+        Vector3 pos = m_attacker.transform.position;
         // Lifted one unit up so the bar sits above the model.
         pos = new Vector3(pos.x, pos.y + 1, pos.z);
         transform.position = UIManager.ScenePosToUIPos(pos, 20);
@@ -81,7 +81,7 @@ public class AttackTowerInfoBar:MonoBehaviour
 
     void RefreshInfo()
     {
-        Creature creature = m_attack.logicObject.GetComponent<Creature>();
+        Creature creature = m_attacker.logicObject.GetComponent<Creature>();
         HPLabel.text = creature.HP + "/" + creature.MaxHP;
     }
 }
