@@ -28,7 +28,7 @@ public class AudioUtils
         yield return www;
         if (!string.IsNullOrEmpty(www.error))
             LogSystem<GameLog>.Debug(www.error);
-        var audio = (AudioClip)null;
+        AudioClip audio = null;
         // Only a ".mp3" or ".wav" suffix picks a decoder; any other URL leaves audio null and
         // shows the notice.
         if (url.EndsWith(".mp3"))
@@ -108,7 +108,7 @@ public class AudioUtils
             {
                 // Little-endian assembly of four bytes; bytes 0x44,0xAC,0x00,0x00 at offset 24
                 // give 44100.
-                value |= ((int)bytes[offset + i]) << (i * 8);
+                value |= bytes[offset + i] << (i * 8);
             }
             return value;
         }
