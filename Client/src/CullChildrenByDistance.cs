@@ -46,10 +46,10 @@ public class CullChildrenByDistance : MonoBehaviour {
 		if (Targets.Length == 0) {
 			MeshRenderer[] list = GetComponentsInChildren<MeshRenderer> ();
 			Targets = new Transform[list.Length];
-			Transform PtransForm = transform;
+			Transform selfTransform = transform;
 			for (int i = 0; i < list.Length; i++) {
 				Targets [i] = list [i].transform;
-				if (Targets [i] == PtransForm) {
+				if (Targets [i] == selfTransform) {
 					Targets [i] = null;
 				}
 			}

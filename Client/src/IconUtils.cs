@@ -80,12 +80,12 @@ public class IconUtils
             self.mainTexture = texure;
             // Scale factor to fit the box while keeping the aspect ratio. Example: a 400x200 image
             // in a 100x100 box gives max(4, 2) = 4, so 100x50.
-            float radio = Math.Max(1.0f * texure.width / self_width, 1.0f * texure.height / self_height);
+            float ratio = Math.Max(1.0f * texure.width / self_width, 1.0f * texure.height / self_height);
             // Never enlarge: images already smaller than the box keep their own size.
-            if (radio < 1.0f)
-                radio = 1.0f;
-            self.width = (int)(texure.width / radio);
-            self.height = (int)(texure.height / radio);
+            if (ratio < 1.0f)
+                ratio = 1.0f;
+            self.width = (int)(texure.width / ratio);
+            self.height = (int)(texure.height / ratio);
             if (self_callback != null)
                 self_callback();
         }, false);
@@ -95,12 +95,12 @@ public class IconUtils
     {
         // Same fit as in SetTextureRefixSize, applied to the current size; a zero maxwidth or
         // maxheight divides by zero.
-        float radio = Math.Max(1.0f * texture.width / maxwidth, 1.0f * texture.height / maxheight);
-        if (radio < 1.0f)
-            radio = 1.0f;
+        float ratio = Math.Max(1.0f * texture.width / maxwidth, 1.0f * texture.height / maxheight);
+        if (ratio < 1.0f)
+            ratio = 1.0f;
 
-        texture.width = (int)(texture.width / radio);
-        texture.height = (int)(texture.height / radio);
+        texture.width = (int)(texture.width / ratio);
+        texture.height = (int)(texture.height / ratio);
     }
 
     public static void SetAtlas(UISprite icon, string atlas, string spritename)
