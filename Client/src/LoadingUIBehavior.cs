@@ -33,8 +33,7 @@ public class LoadingUIBehavior : UIBehavior
 	/// </summary>
 	private void Update()
 	{
-		float value = 0f;
-		value = SliderBar.value + Time.deltaTime * 0.1f;
+		float value = SliderBar.value + Time.deltaTime * 0.1f;
 		if (value > _maxProgress)
 		{
 			value = _maxProgress;

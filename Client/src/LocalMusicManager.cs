@@ -351,20 +351,20 @@ public class LocalMusicManager : SingletonMonoBehavior<LocalMusicManager>
     }
 
     /// <summary>
-    /// Type 0 loads a local path, 1 loads from a bundle and 2 streams from a remote path; any other
-    /// type plays nothing.
+    /// Type MusicType.Local loads a local path, Bundle loads from a bundle and Remote streams from a
+    /// remote path; any other type plays nothing.
     /// </summary>
     void PlayImp()
     {
-        if (musicData.type == 0) //local
+        if (musicData.type == (int)MusicType.Local)
         {
             audioController.PlayLocal(_musicData.path, null);
         }
-        else if (musicData.type == 1)                       //bundle
+        else if (musicData.type == (int)MusicType.Bundle)
         {
             audioController.PlayBundle(_musicData.path, null);
         }
-        else if (musicData.type == 2)                       //remote
+        else if (musicData.type == (int)MusicType.Remote)
         {
             audioController.PlayFromRemote(_musicData.path, true, null, true);
         }
