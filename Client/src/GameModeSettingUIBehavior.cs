@@ -9,7 +9,7 @@ public class GameModeSettingUIBehavior : UIBehavior
     public UIContainer Container;
     public UIToggle[] GameMode;
 
-    System.Action<int> m_convCB;
+    System.Action<int> m_modeCB;
     System.Action     m_hideCB;
 
 
@@ -22,7 +22,7 @@ public class GameModeSettingUIBehavior : UIBehavior
     {
         int mode                = (int)args[0];
         List<string> modes      = (List<string>)args[1];
-        m_convCB                = (System.Action<int>)args[2];
+        m_modeCB                = (System.Action<int>)args[2];
         // args[3] may be null when hideCallback is omitted. OnHideImp checks for that.
         m_hideCB                = (System.Action)args[3];
 
@@ -44,7 +44,7 @@ public class GameModeSettingUIBehavior : UIBehavior
     {
         // Hide runs first, so the hide callback fires before the chosen mode is reported.
         Hide();
-        m_convCB(CurGameMode);
+        m_modeCB(CurGameMode);
     }
 
     int CurGameMode

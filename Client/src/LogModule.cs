@@ -81,8 +81,8 @@ public class LogModule
      {
          // The body is "data=" plus logData as given, with no URL encoding. Passing a body to WWW
          // makes it a UTF-8 POST.
-         string postURL = "data=" + logData;
-         WWW webRequest = new WWW(strLogUrl, System.Text.Encoding.UTF8.GetBytes(postURL));
+         string postData = "data=" + logData;
+         WWW webRequest = new WWW(strLogUrl, System.Text.Encoding.UTF8.GetBytes(postData));
          // The calling coroutine resumes only after the request completes.
          yield return webRequest;
      }
