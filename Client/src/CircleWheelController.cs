@@ -16,14 +16,14 @@ public class CircleWheelController : MonoBehaviour
     private UIScrollView mDrag;
     public UIWrapContent m_WrapContent;
     private bool bInitCenterOn = false;
-    private bool bInit = true;
+    private bool bNeedInit = true;
 
     //记录上次滑动的壁纸序号 
     private int nRealIndexDefault = 0;
 
     private int count;
     private Transform myTransform;
-    private Vector2 gClipRange;
+    private Vector2 gClipOffset;
     private Vector3 gPosition;
     private bool bDownward = true;
 
@@ -83,7 +83,7 @@ public class CircleWheelController : MonoBehaviour
     public void ResetScroll()
     {
 
-        if (bInit)
+        if (bNeedInit)
         {
             Init();
 
@@ -91,17 +91,17 @@ public class CircleWheelController : MonoBehaviour
             // later reset restores them.
             if (mPanel != null)
             {
-                gClipRange = mPanel.clipOffset;
+                gClipOffset = mPanel.clipOffset;
                 gPosition = mPanel.cachedTransform.localPosition;
             }
-            bInit = false;
+            bNeedInit = false;
         }
 
         if (mPanel == null || myTransform == null)
         {
             return;
         }
-        mPanel.clipOffset = gClipRange;
+        mPanel.clipOffset = gClipOffset;
         mPanel.cachedTransform.localPosition = gPosition;
         for (int i = 0; i < myTransform.childCount; ++i)
         {
