@@ -22,25 +22,25 @@ public class DebugInfo : SingletonMonoBehavior<DebugInfo>
         // Each call starts another counting loop; several loops share and reset the same counters.
         StartCoroutine(CalFPS());
     }
-    private float count = 1.0f;
+    private float frameCount = 1.0f;
     private float interval = 1.0f;
-    private float lastInterval;
+    private float fpsSum;
 
     IEnumerator CalFPS()
     {
         while (true)
         {
-            if (count > 0)
+            if (frameCount > 0)
             {
-                // lastInterval sums per-frame instantaneous fps, so this is the average fps over
-                // the last interval, e.g. 30 frames at 60 fps give 1800 / 30 = 60.
-                float v = lastInterval / count;
+                // fpsSum sums per-frame instantaneous fps, so this is the average fps over the last
+                // interval, e.g. 30 frames at 60 fps give 1800 / 30 = 60.
+                float fps = fpsSum / frameCount;
                 // Clamp(1, 0, 10) is always 1, so the label shows one decimal.
-                FpsLabel.text = v.ToString("f" + Mathf.Clamp(1, 0, 10));
-                // Resetting count to 0 skips the update in a second with no frames, keeping the
-                // last shown value.
-                count = 0.0f;
-                lastInterval = 0.0f;
+                FpsLabel.text = fps.ToString("f" + Mathf.Clamp(1, 0, 10));
+                // Resetting frameCount to 0 skips the update in a second with no frames, keeping
+                // the last shown value.
+                frameCount = 0.0f;
+                fpsSum = 0.0f;
             }
             yield return new WaitForSeconds(interval);
         }
@@ -54,8 +54,8 @@ public class DebugInfo : SingletonMonoBehavior<DebugInfo>
             return;
         }
         // A paused game has no frame time and adds 0, so the figure reads 0 while it is paused.
-        lastInterval += Time.deltaTime > 0 ? Time.timeScale / Time.deltaTime : 0;
-        count += 1;
+        fpsSum += Time.deltaTime > 0 ? Time.timeScale / Time.deltaTime : 0;
+        frameCount += 1;
     }
 
     public void OnBtnShowMenus()
