@@ -22,10 +22,10 @@ public class Viewport : MonoBehaviour
 		_thisCamera = base.GetComponent<Camera>();
 		if (sourceCamera == null)
 		{
-			GameObject gameObject = GameObject.Find("Camera-UI");
-			if (gameObject != null)
+			GameObject cameraObject = GameObject.Find("Camera-UI");
+			if (cameraObject != null)
 			{
-				sourceCamera = gameObject.GetComponent<Camera>();
+				sourceCamera = cameraObject.GetComponent<Camera>();
 			}
 		}
 		if (sourceCamera == null)
@@ -38,11 +38,11 @@ public class Viewport : MonoBehaviour
 	{
 		if (topLeft != null && bottomRight != null && topLeft.gameObject.activeInHierarchy)
 		{
-			Vector3 vector = sourceCamera.WorldToScreenPoint(topLeft.position);
-			Vector3 vector2 = sourceCamera.WorldToScreenPoint(bottomRight.position);
+			Vector3 topLeftScreen = sourceCamera.WorldToScreenPoint(topLeft.position);
+			Vector3 bottomRightScreen = sourceCamera.WorldToScreenPoint(bottomRight.position);
 			// Viewport y starts at the bottom, so bottomRight gives y. E.g. markers at (100,600)
 			// and (500,200) on a 1000x800 screen give 0.1, 0.25, 0.4, 0.5.
-			Rect rect = new Rect(vector.x / (float)Screen.width, vector2.y / (float)Screen.height, (vector2.x - vector.x) / (float)Screen.width, (vector.y - vector2.y) / (float)Screen.height);
+			Rect rect = new Rect(topLeftScreen.x / Screen.width, bottomRightScreen.y / Screen.height, (bottomRightScreen.x - topLeftScreen.x) / Screen.width, (topLeftScreen.y - bottomRightScreen.y) / Screen.height);
 			if (rect != _thisCamera.rect)
 			{
 				_thisCamera.rect = rect;
