@@ -102,14 +102,14 @@ public class VideoPlayerAudioBridge : AudioController
 		_playcallback = playcallback;
 		if (cache)
 		{
-			string text = Singleton<DownloadManager>.instance.GenerateCacheFileName(url, suffix: false, extension: ".mp4");
-			if (!System.IO.File.Exists(text))
+			string cacheFile = Singleton<DownloadManager>.instance.GenerateCacheFileName(url, suffix: false, extension: ".mp4");
+			if (!System.IO.File.Exists(cacheFile))
 			{
 				Singleton<DownloadManager>.instance.DownloadLocal(url, ".mp4");
 			}
 			else
 			{
-				url = "file://" + text;
+				url = "file://" + cacheFile;
 			}
 		}
 		_started = true;
@@ -195,7 +195,7 @@ public class VideoPlayerAudioBridge : AudioController
 		vp.seekCompleted += seekCompleted;
 		// Seconds to frame index, e.g. 2.5 s at 30 fps is frame 75; playback resumes after the
 		// frame is set.
-		vp.frame = (long)((float)vp.frameRate * time);
+		vp.frame = (long)(vp.frameRate * time);
 		vp.Play();
 	}
 
