@@ -50,7 +50,7 @@ public class NativeBridge : MonoBehaviour
         // reaches the newer callback.
         if (reqID == s_choose_id)
         {
-            s_choose_file_callback((int)errno, path);
+            s_choose_file_callback(errno, path);
         }
     }
 

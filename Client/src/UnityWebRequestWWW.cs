@@ -80,8 +80,7 @@ public class UnityWebRequestWWW : HttpWWW
 		_webRequest = new UnityWebRequest(url);
 		// A buffer handler keeps the whole response in memory, so bytes and text can be read after
 		// completion.
-		DownloadHandlerBuffer downloadHandler = new DownloadHandlerBuffer();
-		_webRequest.downloadHandler = downloadHandler;
+		_webRequest.downloadHandler = new DownloadHandlerBuffer();
 		_webRequest.SendWebRequest();
 	}
 
