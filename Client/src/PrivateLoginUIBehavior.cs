@@ -35,7 +35,7 @@ public class PrivateLoginUIBehavior : UIBehavior
         RegistryTimeButton.OnCountDownComplete = () =>
         {
             RegistryTimeButton.Stop();
-            RegistryTimeButton.ButtonLable.text = StrDictionary.GetStr(0x1f5);
+            RegistryTimeButton.ButtonLable.text = StrDictionary.GetStr(501);
             RegistryTimeButton.GetComponent<UIButton>().isEnabled = true;
         };
 
