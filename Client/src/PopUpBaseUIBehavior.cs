@@ -36,12 +36,12 @@ public class PopUpManager : BaseManager<PopUpManager>
     /// The branch with no OnOk and no OnCancel shows a single confirm button. Otherwise cancel goes
     /// on button 1 and confirm on button 2, left to right.
     /// </summary>
-    private void ShowPopUpConfirm(PopUpBaseUIBehavior b, ModuleEvent __me)
+    private void ShowPopUpConfirm(PopUpBaseUIBehavior b, ModuleEvent moduleEvent)
     {
-        if (__me.IsInstance<E_PopUpConfirm>())
+        if (moduleEvent.IsInstance<E_PopUpConfirm>())
         {
             var messageBoxUiBehavior = (MessageBoxUIBehavior)b;
-            E_PopUpConfirm evt = __me as E_PopUpConfirm;
+            E_PopUpConfirm evt = moduleEvent as E_PopUpConfirm;
             //公告
             if (evt.OnOk == null && evt.OnCancel == null)
             {
@@ -61,19 +61,19 @@ public class PopUpManager : BaseManager<PopUpManager>
                                                     evt.OnOk);
             }
         }
-        else if (__me.IsInstance<E_PopUpNotice>())
+        else if (moduleEvent.IsInstance<E_PopUpNotice>())
         {
             var messageBoxUiBehavior = (MessageBoxUIBehavior)b;
-            E_PopUpNotice evt = __me as E_PopUpNotice;
+            E_PopUpNotice evt = moduleEvent as E_PopUpNotice;
             messageBoxUiBehavior.ShowMessageBox(StrDictionary.GetStr(StrDictionaryId.str_PopUpMsg_notice),
                                                 evt.Content,
                                                 StrDictionary.GetStr(StrDictionaryId.str_PopUpMsg_confirm),
                                                 evt.Callback);
         }
-        else if (__me.IsInstance<E_MagicTowerPopUpConfirm>())
+        else if (moduleEvent.IsInstance<E_MagicTowerPopUpConfirm>())
         {
             var messageBoxUiBehavior = (MessageBoxUIBehavior)b;
-            E_MagicTowerPopUpConfirm evt = __me as E_MagicTowerPopUpConfirm;
+            E_MagicTowerPopUpConfirm evt = moduleEvent as E_MagicTowerPopUpConfirm;
             //公告
             if (evt.OnOk == null && evt.OnCancel == null)
             {
@@ -99,12 +99,12 @@ public class PopUpManager : BaseManager<PopUpManager>
     /// Button 1 counts down from evt.Count; when it reaches zero it hides the box and then runs
     /// OnCancel, the same as pressing cancel.
     /// </summary>
-    private void ShowPopUpCountDownConfirm(PopUpBaseUIBehavior b, ModuleEvent __me)
+    private void ShowPopUpCountDownConfirm(PopUpBaseUIBehavior b, ModuleEvent moduleEvent)
     {
-        if (__me.IsInstance<E_PopUpCountDownConfirm>())
+        if (moduleEvent.IsInstance<E_PopUpCountDownConfirm>())
         {
             var messageBoxUiBehavior = (MessageBoxUIBehavior)b;
-            E_PopUpCountDownConfirm evt = __me as E_PopUpCountDownConfirm;
+            E_PopUpCountDownConfirm evt = moduleEvent as E_PopUpCountDownConfirm;
             // These are set before ShowMessageBox, so the countdown settings are in place by the
             // time the box opens.
             messageBoxUiBehavior.CountDownButtons[0].CountDownTextId = StrDictionaryId.str_PopUpMsg_cancel_count;
@@ -129,12 +129,12 @@ public class PopUpManager : BaseManager<PopUpManager>
     /// Same as the countdown confirm, but the labels read refuse and accept, and a timeout counts
     /// as refusing.
     /// </summary>
-    private void ShowPopUpCountDownRequest(PopUpBaseUIBehavior b, ModuleEvent __me)
+    private void ShowPopUpCountDownRequest(PopUpBaseUIBehavior b, ModuleEvent moduleEvent)
     {
-        if (__me.IsInstance<E_PopUpCountDownRequest>())
+        if (moduleEvent.IsInstance<E_PopUpCountDownRequest>())
         {
             var messageBoxUiBehavior = (MessageBoxUIBehavior)b;
-            E_PopUpCountDownRequest evt = __me as E_PopUpCountDownRequest;
+            E_PopUpCountDownRequest evt = moduleEvent as E_PopUpCountDownRequest;
             messageBoxUiBehavior.CountDownButtons[0].CountDownTextId = StrDictionaryId.str_PopUpMsg_refuse_count;
             messageBoxUiBehavior.CountDownButtons[0].CountDown = evt.Count;
             messageBoxUiBehavior.CountDownButtons[0].OnCountDownComplete = () =>

@@ -16,15 +16,15 @@ public class TouchManagerImp : TouchManager
         // 最多仅允许一指拖动UI，防止漏触
         FingerGestures.GlobalTouchFilter = (fingerIndex, position) =>
         {
-            // Counts supported finger slots from index 0 up to the first unsupported one.
+            // Counts the fingers that are down, from index 0 up to the first one that is not.
             int dragingFingerNum = 0;
             for (int i = 0; i < FingerGestures.Instance.InputProvider.MaxSimultaneousFingers; i++)
             {
                 // 根据输入返回结果判断是否支持此路手指触摸
-                bool isSupported;
+                bool isDown;
                 UnityEngine.Vector2 outPos;
-                FingerGestures.Instance.InputProvider.GetInputState(i, out isSupported, out outPos);
-                if (!isSupported)
+                FingerGestures.Instance.InputProvider.GetInputState(i, out isDown, out outPos);
+                if (!isDown)
                 {
                     break;
                 }
