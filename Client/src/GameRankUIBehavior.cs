@@ -19,8 +19,8 @@ public class GameRankItem : MonoBehaviour
         RankLabel.text = (GameRankUIBehavior.instance.RankListContainer.CurItemIndex + 1).ToString();
         NameLabel.text = score.name;
         // A sex value other than 1 or 2 shows neither icon.
-        MaleIcon.SetActive(score.sex == 1);
-        FemaleIcon.SetActive(score.sex == 2);
+        MaleIcon.SetActive(score.sex == (int)PlayerBaseInfo.Sex.MALE);
+        FemaleIcon.SetActive(score.sex == (int)PlayerBaseInfo.Sex.FEMALE);
         TotalScoreLabel.text = score.score.ToString();
         Data1Label.text = score.data1.ToString();
         Data2Label.text = score.data2.ToString();
