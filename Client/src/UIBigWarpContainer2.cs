@@ -25,7 +25,7 @@ public class UIBigWarpContainer2 : UIWarpContainer
     /// </summary>
     private int MaxPerPage
     {
-        get { return MaxPerLine*(100); }
+        get { return MaxPerLine * 100; }
     }
     public ICollection listData
     {

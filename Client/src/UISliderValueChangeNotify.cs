@@ -26,18 +26,18 @@ public class UISliderValueChangeNotify : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
         if (!notify) return;
-        var flag = false;
+        var inputHeld = false;
         for (int i = 0; i < 3; i++) {
             if (Input.GetMouseButton(i)) {
-                flag = true;
+                inputHeld = true;
             }
         }
         if (Input.touchCount > 0) {
-            flag = true;
+            inputHeld = true;
         }
         // While any mouse button or touch is held, a report waits until 0.3 seconds have passed
         // since the previous one.
-        if (flag && Time.time - time < 0.3) {
+        if (inputHeld && Time.time - time < 0.3) {
             return;
         }
         // A slider moved and returned to its starting value produces no report, though notify
