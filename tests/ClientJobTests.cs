@@ -9,7 +9,7 @@ using Xunit;
 using Object = UnityEngine.Object;
 using static BootedGame;
 
-// The client jobs of issue 8 (J23-J39) from their starts in the booted game: events, public calls, taps.
+// The client jobs (J23-J39) from their starts in the booted game: events, public calls, taps.
 [Collection(BootedGame.Collection)]
 public class ClientJobTests
 {

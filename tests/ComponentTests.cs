@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// The NGUI helper components of part 003 (J40), built from views under a UI root with a UI camera and driven by
+// The NGUI helper components of the Client part (J40), built from views under a UI root with a UI camera and driven by
 // touches through UICamera, messages, EventDelegates and player-loop frames.
 public class ComponentTests : IDisposable
 {
